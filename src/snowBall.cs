@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class snowBall : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        GetComponent<Rigidbody>().AddForce(Vector3.back*35, ForceMode.Impulse);
+	}
+
+    void OnCollisionEnter(Collision col)
+    {
+        if (col.gameObject.name == "Player")
+        {
+            col.gameObject.GetComponent<Powers>().freezePlayer();
+            GetComponent<AudioSource>().Play();
+        }
+    }
+}
