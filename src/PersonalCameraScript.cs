@@ -841,7 +841,7 @@ public class PersonalCameraScript : MonoBehaviour {
         {
             agents[i].GetComponent<AIMovement>().enabled = true;
             agents[i].GetComponent<AIAgent>().enabled = true;
-			agents[i].gameObject.GetComponent<AIAgent>().posList.Insert(0, balls[i+1].transform);
+			agents[i].gameObject.GetComponent<AIAgent>().posList.Insert(0, balls[i].transform);
             agents[i].GetComponent<AIMovement>().Planificate();
             agents[i].GetComponent<InitializationScript>().isHere = true;
             agents[i].GetComponent<InitializationScript>().isThere = true;
