@@ -252,6 +252,8 @@ namespace UnityEngine
         {
             if (deferring > 0) return;
             foreach (GameObject go in list)
+                foreach (var mb in go.components.OfType<MonoBehaviour>()) Cloner.SerializerDefaults(mb);
+            foreach (GameObject go in list)
                 if (!go.isAsset && go.activeInHierarchy)
                     foreach (var mb in go.components.OfType<MonoBehaviour>().ToList()) Wake(mb);
         }

@@ -336,6 +336,19 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>Like Unity's serializer, a loaded script has empty lists, arrays and strings, never null.</summary>
+        internal static void SerializerDefaults(MonoBehaviour script)
+        {
+            for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(script) != null) continue;
+                    if (f.FieldType == typeof(string)) f.SetValue(script, "");
+                    else if (f.FieldType.IsArray) f.SetValue(script, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(f.FieldType));
+                }
+        }
+
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             if (from is Behaviour b) ((Behaviour)to).SetEnabledSilently(b.enabled);
