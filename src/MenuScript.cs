@@ -561,6 +561,7 @@ public class MenuScript : MonoBehaviour {
 		this.GetComponent<AudioSource>().Play ();
 
 		assetPriceText.text = charactersPrices [currCharacterName];
+		buyingScene = false;
 
 		if (currStars < int.Parse (charactersPrices [currCharacterName])) {
 
