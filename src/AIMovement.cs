@@ -217,6 +217,7 @@ public class AIMovement : MonoBehaviour
 
     private void battleFinished()
     {
+        if (Camera.main.GetComponent<PersonalCameraScript>().battleFinished) { return; }
         foreach (GameObject agent in Camera.main.GetComponent<PersonalCameraScript>().agents)
         {
             if(agent == null) { continue; }
@@ -1032,7 +1033,7 @@ public class AIMovement : MonoBehaviour
     bool validateTgtPoint(Vector3 point){
         if(gameMode == 1) { return true; }
 
-        float middleLenghtAgentField = (frontWall.position.z - backWall.position.z)/2;
+        float middleLenghtAgentField = (frontWall.position.z + backWall.position.z)/2;
         if((point.x < (rightWall.position.x - 0.5f)) &&  (point.x > (leftWall.position.x + 0.5f))){
             if(!teamP && point.z > (middleLenghtAgentField + 0.5f) && point.z < (frontWall.position.z - 0.5f)){
                 return true;
