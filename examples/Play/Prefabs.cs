@@ -100,6 +100,7 @@ namespace Play
                 touch.crhoshairPrefab = Crosshair;
                 go.AddComponent<JoystickPlayerController>();
                 go.AddComponent<ThirdPersonUserControl>();
+                powers.itsPractice = true; // the practice counts its throws; the arena and runner clear it
                 return go;
             }
             go.AddComponent<CharacterMovement>();
