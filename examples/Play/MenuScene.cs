@@ -16,7 +16,7 @@ namespace Play
         {
             ["mainMenu"] = "availableStarsText availableMatchsText playerLevelText playBtn rateUsBtn watchVideoForStarsBtn option rate video IAPAdvice",
             ["recordMenu"] = "playedMatchsText connectedHitsText winsText totalStarsText easyCountRecordText midCountRecordText hardCountRecordText expertCountRecordText",
-            ["pickGameModeMenu"] = "alliesCount alliesCount1 SalliesCount SalliesCount1 opponentsCount opponentsCount1 SopponentsCount SopponentsCount1 " +
+            ["pickGameModeMenu"] = "alliesCount alliesCount1 opponentsCount opponentsCount1 " +
                 "opponentsLvlCount opponentsLvlCount1 SopponentsLvlCount SopponentsLvlCount1 alliesCountText SalliesCountText opponentsCountText " +
                 "SopponentsCountText opponentsLvlText SopponentsLvlText subAlliesBtn addAlliesBtn subOpponentsBtn addOpponentsBtn subOpponentsLvlBtn " +
                 "addOpponentsLvlBtn alliesCountBackgroundImg opponentsCountBackgroundImg opponentsLevelBackgroundImg",
@@ -36,8 +36,6 @@ namespace Play
 
         static readonly Dictionary<string, string> startTexts = new Dictionary<string, string>
         {
-            ["alliesCount"] = "0", ["alliesCount1"] = "0", ["SalliesCount"] = "0", ["SalliesCount1"] = "0",
-            ["opponentsCount"] = "1", ["opponentsCount1"] = "1", ["SopponentsCount"] = "1", ["SopponentsCount1"] = "1",
             ["alliesLvlCount"] = "Easy", ["alliesLvlCount1"] = "Easy", ["SalliesLvlCount"] = "Facil", ["SalliesLvlCount1"] = "Facil",
             ["opponentsLvlCount"] = "Easy", ["opponentsLvlCount1"] = "Easy", ["SopponentsLvlCount"] = "Facil", ["SopponentsLvlCount1"] = "Facil",
             ["character"] = "Paul", ["character1"] = "Paul", ["Scharacter"] = "Paul", ["Scharacter1"] = "Paul",
@@ -70,12 +68,20 @@ namespace Play
                 go.SetActive(false);
                 typeof(MenuScript).GetField(advice).SetValue(menu, go);
             }
+            // The counts read the same in both languages: each Spanish count field holds the English count's text.
+            menu.SalliesCount = menu.alliesCount = Label("alliesCount", "0", ui.transform);
+            menu.SalliesCount1 = menu.alliesCount1 = Label("alliesCount1", "0", ui.transform);
+            menu.SopponentsCount = menu.opponentsCount = Label("opponentsCount", "1", ui.transform);
+            menu.SopponentsCount1 = menu.opponentsCount1 = Label("opponentsCount1", "1", ui.transform);
             Fill(menu, ui.transform, startTexts);
             menu.currTrnLvlCountTextOnStageSlctn.transform.SetParent(menu.currTrnLvlInfoOnStageSlctn.transform);
             menu.currTrnLvlCount1TextOnStageSlctn.transform.SetParent(menu.currTrnLvlInfoOnStageSlctn.transform);
             menu.currTrnLvlCountTextOnCharSlctn.transform.SetParent(menu.currTrnLvlInfoOnCharSlctn.transform);
             menu.currTrnLvlCount1TextOnCharSlctn.transform.SetParent(menu.currTrnLvlInfoOnCharSlctn.transform);
             Group(menu, canvases);
+            // The chosen control and language are drawn yellow; the scripts swap the colours of each pair.
+            menu.joystickText.color = menu.SjoystickText.color = menu.englishText.color = Color.yellow;
+            menu.logoutText.enabled = false; // the sign-in button reads "Sign in" until changeLoginText swaps it
 
             firstStartScript firstStart = menu.configMenu.gameObject.AddComponent<firstStartScript>();
             firstStart.shown = new List<Text> { Label("firstStartText", "Welcome! Choose your controls and language", menu.configMenu.transform, false) };
