@@ -70,8 +70,8 @@ namespace Play
             view.rightWall = Obj("rightWall", null, p + new Vector3(5, 0, 5)).transform;
             view.backWall = Obj("backWall", null, p + new Vector3(0, 0, -4)).transform;
             view.frontWall = Obj("frontWall", null, p + new Vector3(0, 0, 14)).transform;
-            view.midWall = Obj("midWall", null, p + new Vector3(0, 0, 4.5f)).transform;
-            view.topWall = Obj("topWall", null, p + new Vector3(0, 3, 4.5f)).transform;
+            view.midWall = Obj("midWall", null, p + new Vector3(0, 0, 5)).transform;
+            view.topWall = Obj("topWall", null, p + new Vector3(0, 3, 5)).transform;
             view.rightAway = Obj("rightAway", null, p + new Vector3(4, 0, 12)).transform;
             view.leftAway = Obj("leftAway", null, p + new Vector3(-4, 0, 12)).transform;
             view.rightAway1 = Obj("rightAway1", null, p + new Vector3(4, 0, -2)).transform;
@@ -90,6 +90,7 @@ namespace Play
             arrow.gameObject.AddComponent<MeshRenderer>();
             view.arrow = arrow.gameObject;
             view.buttonHandler = CatchButton(ui.transform);
+            view.catchText = view.buttonHandler.GetComponentInChildren<Text>();
             view.tips = Tips("tip", ui.transform);
             view.Stips = Tips("tipS", ui.transform);
 
