@@ -47,7 +47,7 @@ namespace Tests
             walker.posList.Add(second);
 
             for (int frame = 0; frame < 100 && walker.posList.Count == 2; frame++) EngineHost.Step();
-            Assert.Equal(new[] { second }, walker.posList);
+            Assert.Same(second, Assert.Single(walker.posList));
             Assert.True((walker.transform.position - first.position).magnitude <= 0.4f);
 
             for (int frame = 0; frame < 200 && walker.posList.Count == 1; frame++) EngineHost.Step();
