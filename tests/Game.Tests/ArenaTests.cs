@@ -22,7 +22,6 @@ namespace Tests
         /// <summary>The session state a match reads, as a first match of a fresh player with tips off.</summary>
         static void Fresh()
         {
-            MenuScript.gameMode = 2;
             MenuScript.showTipsDialogs = false;
             MenuScript.firstCatch = false;
             MenuScript.streakCounter = 1;
@@ -93,12 +92,6 @@ namespace Tests
                 using (var r = cmd.ExecuteReader())
                     return r.Read() ? string.Join(" ", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i))) : "";
             }
-        }
-
-        /// <summary>A fresh sign-in client, so the achievements it holds are this test's.</summary>
-        static void FreshSignIn()
-        {
-            typeof(PlayGamesPlatform).GetField("client", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(PlayGamesPlatform.Instance, null);
         }
 
         // A1
@@ -485,7 +478,6 @@ namespace Tests
         public void StarTotalsReachedReportTheirAchievement(string profile, string achievement)
         {
             Db(profile);
-            FreshSignIn();
             Go();
             Player.GetComponent<Shoot>().lifes = 0;
             Run("wait 0.1");
@@ -521,7 +513,6 @@ namespace Tests
         [InlineData(36, "1 vs 1", true)]
         public void TournamentWinTakesThePlayerToTheNextLevel(int level, string next, bool completed)
         {
-            FreshSignIn();
             Run("click Menu enableMainMenu", "click Menu enablePickSceneMenuForArena");
             MenuScript.currTournamentLvl = level;
             Run("click Menu StartMatchPress", "click \"Main Camera\" skip", "wait 3.1");

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -20,9 +21,22 @@ namespace Tests
         protected GameTest()
         {
             EngineHost.Out = TextWriter.Null;
+            FreshStatics();
             UnityEngine.Random.InitState(7);
             Game.Start(DataFolder);
             Host = new Commands(Console);
+        }
+
+        static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
+
+        /// <summary>As in a new process: the game's static fields back to the values they started with.</summary>
+        static void FreshStatics()
+        {
+            if (initialStatics == null)
+                initialStatics = typeof(MenuScript).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+            foreach (var field in initialStatics) field.Key.SetValue(null, field.Value);
         }
 
         protected string DatabasePath { get { return Path.Combine(DataFolder, "dodgballArenaDB.db"); } }

@@ -16,13 +16,6 @@ namespace Tests
     {
         MenuScript Menu { get { return Find("Menu").GetComponent<MenuScript>(); } }
 
-        /// <summary>Leaves the game mode a fresh run starts with (arena) for the tests that follow.</summary>
-        public override void Dispose()
-        {
-            MenuScript.gameMode = 2;
-            base.Dispose();
-        }
-
         protected object Column(string column)
         {
             using (var db = new SqliteConnection("URI=file:" + DatabasePath))
@@ -162,7 +155,6 @@ namespace Tests
         [Fact]
         public void BuyingACharacterAfterACancelledStageBuySavesTheCharacter()
         {
-            MenuScript.gameMode = 2;
             Get1000Stars();
             Run("click Menu enableMainMenu", "click Menu enablePickSceneMenu", "click Menu rightStage", "click Menu buyStage",
                 "click Menu hideYouHaveNotBuyed", "click Menu leftStage", "click Menu enablePickCharMenu", "click Menu rightCharacter",
@@ -205,7 +197,6 @@ namespace Tests
         [InlineData("enablePickCharMenu", "rightCharacter", "buy the\ncharacter")]
         public void ALockedStageOrCharacterIsRefused(string menu, string step, string message)
         {
-            MenuScript.gameMode = 2;
             Run("click Menu enableMainMenu", "click Menu " + menu, "click Menu " + step, "click Menu StartMatchPress");
 
             Assert.True(Menu.cantStartMatchMenu.enabled);
@@ -219,7 +210,6 @@ namespace Tests
         [InlineData("enablePickCharMenuForInfinite", 7)]
         public void StartingLoadsTheSceneWithTheChosenCounts(string characterMenu, int scene)
         {
-            MenuScript.gameMode = 2;
             Run("click Menu enableMainMenu", "click Menu enablePickGameModeMenu", "click Menu addAllies", "click Menu addAllies",
                 "click Menu addOpponnents", "click Menu " + characterMenu, "click Menu StartMatchPress");
 
@@ -234,7 +224,6 @@ namespace Tests
         [InlineData(399, false)]
         public void NoMatchesLeftOffersThemFor400Stars(int stars, bool bought)
         {
-            MenuScript.gameMode = 2;
             Profile("curr_stars = " + stars + ", curr_matchs = 0, total_matchs = 30");
             Run("click Menu enablePickCharMenu", "click Menu StartMatchPress");
             Assert.True(Menu.needMatchesMenu.enabled);
@@ -267,7 +256,6 @@ namespace Tests
         [Fact]
         public void AVideoForMatchesGives15()
         {
-            MenuScript.gameMode = 2;
             Profile("curr_stars = 100, curr_matchs = 0, total_matchs = 30");
             Run("click Menu enablePickCharMenu", "click Menu StartMatchPress", "click Menu showVideoForMatchs");
 
@@ -279,7 +267,6 @@ namespace Tests
         [Fact]
         public void AVideoLendsALockedCharacterForTheSession()
         {
-            MenuScript.gameMode = 2;
             Run("click Menu enableMainMenu", "click Menu enablePickCharMenu", "click Menu rightCharacter", "click Menu buyCharacter",
                 "click Menu showVideoForStars");
 
@@ -314,7 +301,6 @@ namespace Tests
         [InlineData("exitPress", "quitMenu")]
         public void AMenuButtonShowsItsMenu(string button, string canvas)
         {
-            MenuScript.gameMode = 2;
             Run("click Menu enableMainMenu", "click Menu " + button, "show");
 
             Assert.Equal("canvases: " + canvas, Canvases());

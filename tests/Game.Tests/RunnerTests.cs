@@ -51,13 +51,6 @@ namespace Tests
             }
         }
 
-        /// <summary>Runner mode is a static the menu keeps; the other tests start from a fresh process's arena mode.</summary>
-        public override void Dispose()
-        {
-            MenuScript.gameMode = 2;
-            base.Dispose();
-        }
-
         [Fact]
         public void StartGivesAFasterThreeLivesPlayerAnAgentAheadATipAndTheCountdown()
         {
@@ -282,7 +275,6 @@ namespace Tests
                 case 2: MenuScript.hardRunner = record; break;
                 case 3: MenuScript.expertRunner = record; break;
             }
-            ForgetAchievements();
             Pass(level == 1 ? 0 : 3 * level);
             Run("wait 3", "type timeText 1", "wait 1");
 
@@ -293,14 +285,6 @@ namespace Tests
             string shown = EngineHost.Printed.Last(l => l.StartsWith("Play Games achievements"));
             foreach (string name in new[] { "5_EASY", "10_EASY", "5_EXPERT", "10_EXPERT", "5_MID", "5_HARD" })
                 Assert.Equal(achievements.Split(' ').Contains(name), shown.Contains("_" + name + "_RUNNER"));
-        }
-
-        /// <summary>The sign-in stand-in keeps its client, and what was reported to it, for the whole run.</summary>
-        static void ForgetAchievements()
-        {
-            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            object client = typeof(GooglePlayGames.PlayGamesPlatform).GetField("client", flags).GetValue(GooglePlayGames.PlayGamesPlatform.Instance);
-            if (client != null) ((System.Collections.IDictionary)client.GetType().GetField("achievements", flags).GetValue(client)).Clear();
         }
 
         [Fact]
