@@ -29,16 +29,18 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
+        /// <summary>Velocity change of the forces added since the last fixed step, which applies it (as Unity's step does).</summary>
+        Vector3 added;
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
             {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
+                case ForceMode.Force: added += force * (Time.fixedDeltaTime / mass); break;
+                case ForceMode.Acceleration: added += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: added += force / mass; break;
+                default: added += force; break;
             }
         }
 
@@ -57,8 +59,11 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 Rigidbody rb = go.GetComponent<Rigidbody>();
-                if (rb == null || rb.isKinematic || !go.activeInHierarchy) continue;
-                Vector3 pos = go.transform.position, v = rb.velocity;
+                if (rb == null) continue;
+                Vector3 added = rb.added;
+                rb.added = Vector3.zero;
+                if (rb.isKinematic || !go.activeInHierarchy) continue;
+                Vector3 pos = go.transform.position, v = rb.velocity + added;
                 if (rb.useGravity && pos.y > 0) v.y -= Gravity * dt;
                 else if (rb.useGravity && v.y < 0) v.y = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
