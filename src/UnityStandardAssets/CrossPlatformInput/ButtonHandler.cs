@@ -1,7 +1,7 @@
 /*
  * The on-screen catch button. The host calls SetDownState on pointer down and SetUpState on
  * pointer up. A press while the button is shown (its Image enabled) lets the player of shootScript
- * catch a flying ball until the button is released; a press while it is hidden does nothing.
+ * catch a flying ball until the button is released or hidden; a press while it is hidden does nothing.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,6 +21,12 @@ namespace UnityStandardAssets.CrossPlatformInput
         public void SetUpState()
         {
             shootScript.canCapture = false;
+        }
+
+        private void Update()
+        {
+            if (!GetComponent<Image>().enabled)
+                shootScript.canCapture = false;
         }
     }
 }
