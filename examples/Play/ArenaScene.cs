@@ -106,6 +106,7 @@ namespace Play
                 view.heart3IconImage, view.fireIconImage, view.iceIconImage, view.poisonIconImage, view.specialIconImage })
                 c.gameObject.AddComponent<Animator>();
             view.catchAdvice.SetActive(false);
+            Scenery.Stage(stage, p);
         }
 
         /// <summary>The on-screen catch button: image, label and animator, hidden until shown.</summary>

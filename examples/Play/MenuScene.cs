@@ -104,6 +104,7 @@ namespace Play
             mover.moveDistance = 0.01f;
             mover.moveSpeed = 0.05f;
             mover.moveTime = 100;
+            Scenery.Menu();
         }
     }
 }

@@ -45,6 +45,7 @@ namespace Play
             practice.cam = camera;
             practice.backWall = Obj("backWall", null, new Vector3(1.15f, 0, -5)).transform;
             practice.frontWall = Obj("frontWall", null, new Vector3(1.15f, 0, 12)).transform;
+            Scenery.Practice();
         }
     }
 }

@@ -210,7 +210,7 @@ namespace Play
                     Obj<ParticleSystem>("fire", go.transform);
                 }
                 else if (name == "huracan") go.AddComponent<huracan>();
-                else if (name == "elfEffect") go.AddComponent<ParticleSystem>();
+                else if (name == "elfEffect") { go.AddComponent<ParticleSystem>(); go.AddComponent<InvokeDestroy>(); }
                 else go.AddComponent<MeshRenderer>();
                 return go;
             });

@@ -98,7 +98,7 @@ namespace Play
         }
 
         /// <summary>The runner's pieces: pick-ups and obstacles.</summary>
-        static GameObject Piece(string name)
+        public static GameObject Piece(string name)
         {
             if (prefabs.TryGetValue(name, out GameObject made)) return made;
             using (EngineHost.Assets())
