@@ -49,15 +49,7 @@ namespace Play
             PersonalCameraScript view = Obj<PersonalCameraScript>("Main Camera", null, p + new Vector3(0, 2.3f, -4.2f));
             view.tag = "MainCamera";
             view.gameObject.AddComponent<Camera>();
-            view.boyAgentPrefab = Prefabs.Character(Shoot.CharacterType.Boy, Role.ArenaAgent);
-            view.girlAgentPrefab = Prefabs.Character(Shoot.CharacterType.Girl, Role.ArenaAgent);
-            view.monsterAgentPrefab = Prefabs.Character(Shoot.CharacterType.Monster, Role.ArenaAgent);
-            view.soldierAgentPrefab = Prefabs.Character(Shoot.CharacterType.Soldier, Role.ArenaAgent);
-            view.mummyAgentPrefab = Prefabs.Character(Shoot.CharacterType.Mummy, Role.ArenaAgent);
-            view.ninjaAgentPrefab = Prefabs.Character(Shoot.CharacterType.Ninja, Role.ArenaAgent);
-            view.alienAgentPrefab = Prefabs.Character(Shoot.CharacterType.Alien, Role.ArenaAgent);
-            view.elfAgentPrefab = Prefabs.Character(Shoot.CharacterType.Elf, Role.ArenaAgent);
-            view.spaceManAgentPrefab = Prefabs.Character(Shoot.CharacterType.Spaceman, Role.ArenaAgent);
+            Prefabs.Agents(view);
             view.ballPrefab = Prefabs.Ball;
             view.firePower = Prefabs.Power(BasePowerScript.PowerType.Fire);
             view.icePower = Prefabs.Power(BasePowerScript.PowerType.Ice);

@@ -125,6 +125,16 @@ namespace Play
             return go;
         }
 
+        /// <summary>Gives a camera script each agent prefab it has a field for (boyAgentPrefab ... spaceManAgentPrefab).</summary>
+        public static void Agents(MonoBehaviour view)
+        {
+            foreach (Shoot.CharacterType type in System.Enum.GetValues(typeof(Shoot.CharacterType)))
+            {
+                string field = (type == Shoot.CharacterType.Spaceman ? "spaceMan" : type.ToString().ToLower()) + "AgentPrefab";
+                view.GetType().GetField(field)?.SetValue(view, Character(type, Role.ArenaAgent));
+            }
+        }
+
         static void SetPrivate(object target, string field, object value)
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);

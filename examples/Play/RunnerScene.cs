@@ -36,14 +36,7 @@ namespace Play
             infiniteModeCamera view = Obj<infiniteModeCamera>("Main Camera", null, new Vector3(-7.25f, 2.6f, -1.75f));
             view.tag = "MainCamera";
             view.gameObject.AddComponent<Camera>();
-            view.boyAgentPrefab = Prefabs.Character(Shoot.CharacterType.Boy, Role.ArenaAgent);
-            view.girlAgentPrefab = Prefabs.Character(Shoot.CharacterType.Girl, Role.ArenaAgent);
-            view.monsterAgentPrefab = Prefabs.Character(Shoot.CharacterType.Monster, Role.ArenaAgent);
-            view.soldierAgentPrefab = Prefabs.Character(Shoot.CharacterType.Soldier, Role.ArenaAgent);
-            view.mummyAgentPrefab = Prefabs.Character(Shoot.CharacterType.Mummy, Role.ArenaAgent);
-            view.ninjaAgentPrefab = Prefabs.Character(Shoot.CharacterType.Ninja, Role.ArenaAgent);
-            view.alienAgentPrefab = Prefabs.Character(Shoot.CharacterType.Alien, Role.ArenaAgent);
-            view.elfAgentPrefab = Prefabs.Character(Shoot.CharacterType.Elf, Role.ArenaAgent);
+            Prefabs.Agents(view);
             view.ballPrefab = Prefabs.Ball;
             view.starPrefab = Piece("star");
             view.boxPrefab = Piece("box");
