@@ -151,8 +151,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(int buildIndex, string name, Action build) { scenes[buildIndex] = (name, build); }
-        public static int SceneCount { get { return scenes.Count; } }
-        internal static bool HasScene(int index) { return scenes.ContainsKey(index); }
         internal static void RequestScene(int index)
         {
             if (!scenes.ContainsKey(index)) throw new ArgumentException("Scene with build index " + index + " is not registered");

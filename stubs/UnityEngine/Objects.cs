@@ -202,7 +202,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return enabledValue && !destroyed && gameObject.activeInHierarchy; } }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -222,9 +222,7 @@ namespace UnityEngine
         }
 
         public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
         public Vector3 position
