@@ -1,5 +1,5 @@
 // Stand-in for Unity's built-in components: Camera (main camera, screen rays), Animator
-// (parameters), and placeholders that hold their state and show or play nothing: renderers,
+// (parameters, clips the host declares and their events), and placeholders that hold their state and show or play nothing: renderers,
 // materials, shaders, textures, sprites, meshes, lights, text meshes, particle systems, audio.
 using System;
 using System.Collections.Generic;
@@ -37,20 +37,70 @@ namespace UnityEngine
         public bool IsName(string name) { return state == name; }
     }
 
-    /// <summary>Keeps its parameters; it plays no clips, so its state is what the host sets.</summary>
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
+
+    /// <summary>
+    /// A clip, the editor's asset, declared by the host: its length and events, and (the
+    /// stand-in's own, for the controller's transitions) the trigger or bool that starts it; a
+    /// bool set false is written "!name".
+    /// </summary>
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public string startedBy;
+    }
+
+    /// <summary>
+    /// Keeps its parameters; a trigger, or a bool that changes, starts the clip declared for it,
+    /// which plays at the animator's speed and sends its events to the object, as Unity does.
+    /// </summary>
     public class Animator : Behaviour
     {
         public float speed = 1f;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         /// <summary>Stand-in's own: the triggers set so far, in order, for the host to read.</summary>
         public List<string> triggersSet = new List<string>();
-        /// <summary>Stand-in's own: the current state's name, set by the host.</summary>
-        public string currentState = "";
+        /// <summary>Stand-in's own: the controller's clips, declared by the host.</summary>
+        public List<AnimationClip> clips = new List<AnimationClip>();
+        AnimationClip playing;
+        float clipTime;
 
-        public void SetTrigger(string name) { triggersSet.Add(name); }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetTrigger(string name) { triggersSet.Add(name); Start(name); }
+        public void SetBool(string name, bool value)
+        {
+            if (GetBool(name) == value) return;
+            bools[name] = value;
+            Start(value ? name : "!" + name);
+        }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(currentState); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(playing == null ? "" : playing.name); }
+
+        void Start(string parameter)
+        {
+            AnimationClip clip = clips.FirstOrDefault(c => c.startedBy == parameter);
+            if (clip == null) return;
+            playing = clip;
+            clipTime = 0;
+        }
+
+        /// <summary>Once a frame: moves each playing clip on and sends the events it passes.</summary>
+        internal static void Play(List<GameObject> objects, float dt)
+        {
+            foreach (Animator animator in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).ToList())
+            {
+                AnimationClip clip = animator.playing;
+                if (clip == null || !animator.enabled || animator.destroyed) continue;
+                float from = animator.clipTime, to = animator.clipTime += dt * animator.speed;
+                foreach (AnimationEvent e in clip.events)
+                    if (e.time >= from && e.time < to && animator.playing == clip) animator.gameObject.SendMessage(e.functionName);
+                if (to >= clip.length && animator.playing == clip) animator.playing = null;
+            }
+        }
     }
 
     public class Shader : Object

@@ -179,7 +179,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
-        /// <summary>One frame: Start, FixedUpdate and physics, Update, Invoke, coroutines, LateUpdate.</summary>
+        /// <summary>One frame: Start, FixedUpdate, physics and contacts, Update, animation events, Invoke, coroutines, LateUpdate.</summary>
         public static void Step()
         {
             if (pendingScene.HasValue) LoadPendingScene();
@@ -191,9 +191,11 @@ namespace UnityEngine
             {
                 Send("FixedUpdate");
                 Rigidbody.Simulate(objects.ToList(), Time.deltaTime);
+                Collider.Contacts();
             }
             RunStarts();
             Send("Update");
+            Animator.Play(objects.ToList(), Time.deltaTime);
             RunInvokes();
             RunCoroutines(false);
             Send("LateUpdate");

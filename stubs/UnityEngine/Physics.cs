@@ -1,7 +1,8 @@
 // Stand-in for Unity's physics and navigation: Rigidbody moved by its velocity once a fixed step
-// (frozen axes held, gravity down to the ground plane y = 0), colliders for Physics.OverlapSphere,
-// Collision, and a NavMeshAgent that heads straight for its destination. Contacts are not
-// detected here: the host reports them through EngineHost.Contact and EngineHost.Trigger.
+// (frozen axes held, gravity down to the ground plane y = 0, stopped by solid colliders that have
+// no Rigidbody), contacts found by the colliders' bounds once a fixed step and sent as Unity sends
+// them, colliders for Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for
+// its destination.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,7 @@ namespace UnityEngine
 
         internal static void Simulate(List<GameObject> objects, float dt)
         {
+            List<Collider> walls = Collider.Active().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (GameObject go in objects)
             {
                 Rigidbody rb = go.GetComponent<Rigidbody>();
@@ -72,19 +74,102 @@ namespace UnityEngine
                 if (rb.drag > 0) v *= 1f / (1f + rb.drag * dt);
                 Vector3 next = pos + v * dt;
                 if (rb.useGravity && pos.y >= 0 && next.y < 0) { next.y = 0; v.y = 0; }
+                if (v != Vector3.zero && Blocked(go, walls, next - pos))
+                {
+                    // Slides along what it meets: each axis moves only while that keeps it free.
+                    Vector3 d = next - pos, moved = Vector3.zero;
+                    if (Blocked(go, walls, moved + new Vector3(d.x, 0, 0))) v.x = 0; else moved.x = d.x;
+                    if (Blocked(go, walls, moved + new Vector3(0, 0, d.z))) v.z = 0; else moved.z = d.z;
+                    if (Blocked(go, walls, moved + new Vector3(0, d.y, 0))) v.y = 0; else moved.y = d.y;
+                    next = pos + moved;
+                }
                 rb.velocity = v;
                 if (v != Vector3.zero) go.transform.position = next;
             }
+        }
+
+        /// <summary>Whether the body's solid colliders, moved by offset, would enter a solid collider without a Rigidbody they are not already in.</summary>
+        static bool Blocked(GameObject go, List<Collider> walls, Vector3 offset)
+        {
+            foreach (Collider own in go.components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
+                foreach (Collider wall in walls)
+                    if (!own.Meets(wall, Vector3.zero, 0) && own.Meets(wall, offset, 0)) return true;
+            return false;
         }
     }
 
     public class Collider : Component
     {
+        /// <summary>How near two colliders count as touching.</summary>
+        const float ContactOffset = 0.02f;
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
         public bool enabled = true;
         public bool isTrigger;
         public Vector3 center;
 
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        internal static List<Collider> Active()
+        {
+            return EngineHost.SceneObjects().Where(g => g.activeInHierarchy)
+                .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+        }
+
+        /// <summary>The world box the collider fills: its centre and half size.</summary>
+        internal virtual void Bounds(out Vector3 centre, out Vector3 extents)
+        {
+            centre = transform.TransformPoint(center);
+            extents = Vector3.zero;
+        }
+
+        /// <summary>Whether the two colliders' bounds meet, this one moved by offset, within margin.</summary>
+        internal bool Meets(Collider other, Vector3 offset, float margin)
+        {
+            Bounds(out Vector3 a, out Vector3 ea);
+            other.Bounds(out Vector3 b, out Vector3 eb);
+            Vector3 gap = a + offset - b;
+            return Math.Abs(gap.x) < ea.x + eb.x + margin && Math.Abs(gap.y) < ea.y + eb.y + margin && Math.Abs(gap.z) < ea.z + eb.z + margin;
+        }
+
+        /// <summary>
+        /// Once a fixed step, as Unity does: colliders that meet get OnCollisionEnter, then
+        /// OnCollisionStay, when neither is a trigger and one has a non-kinematic Rigidbody, and
+        /// OnTriggerEnter when either is a trigger and one has a Rigidbody.
+        /// </summary>
+        internal static void Contacts()
+        {
+            List<Collider> all = Active();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    if (ra == rb || (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) || !a.Meets(b, Vector3.zero, ContactOffset)) continue;
+                    now.Add((a, b));
+                    bool stay = touching.Contains((a, b));
+                    if (trigger && stay) continue;
+                    string message = trigger ? "OnTriggerEnter" : stay ? "OnCollisionStay" : "OnCollisionEnter";
+                    Send(a, b, message);
+                    Send(b, a, message);
+                }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
+        static bool Moving(Rigidbody body) { return body != null && !body.isKinematic; }
+
+        /// <summary>To the scripts of the collider's object and of its Rigidbody's, if that is another.</summary>
+        static void Send(Collider to, Collider other, string message)
+        {
+            if (to.destroyed || !to.gameObject.activeInHierarchy) return;
+            object arg = message.StartsWith("OnTrigger") ? other : (object)new Collision(other.gameObject);
+            to.gameObject.SendMessage(message, arg);
+            Rigidbody body = to.attachedRigidbody;
+            if (body != null && body.gameObject != to.gameObject) body.gameObject.SendMessage(message, arg);
+        }
 
         /// <summary>Distance from the point to the collider's surface (zero or less inside).</summary>
         internal virtual float DistanceTo(Vector3 point) { return (point - transform.TransformPoint(center)).magnitude; }
@@ -100,6 +185,13 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal override float DistanceTo(Vector3 point) { return base.DistanceTo(point) - radius * MaxScale(transform); }
+
+        internal override void Bounds(out Vector3 centre, out Vector3 extents)
+        {
+            centre = transform.TransformPoint(center);
+            float r = radius * MaxScale(transform);
+            extents = new Vector3(r, r, r);
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -114,6 +206,14 @@ namespace UnityEngine
             float along = Mathf.Clamp(Vector3.Dot(point - c, axis), -half, half);
             return (point - (c + axis * along)).magnitude - radius * scale;
         }
+
+        internal override void Bounds(out Vector3 centre, out Vector3 extents)
+        {
+            float scale = MaxScale(transform), r = radius * scale;
+            Vector3 half = transform.up * (Math.Max(0, height / 2 - radius) * scale);
+            centre = transform.TransformPoint(center);
+            extents = new Vector3(Math.Abs(half.x) + r, Math.Abs(half.y) + r, Math.Abs(half.z) + r);
+        }
     }
 
     public class BoxCollider : Collider
@@ -127,6 +227,15 @@ namespace UnityEngine
             var outside = new Vector3(Math.Max(0, Math.Abs(local.x) - Math.Abs(half.x)), Math.Max(0, Math.Abs(local.y) - Math.Abs(half.y)),
                                       Math.Max(0, Math.Abs(local.z) - Math.Abs(half.z)));
             return outside.magnitude;
+        }
+
+        internal override void Bounds(out Vector3 centre, out Vector3 extents)
+        {
+            Vector3 half = Vector3.Scale(size, transform.lossyScale) / 2;
+            Vector3 x = transform.right * half.x, y = transform.up * half.y, z = transform.forward * half.z;
+            centre = transform.TransformPoint(center);
+            extents = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y),
+                                  Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
         }
     }
 
@@ -143,9 +252,7 @@ namespace UnityEngine
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return EngineHost.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<Collider>())
-                .Where(c => c.enabled && !c.destroyed && c.DistanceTo(position) <= radius).ToArray();
+            return Collider.Active().Where(c => c.DistanceTo(position) <= radius).ToArray();
         }
     }
 }
