@@ -1,5 +1,5 @@
 // Scenes 2-6, the five arena stages: the camera with PersonalCameraScript and its menus and HUD,
-// the court's walls and away points around the stage's player spot, the out-of-court catcher,
+// the court's walls and away points around the stage's player spot, the out-of-court walls,
 // the arrow and the catch button.
 using System.Collections.Generic;
 using System.Linq;
@@ -71,8 +71,15 @@ namespace Play
             if (stage == 0) view.courtFloor = Obj("courtFloor", null, p);
             if (stage == 2) view.desertFloor = Obj("desertFloor", null, p);
 
-            BallOut outside = Obj<BallOut>("outOfCourt", null, p + new Vector3(0, -1, 5));
-            outside.gameObject.AddComponent<BoxCollider>().size = new Vector3(30, 1, 30);
+            // Solid walls just outside the court: a ball that flies out comes back, an agent plans again.
+            BallOut outside = Obj<BallOut>("outOfCourt", null, p + new Vector3(0, 1, 5));
+            foreach (var (centre, size) in new[] { (new Vector3(-5.5f, 0, 0), new Vector3(1, 4, 20)), (new Vector3(5.5f, 0, 0), new Vector3(1, 4, 20)),
+                (new Vector3(0, 0, -9.5f), new Vector3(12, 4, 1)), (new Vector3(0, 0, 9.5f), new Vector3(12, 4, 1)) })
+            {
+                BoxCollider wall = outside.gameObject.AddComponent<BoxCollider>();
+                wall.center = centre;
+                wall.size = size;
+            }
             outside.leftWall = view.leftWall; outside.rightWall = view.rightWall; outside.frontWall = view.frontWall;
             outside.backWall = view.backWall; outside.topWall = view.topWall; outside.midWall = view.midWall;
             typeof(BallOut).GetField("dodgehubMaterial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)

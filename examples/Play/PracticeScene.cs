@@ -37,6 +37,7 @@ namespace Play
             FirstTgtPractice1 practice = Obj<FirstTgtPractice1>("practiceTrigger", null, new Vector3(1.15f, 0, 0));
             BoxCollider zone = practice.gameObject.AddComponent<BoxCollider>();
             zone.isTrigger = true;
+            zone.size = new Vector3(8, 3, 1);
             practice.agentPrefab = Prefabs.Character(Shoot.CharacterType.Boy, Role.PracticeAgent);
             practice.ballPrefab = Prefabs.Ball;
             practice.icePower = Prefabs.Power(BasePowerScript.PowerType.Ice);

@@ -1,6 +1,7 @@
 // The prefabs the scripts instantiate, built once as assets, with the names and hierarchy paths
 // the scripts look up. Art is a blank placeholder.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -41,8 +42,16 @@ namespace Play
             body.constraints = RigidbodyConstraints.FreezeRotation;
             CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
             capsule.radius = 0.3f; capsule.height = 1.6f; capsule.center = new Vector3(0, 0.8f, 0);
-            go.AddComponent<Animator>();
+            go.AddComponent<Animator>().clips = new List<AnimationClip>
+            {
+                Clip("Crouch", "Crouch", 1f, (0.5f, "putOnHand"), (0.9f, "setCrouching")),
+                Clip("ThrowTheBall", "ThrowTheBall", 1f, (0.4f, "makeShoot"), (0.8f, "setThrowing"), (0.9f, "shootTheBall")),
+                Clip("GetKatana", "GetKatana", 0.5f, (0.25f, "getKatana")),
+                Clip("PutKatana", "!GetKatana", 0.5f, (0.25f, "getKatana")),
+            };
             Path(go, HandPath);
+            Path(go, "metarig/hips/spine/chest").transform.localPosition = new Vector3(0, 1.2f, 0);
+            Path(go, HandPath).transform.parent.localPosition = new Vector3(0.3f, -0.2f, 0.35f);
             GameObject hips = Path(go, "metarig/hips");
             Rigidbody limb = hips.AddComponent<Rigidbody>();
             limb.isKinematic = true;
@@ -133,6 +142,16 @@ namespace Play
                 string field = (type == Shoot.CharacterType.Spaceman ? "spaceMan" : type.ToString().ToLower()) + "AgentPrefab";
                 view.GetType().GetField(field)?.SetValue(view, Character(type, Role.ArenaAgent));
             }
+        }
+
+        /// <summary>An animation clip of the characters' controller (the editor's asset), with its events.</summary>
+        static AnimationClip Clip(string name, string startedBy, float length, params (float time, string method)[] events)
+        {
+            return new AnimationClip
+            {
+                name = name, startedBy = startedBy, length = length,
+                events = events.Select(e => new AnimationEvent { time = e.time, functionName = e.method }).ToArray()
+            };
         }
 
         static void SetPrivate(object target, string field, object value)

@@ -77,6 +77,7 @@ namespace Play
                         arrow.AddComponent<MeshRenderer>().enabled = false;
                         BoxCollider zone = Obj<BoxCollider>("stageTrigger", stage.transform, new Vector3(0, 0, 30));
                         zone.isTrigger = true;
+                        zone.size = new Vector3(12, 4, 1);
                         WorldCreator creator = zone.gameObject.AddComponent<WorldCreator>();
                         creator.arrow = arrow;
                         creators.Add(creator);
@@ -120,13 +121,14 @@ namespace Play
                         go.AddComponent<Snake>();
                         break;
                     case "snowBall":
-                        go.AddComponent<Rigidbody>();
+                        Rigidbody snow = go.AddComponent<Rigidbody>();
+                        snow.mass = 100; snow.drag = 5;
                         go.AddComponent<SphereCollider>().radius = 0.6f;
                         go.AddComponent<AudioSource>();
                         go.AddComponent<snowBall>();
                         break;
                     default:
-                        go.AddComponent<BoxCollider>();
+                        go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 0.1f);
                         go.AddComponent<AudioSource>();
                         go.AddComponent<hole>();
                         break;
