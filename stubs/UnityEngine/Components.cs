@@ -97,7 +97,7 @@ namespace UnityEngine
             set { shared = new[] { value }; instanced = false; }
         }
 
-        /// <summary>Like Unity, the first use gives this renderer its own copies of its materials.</summary>
+        /// <summary>Like Unity, the first read after materials are assigned gives this renderer its own copies.</summary>
         public Material[] materials
         {
             get
@@ -105,7 +105,7 @@ namespace UnityEngine
                 if (!instanced) { shared = shared.Select(m => m == null ? null : new Material(m)).ToArray(); instanced = true; }
                 return shared;
             }
-            set { shared = value.ToArray(); instanced = true; }
+            set { shared = value.ToArray(); instanced = false; }
         }
         public Material material
         {

@@ -98,7 +98,8 @@ namespace Tests
 
         static string Colour(GameObject character) { return character.GetComponent<Powers>().cube.GetComponent<SkinnedMeshRenderer>().material.color.ToString(); }
 
-        // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand; the power is gone
+        // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand, even one back from out of
+        // court with the shared ball material, and no other ball; the power is gone
         [Theory]
         [InlineData(PowerType.Fire, "RGBA(1.000, 0.000, 0.000, 1.000)")]
         [InlineData(PowerType.Ice, "RGBA(0.000, 0.000, 1.000, 1.000)")]
@@ -106,8 +107,9 @@ namespace Tests
         [InlineData(PowerType.Special, "RGBA(1.000, 0.922, 0.016, 1.000)")]
         public void APowerTakenIsTheShootersForSevenSecondsAndColoursTheBallInHand(PowerType type, string colour)
         {
-            Go(Character.Soldier);
+            Go(Character.Soldier, "addOpponnents");
             GameObject ball = Arena.balls[0], power = Power(type);
+            Run("contact " + Name(ball) + " outOfCourt");
             PlayerTakes(ball);
             Run("contact Player " + Name(power));
 
@@ -117,6 +119,7 @@ namespace Tests
             Assert.Equal(type, shoot.power);
             Assert.Equal(type, ball.GetComponent<BallScript>().power);
             Assert.Equal(colour, ball.GetComponent<MeshRenderer>().material.color.ToString());
+            Assert.Equal(Color.white, Arena.balls[1].GetComponent<MeshRenderer>().material.color);
             Assert.Equal(type == PowerType.Fire, ball.GetComponent<TrailRenderer>().enabled);
             Assert.Equal(type == PowerType.Fire, ball.transform.Find("Particle System (3)").GetComponent<ParticleSystem>().enableEmission);
             Run("wait 6.9");
