@@ -48,6 +48,7 @@ namespace Play
             view.holeDesertPrefab = Piece("holeDesert");
             view.playerPrefabs = Prefabs.Players();
             view.buttonHandler = ArenaScene.CatchButton(ui.transform);
+            view.catchText = view.buttonHandler.GetComponentInChildren<Text>();
             view.tips = ArenaScene.Tips("tip", ui.transform);
             view.Stips = ArenaScene.Tips("tipS", ui.transform);
             view.backWall = Obj("backWall", null, new Vector3(-7.8f, 1, -5));

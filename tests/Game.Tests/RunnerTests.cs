@@ -99,6 +99,14 @@ namespace Tests
             Assert.Equal(1, Time.timeScale);
         }
 
+        [Fact]
+        public void TheCatchButtonReadsInThePlayersLanguage()
+        {
+            Run("click Menu setSpanish");
+            StartRunner();
+            Assert.Equal("Atrapar", Runner.buttonHandler.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        }
+
         [Theory]
         [InlineData(0, 1.7f, 8)]
         [InlineData(1, 1.5f, 15)]
