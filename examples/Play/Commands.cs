@@ -24,14 +24,14 @@ namespace Play
         readonly TextWriter output;
         public Commands(TextWriter output) { this.output = output; }
 
-        /// <summary>Runs one command line; false once the session should end.</summary>
+        /// <summary>Runs one command line; false once the session should end (quit, or the game quit).</summary>
         public bool Execute(string line)
         {
             string[] words = Split(line);
             if (words.Length == 0) return true;
             try
             {
-                return Run(words[0].ToLowerInvariant(), words.Skip(1).ToArray());
+                return Run(words[0].ToLowerInvariant(), words.Skip(1).ToArray()) && !EngineHost.QuitRequested;
             }
             catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {

@@ -1,5 +1,6 @@
 // The start: plays the engine's part for the game's scripts. It loads the menu, then reads one
-// command a line from standard input (see Commands.Help) until quit or the end of input.
+// command a line from standard input (see Commands.Help) until quit, Application.Quit() or the end
+// of input.
 using System;
 using System.IO;
 

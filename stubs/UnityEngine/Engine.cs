@@ -61,7 +61,7 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "persistent");
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static void Quit() { EngineHost.Print("Application.Quit()"); }
+        public static void Quit() { EngineHost.QuitRequested = true; EngineHost.Print("Application.Quit()"); }
         public static void OpenURL(string url) { EngineHost.Print("Application.OpenURL(" + url + ")"); }
     }
 
@@ -119,6 +119,8 @@ namespace UnityEngine
         public static readonly List<string> Printed = new List<string>();
         /// <summary>Exceptions thrown by scripts; Unity logs them and goes on, so does the stand-in.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
+        /// <summary>Set once a script calls Application.Quit, which would close the app.</summary>
+        public static bool QuitRequested { get; internal set; }
 
         class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
@@ -169,7 +171,7 @@ namespace UnityEngine
             SceneManager.Forget();
             Advertisements.Advertisement.isReadyForHost = true;
             Advertisements.Advertisement.resultForHost = Advertisements.ShowResult.Finished;
-            Printed.Clear(); Errors.Clear();
+            Printed.Clear(); Errors.Clear(); QuitRequested = false;
         }
 
         /// <summary>Runs frames for the given seconds of scaled time (at least one frame).</summary>

@@ -313,8 +313,9 @@ namespace Tests
             Assert.Equal("canvases: mainMenu", Canvases());
             Assert.False(Printed("Application.Quit()"));
 
-            Run("click Menu exitPress", "click Menu yesPress");
+            Run("click Menu exitPress");
 
+            Assert.False(Host.Execute("click Menu yesPress"));
             Assert.True(Printed("Application.Quit()"));
         }
 
