@@ -50,9 +50,10 @@ public class Signal : MonoBehaviour {
 
     void calculateNearestBall()
     {
+        Ball1 = null;
         for(int i = 0;i<balls.Count;i++)
         {
-            if(balls[i] != null)
+            if(balls[i] != null && balls[i].GetComponent<BallScript>().isOnPlayerSide && !balls[i].GetComponent<BallScript>().onHand)
             {
                 Ball1 = balls[i];
             }

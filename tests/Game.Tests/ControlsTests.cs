@@ -183,14 +183,16 @@ namespace Tests
             Assert.False(button.enabled || shoot.canCapture);
         }
 
+        // C4: a nearer ball across the middle does not hide the arrow
         [Fact]
         public void C4_TheArrowPointsFromThePlayerToTheNearestFreeBallOnItsSideUntilItHoldsOne()
         {
             Go("addAllies");
             MeshRenderer arrow = Arena.arrow.GetComponent<MeshRenderer>();
-            Run("wait 0.5");
-            GameObject nearest = Arena.balls.Where(b => b.GetComponent<BallScript>().isOnPlayerSide && !b.GetComponent<BallScript>().onHand)
-                .OrderBy(b => (b.transform.position - Arena.arrow.transform.position).sqrMagnitude).First();
+            GameObject nearest = Arena.balls[0];
+            Player.transform.position = Arena.midWall.position + new Vector3(0, 0, -1);
+            Arena.balls[1].transform.position = Arena.midWall.position + new Vector3(0, 0.3f, 0.5f);
+            Run("wait 0.1");
             Assert.True(arrow.enabled);
             Near(Player.transform.position + new Vector3(0, 0.025f, 0), arrow.transform.position);
             Vector3 away = arrow.transform.position - nearest.transform.position;
