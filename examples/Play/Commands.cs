@@ -17,7 +17,7 @@ namespace Play
     public class Commands
     {
         public const string Help =
-            "load N | click OBJECT METHOD [ARG] | toggle OBJECT | type OBJECT TEXT | wait SECONDS | tilt X Y Z | joystick H V | key KEY down|up | " +
+            "load N | click OBJECT METHOD [ARG] | click BUTTON | toggle OBJECT | type OBJECT TEXT | wait SECONDS | tilt X Y Z | joystick H V | key KEY down|up | " +
             "swipe X1 Y1 X2 Y2 [FINGERS] | press OBJECT | release OBJECT | event OBJECT METHOD | contact A B | trigger A B | " +
             "ad finished|skipped|failed|notready | seed N | show | quit   (OBJECT: a name, or name#2 for the second of that name)";
 
@@ -45,7 +45,11 @@ namespace Play
             switch (command)
             {
                 case "load": SceneManager.LoadScene(Int(a[0])); EngineHost.Step(); break;
-                case "click": Click(Find(a[0]), a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : null); EngineHost.Step(); break;
+                case "click":
+                    if (a.Length == 1) Tap(Find(a[0]));
+                    else Click(Find(a[0]), a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : null);
+                    EngineHost.Step();
+                    break;
                 case "toggle": Toggle toggle = Find(a[0]).GetComponent<Toggle>(); toggle.isOn = !toggle.isOn; EngineHost.Step(); break;
                 case "type": Find(a[0]).GetComponent<Text>().text = a.Length > 1 ? string.Join(" ", a.Skip(1)) : ""; break;
                 case "wait": EngineHost.Run(Float(a[0])); break;
@@ -91,6 +95,14 @@ namespace Play
                 return;
             }
             throw new ArgumentException("no script on " + target.name + " has " + method + (arg == null ? "()" : "(arg)"));
+        }
+
+        /// <summary>Taps a UI button: its onClick listeners run, as the scene wired them.</summary>
+        static void Tap(GameObject target)
+        {
+            Button button = target.GetComponent<Button>();
+            if (button == null) throw new ArgumentException(target.name + " is not a button");
+            button.onClick.Invoke();
         }
 
         /// <summary>A finger down at from, moved, and lifted at to, a frame each; more fingers stay still.</summary>

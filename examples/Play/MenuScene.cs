@@ -82,6 +82,8 @@ namespace Play
             // The chosen control and language are drawn yellow; the scripts swap the colours of each pair.
             menu.joystickText.color = menu.SjoystickText.color = menu.englishText.color = Color.yellow;
             menu.logoutText.enabled = false; // the sign-in button reads "Sign in" until changeLoginText swaps it
+            // The main menu's Play Games button opens the Play Games menu (no script method shows it).
+            Obj<Button>("gpgsBtn", menu.mainMenu.transform).onClick.AddListener(() => menu.gpgsMenu.enabled = true);
 
             firstStartScript firstStart = menu.configMenu.gameObject.AddComponent<firstStartScript>();
             firstStart.shown = new List<Text> { Label("firstStartText", "Welcome! Choose your controls and language", menu.configMenu.transform, false) };

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI: canvases, texts, images, buttons and toggles that hold their state and
-// draw nothing. A toggle raises onValueChanged when its value changes, as Unity's does.
+// draw nothing. A toggle raises onValueChanged when its value changes, as Unity's does; a button's
+// onClick is raised by the host.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,13 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
+    public class UnityEvent
+    {
+        readonly List<Action> listeners = new List<Action>();
+        public void AddListener(Action call) { listeners.Add(call); }
+        public void Invoke() { foreach (Action call in listeners.ToArray()) call(); }
+    }
+
     public class UnityEvent<T0>
     {
         readonly List<Action<T0>> listeners = new List<Action<T0>>();
@@ -36,7 +44,10 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    public class Button : Behaviour { }
+    public class Button : Behaviour
+    {
+        public Events.UnityEvent onClick = new Events.UnityEvent();
+    }
 
     public class Toggle : Behaviour
     {

@@ -492,13 +492,14 @@ namespace Tests
         [Fact]
         public void SignOutAchievementsAndTheLoginText()
         {
-            Run("click Menu showAchievements", "click Menu OnLogOut");
+            Run("click Menu enableMainMenu", "click gpgsBtn", "click Menu showAchievements", "click Menu OnLogOut");
             Assert.True(Printed("Play Games achievements of"));
             Assert.False(Social.localUser.authenticated);
 
-            Run("click Menu changeLoginText");
-            Assert.False(Menu.loginText.enabled);
-            Assert.True(Menu.logoutText.enabled);
+            Run("click Menu changeLoginText", "show");
+            Assert.Equal("canvases: mainMenu, gpgsMenu", Canvases());
+            Assert.Contains("logoutText: Sign out", Console.ToString());
+            Assert.DoesNotContain("loginText: Sign in", Console.ToString());
         }
 
         [Theory]
