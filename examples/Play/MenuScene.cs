@@ -81,6 +81,11 @@ namespace Play
             Group(menu, canvases);
             // The chosen control and language are drawn yellow; the scripts swap the colours of each pair.
             menu.joystickText.color = menu.SjoystickText.color = menu.englishText.color = Color.yellow;
+            // The pickers open on the first character and stage, Paul and Court, free: their picture and no lock.
+            menu.characterImg.sprite = menu.characterImgList[0];
+            menu.sceneImg.sprite = menu.sceneImgList[0];
+            menu.characterBlocker.SetActive(false);
+            menu.sceneBlocker.SetActive(false);
             menu.logoutText.enabled = false; // the sign-in button reads "Sign in" until changeLoginText swaps it
             // The main menu's Play Games button opens the Play Games menu (no script method shows it).
             Obj<Button>("gpgsBtn", menu.mainMenu.transform).onClick.AddListener(() => menu.gpgsMenu.enabled = true);
