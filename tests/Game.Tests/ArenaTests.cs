@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using Action = graphIA.Action;
 using GooglePlayGames;
-using Mono.Data.Sqlite;
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,21 +45,6 @@ namespace Tests
             Run("wait 3.1");
         }
 
-        /// <summary>The name the example's commands know an object by ("name#2" for the second).</summary>
-        static string Name(GameObject go)
-        {
-            int n = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == go.name).ToList().IndexOf(go) + 1;
-            return "\"" + go.name + (n > 1 ? "#" + n : "") + "\"";
-        }
-
-        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
-        void PlayerTakes(GameObject ball)
-        {
-            ball.transform.position = Arena.player.position + new Vector3(0.2f, 0.1f, 0.3f);
-            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
-        }
-
         /// <summary>The player takes the ball, throws it with a forward swipe and the host reports it reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
@@ -80,19 +64,6 @@ namespace Tests
         }
 
         const string Profile = "SELECT curr_stars, total_stars, hits, curr_matchs, total_matchs, wins, utility FROM basic_info";
-
-        /// <summary>Runs SQL on the player's database; the first row's values, space separated.</summary>
-        string Db(string sql)
-        {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = sql;
-                using (var r = cmd.ExecuteReader())
-                    return r.Read() ? string.Join(" ", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i))) : "";
-            }
-        }
 
         // A1
         [Fact]
@@ -402,7 +373,7 @@ namespace Tests
         [InlineData(4)]
         public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint(int stage)
         {
-            Db("UPDATE basic_info SET scene1_buyed = 1, scene2_buyed = 1, scene3_buyed = 1, scene4_buyed = 1");
+            SetProfile("scene1_buyed, scene2_buyed, scene3_buyed, scene4_buyed", 1, 1, 1, 1);
             Run("load 0");
             Fresh();
             Go(Enumerable.Repeat("rightStage", stage).Concat(new[] { "addAllies", "addAlliesLvl", "addAlliesLvl", "addOpponnentsLvl", "addOpponnentsLvl" }).ToArray());
@@ -472,12 +443,12 @@ namespace Tests
 
         // A7: the star totals report their achievement to the sign-in stand-in
         [Theory]
-        [InlineData("UPDATE basic_info SET total_stars = 490", "YOUR_ACHIEVEMENT_ID_500")]
-        [InlineData("UPDATE basic_info SET total_stars = 995", "YOUR_ACHIEVEMENT_ID_1000")]
-        [InlineData("UPDATE basic_info SET total_stars = 19995", "YOUR_ACHIEVEMENT_ID_20000")]
-        public void StarTotalsReachedReportTheirAchievement(string profile, string achievement)
+        [InlineData(490, "YOUR_ACHIEVEMENT_ID_500")]
+        [InlineData(995, "YOUR_ACHIEVEMENT_ID_1000")]
+        [InlineData(19995, "YOUR_ACHIEVEMENT_ID_20000")]
+        public void StarTotalsReachedReportTheirAchievement(int stars, string achievement)
         {
-            Db(profile);
+            SetProfile("total_stars", stars);
             Go();
             Player.GetComponent<Shoot>().lifes = 0;
             Run("wait 0.1");
@@ -555,13 +526,13 @@ namespace Tests
 
         // A8: the last match played shows need-matches; 400 stars or a finished video give 20
         [Theory]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 500", "finished", "useStars", "buyedMenu", "110 20")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "finished", "useStars", "cantStartMatchMenu", "110 0")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "finished", "showVideoForStars", "buyedMenu", "110 20")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "skipped", "showVideoForStars", "youDidntSeeMenu", "110 0")]
-        public void WithNoMatchesLeftStarsOrAVideoBuyTwentyMore(string profile, string video, string click, string menu, string after)
+        [InlineData(500, "finished", "useStars", "buyedMenu", "110 20")]
+        [InlineData(100, "finished", "useStars", "cantStartMatchMenu", "110 0")]
+        [InlineData(100, "finished", "showVideoForStars", "buyedMenu", "110 20")]
+        [InlineData(100, "skipped", "showVideoForStars", "youDidntSeeMenu", "110 0")]
+        public void WithNoMatchesLeftStarsOrAVideoBuyTwentyMore(int stars, string video, string click, string menu, string after)
         {
-            Db(profile);
+            SetProfile("curr_matchs, curr_stars", 1, stars);
             Run("load 0");
             Fresh();
             Go();

@@ -4,7 +4,6 @@
 using System;
 using System.Linq;
 using CyleRel;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Effects;
@@ -40,13 +39,7 @@ namespace Tests
         /// <summary>A match on the given stage (0-4), the stages bought first.</summary>
         void Stage(int stage)
         {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = "UPDATE basic_info SET scene1_buyed = 1, scene2_buyed = 1, scene3_buyed = 1, scene4_buyed = 1";
-                cmd.ExecuteNonQuery();
-            }
+            SetProfile("scene1_buyed, scene2_buyed, scene3_buyed, scene4_buyed", 1, 1, 1, 1);
             Run("load 0");
             Go(Enumerable.Repeat("rightStage", stage).ToArray());
         }
@@ -55,14 +48,6 @@ namespace Tests
         void TiltPractice()
         {
             Run("click Menu setAccelerometerMoveType", "click Menu enableMainMenu", "click Menu StartMatchPress", "click \"Main Camera\" takePractice");
-        }
-
-        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
-        void PlayerTakes(GameObject ball)
-        {
-            ball.transform.position = Player.transform.position + new Vector3(0.2f, 0.1f, 0.3f);
-            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Mono.Data.Sqlite;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,37 @@ namespace Tests
 
         protected string DatabasePath { get { return Path.Combine(DataFolder, "dodgballArenaDB.db"); } }
 
+        /// <summary>Runs SQL on the player's database, its values passed as @v0, @v1...; the first row's values, space separated.</summary>
+        protected string Db(string sql, params object[] values)
+        {
+            return (string)Query(sql, values, cmd =>
+            {
+                using (var r = cmd.ExecuteReader())
+                    return r.Read() ? string.Join(" ", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i))) : "";
+            });
+        }
+
+        /// <summary>The value of a column of the player's row.</summary>
+        protected object Column(string column) { return Query("SELECT " + column + " FROM basic_info", new object[0], cmd => cmd.ExecuteScalar()); }
+
+        /// <summary>Sets columns of the player's row ("a, b") to the values.</summary>
+        protected void SetProfile(string columns, params object[] values)
+        {
+            Db("UPDATE basic_info SET " + string.Join(", ", columns.Split(", ").Select((c, i) => c + " = @v" + i)), values);
+        }
+
+        object Query(string sql, object[] values, Func<SqliteCommand, object> run)
+        {
+            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
+            {
+                db.Open();
+                SqliteCommand cmd = db.CreateCommand();
+                cmd.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.Add(new SqliteParameter("@v" + i, values[i]));
+                return run(cmd);
+            }
+        }
+
         /// <summary>Runs example commands, one a line.</summary>
         protected void Run(params string[] lines)
         {
@@ -48,6 +80,21 @@ namespace Tests
         }
 
         protected static GameObject Find(string name) { return Commands.Find(name); }
+
+        /// <summary>The name the example's commands know an object by ("name#2" for the second).</summary>
+        protected static string Name(GameObject go)
+        {
+            int n = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == go.name).ToList().IndexOf(go) + 1;
+            return "\"" + go.name + (n > 1 ? "#" + n : "") + "\"";
+        }
+
+        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
+        protected void PlayerTakes(GameObject ball)
+        {
+            ball.transform.position = Find("Player").transform.position + new Vector3(0.2f, 0.1f, 0.3f);
+            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
+        }
 
         protected static T Camera<T>() where T : Component { return UnityEngine.Camera.main.GetComponent<T>(); }
 

@@ -1,9 +1,7 @@
 // Main menu jobs (scene 0, MenuScript and its neighbours), run through the example's menu scene.
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -16,27 +14,10 @@ namespace Tests
     {
         MenuScript Menu { get { return Find("Menu").GetComponent<MenuScript>(); } }
 
-        protected object Column(string column)
-        {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT " + column + " FROM basic_info WHERE id = 1";
-                return cmd.ExecuteScalar();
-            }
-        }
-
         /// <summary>Writes the player's row (a played profile) and starts the menu again.</summary>
-        void Profile(string assignments)
+        void Profile(string columns, params object[] values)
         {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "UPDATE basic_info SET " + assignments + " WHERE id = 1";
-                cmd.ExecuteNonQuery();
-            }
+            SetProfile(columns, values);
             Run("load 0");
         }
 
@@ -72,16 +53,11 @@ namespace Tests
         public void AnOldDatabaseGetsTheLaterColumnsAndIsRead()
         {
             File.Delete(DatabasePath);
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "CREATE TABLE basic_info (id INTEGER, curr_stars INTEGER, total_stars INTEGER, hits INTEGER, curr_matchs INTEGER, " +
-                    "total_matchs INTEGER, wins INTEGER, char1_buyed INTEGER, char2_buyed INTEGER, char3_buyed INTEGER, char4_buyed INTEGER, " +
-                    "scene1_buyed INTEGER, scene2_buyed INTEGER, scene3_buyed INTEGER, use_joystick INTEGER, use_english INTEGER);" +
-                    "INSERT INTO basic_info VALUES (1, 900, 2500, 40, 7, 30, 12, 1, 0, 0, 0, 1, 0, 0, 1, 1)";
-                cmd.ExecuteNonQuery();
-            }
+            Db("CREATE TABLE basic_info (id INTEGER, curr_stars INTEGER, total_stars INTEGER, hits INTEGER, curr_matchs INTEGER, " +
+                "total_matchs INTEGER, wins INTEGER, char1_buyed INTEGER, char2_buyed INTEGER, char3_buyed INTEGER, char4_buyed INTEGER, " +
+                "scene1_buyed INTEGER, scene2_buyed INTEGER, scene3_buyed INTEGER, use_joystick INTEGER, use_english INTEGER)");
+            object[] row = { 1, 900, 2500, 40, 7, 30, 12, 1, 0, 0, 0, 1, 0, 0, 1, 1 };
+            Db("INSERT INTO basic_info VALUES (" + string.Join(", ", row.Select((v, i) => "@v" + i)) + ")", row);
 
             Run("load 0");
 
@@ -184,7 +160,7 @@ namespace Tests
         public void OwningEveryStageReportsTheStagesAchievement()
         {
             Run("click Menu OnLogOut");
-            Profile("curr_stars = 1500, total_matchs = 3, scene1_buyed = 1, scene2_buyed = 1, scene3_buyed = 1");
+            Profile("curr_stars, total_matchs, scene1_buyed, scene2_buyed, scene3_buyed", 1500, 3, 1, 1, 1);
             Run("click Menu enablePickSceneMenu", "click Menu leftStage", "click Menu buyStage", "click Menu buyAsset", "click Menu showAchievements");
 
             Assert.True(Printed("YOUR_ACHIEVEMENT_ID_STAGES = 100"));
@@ -224,7 +200,7 @@ namespace Tests
         [InlineData(399, false)]
         public void NoMatchesLeftOffersThemFor400Stars(int stars, bool bought)
         {
-            Profile("curr_stars = " + stars + ", curr_matchs = 0, total_matchs = 30");
+            Profile("curr_stars, curr_matchs, total_matchs", stars, 0, 30);
             Run("click Menu enablePickCharMenu", "click Menu StartMatchPress");
             Assert.True(Menu.needMatchesMenu.enabled);
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
@@ -256,7 +232,7 @@ namespace Tests
         [Fact]
         public void AVideoForMatchesGives15()
         {
-            Profile("curr_stars = 100, curr_matchs = 0, total_matchs = 30");
+            Profile("curr_stars, curr_matchs, total_matchs", 100, 0, 30);
             Run("click Menu enablePickCharMenu", "click Menu StartMatchPress", "click Menu showVideoForMatchs");
 
             Assert.Equal(15L, Column("curr_matchs"));
@@ -373,7 +349,7 @@ namespace Tests
         [Fact]
         public void SpanishIsShownAcrossTheMenusOnTheNextStart()
         {
-            Profile("use_english = 0, total_matchs = 3");
+            Profile("use_english, total_matchs", 0, 3);
             Run("click Menu enablePickSceneMenu", "show");
 
             Assert.Contains("Sstage: Cancha", Console.ToString());
@@ -401,20 +377,14 @@ namespace Tests
                 Run("type promoCodeInputText " + wrong, "click Menu checkPromoCodeClicked");
                 Assert.Contains("Invalid code", Menu.promoCodeResultText.text);
             }
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT code FROM promo_codes WHERE used = 1";
-                Assert.Equal("KGFRIEND", cmd.ExecuteScalar());
-            }
+            Assert.Equal("KGFRIEND", Db("SELECT code FROM promo_codes WHERE used = @v0", 1));
         }
 
         // M13: rating gives 1000 stars once, saves the flag, hides the button and opens the store page.
         [Fact]
         public void RatingGives1000StarsAndOpensTheStorePage()
         {
-            Profile("total_matchs = 20");
+            Profile("total_matchs", 20);
             Assert.Equal(0f, Menu.rateUsBtn.transform.position.y);
             Run("click Menu giveStarsForRatingUs", "click Menu RateUs");
 
@@ -479,7 +449,7 @@ namespace Tests
         public void TheLeaderboardSignsInReportsFiveScoresAndShowsTheBoard()
         {
             Run("click Menu OnLogOut");
-            Profile("total_stars = 2500, total_matchs = 3, easy_runner = 7, mid_runner = 5, hard_runner = 3, expert_runner = 1");
+            Profile("total_stars, total_matchs, easy_runner, mid_runner, hard_runner, expert_runner", 2500, 3, 7, 5, 3, 1);
             Assert.Equal("7", Menu.easyCountRecordText.text);
             Run("click Menu OnShowLeaderBoard");
 

@@ -4,7 +4,6 @@
 // flying ball's contact with a character.
 using System;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -30,25 +29,12 @@ namespace Tests
         /// <summary>Every character bought; the player's chosen in the menu, the menu's clicks, and the match past its countdown.</summary>
         void Go(Character type, params string[] menu)
         {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = "UPDATE basic_info SET char1_buyed = 1, char2_buyed = 1, char3_buyed = 1, char4_buyed = 1, " +
-                    "char5_buyed = 1, char6_buyed = 1, char7_buyed = 1, char8_buyed = 1";
-                cmd.ExecuteNonQuery();
-            }
+            SetProfile("char1_buyed, char2_buyed, char3_buyed, char4_buyed, char5_buyed, char6_buyed, char7_buyed, char8_buyed", 1, 1, 1, 1, 1, 1, 1, 1);
             Run("load 0");
             Fresh();
             Run("click Menu enableMainMenu", "click Menu enablePickCharMenu");
             Run(Enumerable.Repeat("rightCharacter", (int)type).Concat(menu).Select(click => "click Menu " + click).ToArray());
             Run("click Menu StartMatchPress", "click \"Main Camera\" skip", "wait 3.1");
-        }
-
-        static string Name(GameObject go)
-        {
-            int n = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == go.name).ToList().IndexOf(go) + 1;
-            return "\"" + go.name + (n > 1 ? "#" + n : "") + "\"";
         }
 
         static string Wait(float seconds) { return FormattableString.Invariant($"wait {seconds}"); }
@@ -73,14 +59,6 @@ namespace Tests
 
         /// <summary>The player walks into a power of the type.</summary>
         void PlayerGets(PowerType type) { Run("contact Player " + Name(Power(type))); }
-
-        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
-        void PlayerTakes(GameObject ball)
-        {
-            ball.transform.position = Arena.player.position + new Vector3(0.2f, 0.1f, 0.3f);
-            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
-        }
 
         /// <summary>A forward swipe, the throw clip's events, and the ball reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)

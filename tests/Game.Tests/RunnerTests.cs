@@ -1,9 +1,7 @@
 // Runner jobs (scene 7, infiniteModeCamera, WorldCreator and the runner pieces), run from the
 // menu's runner mode through the example's runner scene.
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityStandardAssets.Characters.ThirdPerson;
 using Xunit;
@@ -38,17 +36,6 @@ namespace Tests
             Run("joystick 0 1");
             for (int i = 0; i < 100 && !condition(); i++) Run("wait 0.2");
             Assert.True(condition());
-        }
-
-        object Column(string column)
-        {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT " + column + " FROM basic_info WHERE id = 1";
-                return cmd.ExecuteScalar();
-            }
         }
 
         [Fact]
