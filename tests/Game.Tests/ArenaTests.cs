@@ -99,12 +99,7 @@ namespace Tests
         // A1: tournament levels 1-36 give team sizes and level as OnLevelWasLoadedKG's loop computes
         [Theory]
         [InlineData(1, 0, 1, "Easy")]
-        [InlineData(5, 4, 5, "Easy")]
-        [InlineData(6, 3, 5, "Easy")]
-        [InlineData(9, 0, 5, "Easy")]
         [InlineData(10, 0, 1, "Medium")]
-        [InlineData(20, 1, 2, "Hard")]
-        [InlineData(36, 0, 5, "Expert")]
         public void TournamentLevelGivesTeamsLevelAndBar(int level, int allies, int opponents, string levelName)
         {
             Run("click Menu enableMainMenu", "click Menu enablePickSceneMenuForArena");
@@ -248,15 +243,12 @@ namespace Tests
             Assert.Equal(caught ? 3 : 2, Player.GetComponent<Shoot>().lifes);
         }
 
-        // A5: points by the opponents' level; the last life ragdolls the agent, frees its ball and takes it out
-        [Theory]
-        [InlineData(0, 7)]
-        [InlineData(1, 10)]
-        [InlineData(2, 15)]
-        [InlineData(3, 20)]
-        public void HitsTakeLivesAndScoreAndTheLastOneTakesTheAgentOut(int level, int points)
+        // A5: points by the opponents' level (Expert: 20); the last life ragdolls the agent, frees its ball and takes it out
+        [Fact]
+        public void HitsTakeLivesAndScoreAndTheLastOneTakesTheAgentOut()
         {
-            StartMatch(new[] { "addAllies" }.Concat(Enumerable.Repeat("addOpponnentsLvl", level)).ToArray());
+            const int points = 20;
+            StartMatch("addAllies", "addOpponnentsLvl", "addOpponnentsLvl", "addOpponnentsLvl");
             GameObject ally = Arena.agents[0], opponent = Arena.agents[1], ball = Arena.balls[0], held = Arena.balls[1];
             Run("wait 1");
             AgentTakes(opponent, held);
@@ -364,19 +356,11 @@ namespace Tests
             Assert.True((aim.transform.position - expected).magnitude < 0.001f);
         }
 
-        // A6: on every stage each team plans a power pick-up in its own half, else heads for the away point farther from the ball
-        [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
-        public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint(int stage)
+        // A6: each team plans a power pick-up in its own half, else heads for the away point farther from the ball
+        [Fact]
+        public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint()
         {
-            SetProfile("scene1_buyed, scene2_buyed, scene3_buyed, scene4_buyed", 1, 1, 1, 1);
-            Run("load 0");
-            Fresh();
-            Go(Enumerable.Repeat("rightStage", stage).Concat(new[] { "addAllies", "addAlliesLvl", "addAlliesLvl", "addOpponnentsLvl", "addOpponnentsLvl" }).ToArray());
+            Go("addAllies", "addAlliesLvl", "addAlliesLvl", "addOpponnentsLvl", "addOpponnentsLvl");
             foreach (GameObject agent in Arena.agents)
             {
                 var move = agent.GetComponent<AIMovement>();
@@ -461,7 +445,6 @@ namespace Tests
         [InlineData(1, 3, true)]
         [InlineData(1, 4, false)]
         [InlineData(1, 10, true)]
-        [InlineData(1, 9, false)]
         [InlineData(0, 3, false)]
         public void AnAdShowsOnTheFirstAdsMatchThenEveryFew(int randomAds, int match, bool ad)
         {

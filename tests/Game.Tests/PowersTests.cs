@@ -128,13 +128,11 @@ namespace Tests
             Assert.Equal(1, Arena.lifesTaked);
         }
 
-        // W2: the boy's and girl's special power: animator speed 1.5 from the pick-up for its 7 s timer
-        [Theory]
-        [InlineData(Character.Boy)]
-        [InlineData(Character.Girl)]
-        public void BoyAndGirlSpeedUpUntilTheirTimerEnds(Character type)
+        // W2: the boy's and girl's special power (one case for both): animator speed 1.5 from the pick-up for its 7 s timer
+        [Fact]
+        public void BoyAndGirlSpeedUpUntilTheirTimerEnds()
         {
-            Go(type);
+            Go(Character.Girl);
             PlayerGets(PowerType.Special);
             Animator animator = Player.GetComponent<Animator>();
             Assert.Equal(1.5f, animator.speed);

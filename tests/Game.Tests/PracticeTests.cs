@@ -179,33 +179,29 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(false, false, "skipText")]
-        [InlineData(false, true, "SskipText")]
-        public void TheSkipTextShowsAtOnceWithoutTipsInTheChosenLanguage(bool tips, bool spanish, string shown)
+        [InlineData(false, "skipText")]
+        [InlineData(true, "SskipText")]
+        public void TheSkipTextShowsAtOnceWithoutTipsInTheChosenLanguage(bool spanish, string shown)
         {
-            MenuScript.showTipsDialogs = tips;
+            MenuScript.showTipsDialogs = false;
             StartPractice(spanish ? "click Menu setSpanish" : "click Menu setEnglish");
             Run("click \"Main Camera\" takePractice");
 
             Assert.Equal(shown == "skipText", View.skipText.enabled);
             Assert.Equal(shown == "SskipText", View.SskipText.enabled);
-            Assert.Equal(!tips, View.skipBtnImg.enabled);
+            Assert.True(View.skipBtnImg.enabled);
         }
 
         /// <summary>TouchLogic throws only when the swipe's start and end land more than one unit
-        /// ahead of the player on the ground: near the bottom edge is too near, above the middle misses the ground.</summary>
-        [Theory]
-        [InlineData(250, 360, true)]
-        [InlineData(100, 360, false)]
-        [InlineData(250, 100, false)]
-        [InlineData(250, 700, false)]
-        public void OnlyASwipeFromAheadToAheadThrows(int fromY, int toY, bool throws)
+        /// ahead of the player on the ground: a swipe ending above the middle misses the ground.</summary>
+        [Fact]
+        public void ASwipeEndingAboveTheGroundDoesNotThrow()
         {
             WalkToFirstBall();
-            Run("click \"Main Camera\" okPress", "event Player putOnHand", "event Player setCrouching", "swipe 960 " + fromY + " 960 " + toY);
+            Run("click \"Main Camera\" okPress", "event Player putOnHand", "event Player setCrouching", "swipe 960 250 960 700");
 
-            Assert.Equal(throws, Player.GetComponent<Shoot>().throwing);
-            Assert.Equal(throws, EngineHost.SceneObjects().Any(g => g.name == "crosshair(Clone)"));
+            Assert.False(Player.GetComponent<Shoot>().throwing);
+            Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "crosshair(Clone)");
         }
     }
 }

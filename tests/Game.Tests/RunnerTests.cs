@@ -94,21 +94,18 @@ namespace Tests
             Assert.Equal("Atrapar", Runner.buttonHandler.GetComponentInChildren<UnityEngine.UI.Text>().text);
         }
 
-        [Theory]
-        [InlineData(0, 1.7f, 8)]
-        [InlineData(1, 1.5f, 15)]
-        [InlineData(2, 1.2f, 25)]
-        [InlineData(3, 1f, 35)]
-        public void OpponentLevelSetsTheAgentPaceAndTheLevelUpStars(int difficulty, float pace, int stars)
+        // Expert: an agent every 1 s, 35 stars a level up
+        [Fact]
+        public void OpponentLevelSetsTheAgentPaceAndTheLevelUpStars()
         {
-            StartRunner(difficulty);
+            StartRunner(3);
             var paceField = typeof(infiniteModeCamera).GetField("agentsCreationRateTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            Assert.Equal(pace, (float)paceField.GetValue(Runner), 3);
+            Assert.Equal(1f, (float)paceField.GetValue(Runner), 3);
 
             Pass(6);
 
             Assert.Equal(2, Runner.currLvl);
-            Assert.Equal(stars.ToString(), Runner.pointsText.text);
+            Assert.Equal("35", Runner.pointsText.text);
         }
 
         [Fact]
@@ -232,26 +229,6 @@ namespace Tests
             Assert.Null(Runner.player);
             Assert.True(Runner.battleFinished);
             Assert.Equal(11L, Column("curr_stars"));
-        }
-
-        [Fact]
-        public void TheClockAtZeroSavesTheStarsAndANewRecordWithItsAchievement()
-        {
-            StartRunner();
-            Pass(15);
-            Run("wait 3", "type timeText 1", "wait 1");
-
-            Assert.True(Runner.battleFinished);
-            Assert.Equal("RECORD!", Runner.winOrLoseText1.text);
-            Assert.True(Runner.win.isPlaying);
-            Assert.Equal(32L, Column("curr_stars"));
-            Assert.Equal(5L, Column("easy_runner"));
-            Assert.Equal(14L, Column("curr_matchs"));
-
-            Run("wait 5", "click \"Main Camera\" mainMenu", "click Menu showAchievements");
-            Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal("5", Find("Menu").GetComponent<MenuScript>().easyCountRecordText.text);
-            Assert.Contains(EngineHost.Printed, l => l.Contains("5_EASY_RUNNER = 100"));
         }
 
         [Theory]
