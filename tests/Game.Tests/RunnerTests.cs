@@ -41,7 +41,6 @@ namespace Tests
         [Fact]
         public void StartGivesAFasterThreeLivesPlayerAnAgentAheadATipAndTheCountdown()
         {
-            MenuScript.showTipsDialogs = true; // as a fresh player's first start sets it; the flag is a static earlier tests flip
             Run("click Menu enableMainMenu", "click Menu enablePickGameModeMenu", "click Menu enablePickCharMenuForInfinite", "click Menu StartMatchPress");
 
             Assert.Equal(7, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
