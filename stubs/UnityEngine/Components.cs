@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        const float fieldOfView = 60f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -161,9 +161,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSize = 1f, startSpeed = 5f, startLifetime = 5f;
-        /// <summary>Stand-in's own: whether it is playing, and particles emitted since the last Clear.</summary>
+        /// <summary>Stand-in's own: whether it is playing.</summary>
         public bool playing;
-        public int emitted;
         bool emissionEnabled = true;
 
         public struct EmissionModule
@@ -176,8 +175,8 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool enableEmission { get { return emissionEnabled; } set { emissionEnabled = value; } }
         public void Play() { playing = true; }
-        public void Clear() { emitted = 0; }
-        public void Emit(int count) { emitted += count; }
+        public void Clear() { }
+        public void Emit(int count) { }
     }
 
     public class AudioSource : Behaviour

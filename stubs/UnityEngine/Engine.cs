@@ -46,7 +46,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -56,7 +56,7 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>The folder that holds StreamingAssets (in a build, the APK's content).</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string dataPath { get; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
         /// <summary>Where the game keeps its files; set by the host.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "persistent");
         public static bool isEditor { get { return false; } }
@@ -67,8 +67,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     public static class Debug
@@ -145,7 +145,7 @@ namespace UnityEngine
         }
 
         /// <summary>Builds objects as a scene would: Awake and OnEnable come once the build is done.</summary>
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             deferring++;
             try { build(); }
@@ -201,7 +201,6 @@ namespace UnityEngine
             Send("LateUpdate");
             RunCoroutines(true);
             RunDestroys();
-            Input.EndFrame();
         }
 
         /// <summary>Reports a collision the host saw: both objects' scripts get OnCollisionEnter.</summary>
@@ -321,7 +320,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script's method by name, as Unity's messages do; exceptions are logged.</summary>
-        public static object Call(MonoBehaviour mb, string name, object arg = null)
+        internal static object Call(MonoBehaviour mb, string name, object arg = null)
         {
             MethodInfo m = Find(mb.GetType(), name, arg);
             if (m == null) return null;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input and Standard Assets' CrossPlatformInputManager: touches, device tilt,
-// keys, virtual axes and buttons, all fed by the host through EngineHost.
+// keys and virtual axes, all fed by the host through EngineHost; no virtual button is pressed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,18 +20,16 @@ namespace UnityEngine
         internal static Touch[] touchList = new Touch[0];
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static readonly HashSet<string> buttonsDown = new HashSet<string>();
 
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static Vector3 acceleration { get; internal set; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 
-        internal static void EndFrame() { buttonsDown.Clear(); }
         internal static void Reset()
         {
             touchList = new Touch[0];
-            keys.Clear(); axes.Clear(); buttonsDown.Clear();
+            keys.Clear(); axes.Clear();
             acceleration = Vector3.zero;
         }
     }
@@ -45,8 +43,6 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) { if (down) Input.keys.Add(key); else Input.keys.Remove(key); }
         /// <summary>A virtual axis such as the on-screen joystick's "Horizontal" and "Vertical".</summary>
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-        /// <summary>A virtual button pressed for the next frame.</summary>
-        public static void PressButton(string name) { Input.buttonsDown.Add(name); }
     }
 }
 
@@ -55,6 +51,6 @@ namespace UnityStandardAssets.CrossPlatformInput
     public static class CrossPlatformInputManager
     {
         public static float GetAxis(string name) { return UnityEngine.Input.axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static bool GetButtonDown(string name) { return UnityEngine.Input.buttonsDown.Contains(name); }
+        public static bool GetButtonDown(string name) { return false; }
     }
 }
