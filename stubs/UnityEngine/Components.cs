@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
+        const float fieldOfView = 60f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -147,7 +147,7 @@ namespace UnityEngine
             set { shared = new[] { value }; instanced = false; }
         }
 
-        /// <summary>Like Unity, the first use gives this renderer its own copies of its materials.</summary>
+        /// <summary>Like Unity, the first read after materials are assigned gives this renderer its own copies.</summary>
         public Material[] materials
         {
             get
@@ -155,7 +155,7 @@ namespace UnityEngine
                 if (!instanced) { shared = shared.Select(m => m == null ? null : new Material(m)).ToArray(); instanced = true; }
                 return shared;
             }
-            set { shared = value.ToArray(); instanced = true; }
+            set { shared = value.ToArray(); instanced = false; }
         }
         public Material material
         {
@@ -211,9 +211,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSize = 1f, startSpeed = 5f, startLifetime = 5f;
-        /// <summary>Stand-in's own: whether it is playing, and particles emitted since the last Clear.</summary>
+        /// <summary>Stand-in's own: whether it is playing.</summary>
         public bool playing;
-        public int emitted;
         bool emissionEnabled = true;
 
         public struct EmissionModule
@@ -226,8 +225,8 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public bool enableEmission { get { return emissionEnabled; } set { emissionEnabled = value; } }
         public void Play() { playing = true; }
-        public void Clear() { emitted = 0; }
-        public void Emit(int count) { emitted += count; }
+        public void Clear() { }
+        public void Emit(int count) { }
     }
 
     public class AudioSource : Behaviour

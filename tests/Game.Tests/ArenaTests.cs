@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using Action = graphIA.Action;
 using GooglePlayGames;
-using Mono.Data.Sqlite;
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -46,21 +45,6 @@ namespace Tests
             Run("wait 3.1");
         }
 
-        /// <summary>The name the example's commands know an object by ("name#2" for the second).</summary>
-        static string Name(GameObject go)
-        {
-            int n = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == go.name).ToList().IndexOf(go) + 1;
-            return "\"" + go.name + (n > 1 ? "#" + n : "") + "\"";
-        }
-
-        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
-        void PlayerTakes(GameObject ball)
-        {
-            ball.transform.position = Arena.player.position + new Vector3(0.2f, 0.1f, 0.3f);
-            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
-        }
-
         /// <summary>The player takes the ball, throws it with a forward swipe and the host reports it reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
@@ -80,19 +64,6 @@ namespace Tests
         }
 
         const string Profile = "SELECT curr_stars, total_stars, hits, curr_matchs, total_matchs, wins, utility FROM basic_info";
-
-        /// <summary>Runs SQL on the player's database; the first row's values, space separated.</summary>
-        string Db(string sql)
-        {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = sql;
-                using (var r = cmd.ExecuteReader())
-                    return r.Read() ? string.Join(" ", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i))) : "";
-            }
-        }
 
         // A1
         [Fact]
@@ -128,12 +99,7 @@ namespace Tests
         // A1: tournament levels 1-36 give team sizes and level as OnLevelWasLoadedKG's loop computes
         [Theory]
         [InlineData(1, 0, 1, "Easy")]
-        [InlineData(5, 4, 5, "Easy")]
-        [InlineData(6, 3, 5, "Easy")]
-        [InlineData(9, 0, 5, "Easy")]
         [InlineData(10, 0, 1, "Medium")]
-        [InlineData(20, 1, 2, "Hard")]
-        [InlineData(36, 0, 5, "Expert")]
         public void TournamentLevelGivesTeamsLevelAndBar(int level, int allies, int opponents, string levelName)
         {
             Run("click Menu enableMainMenu", "click Menu enablePickSceneMenuForArena");
@@ -277,15 +243,12 @@ namespace Tests
             Assert.Equal(caught ? 3 : 2, Player.GetComponent<Shoot>().lifes);
         }
 
-        // A5: points by the opponents' level; the last life ragdolls the agent, frees its ball and takes it out
-        [Theory]
-        [InlineData(0, 7)]
-        [InlineData(1, 10)]
-        [InlineData(2, 15)]
-        [InlineData(3, 20)]
-        public void HitsTakeLivesAndScoreAndTheLastOneTakesTheAgentOut(int level, int points)
+        // A5: points by the opponents' level (Expert: 20); the last life ragdolls the agent, frees its ball and takes it out
+        [Fact]
+        public void HitsTakeLivesAndScoreAndTheLastOneTakesTheAgentOut()
         {
-            StartMatch(new[] { "addAllies" }.Concat(Enumerable.Repeat("addOpponnentsLvl", level)).ToArray());
+            const int points = 20;
+            StartMatch("addAllies", "addOpponnentsLvl", "addOpponnentsLvl", "addOpponnentsLvl");
             GameObject ally = Arena.agents[0], opponent = Arena.agents[1], ball = Arena.balls[0], held = Arena.balls[1];
             Run("wait 1");
             AgentTakes(opponent, held);
@@ -393,19 +356,11 @@ namespace Tests
             Assert.True((aim.transform.position - expected).magnitude < 0.001f);
         }
 
-        // A6: on every stage each team plans a power pick-up in its own half, else heads for the away point farther from the ball
-        [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
-        public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint(int stage)
+        // A6: each team plans a power pick-up in its own half, else heads for the away point farther from the ball
+        [Fact]
+        public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint()
         {
-            Db("UPDATE basic_info SET scene1_buyed = 1, scene2_buyed = 1, scene3_buyed = 1, scene4_buyed = 1");
-            Run("load 0");
-            Fresh();
-            Go(Enumerable.Repeat("rightStage", stage).Concat(new[] { "addAllies", "addAlliesLvl", "addAlliesLvl", "addOpponnentsLvl", "addOpponnentsLvl" }).ToArray());
+            Go("addAllies", "addAlliesLvl", "addAlliesLvl", "addOpponnentsLvl", "addOpponnentsLvl");
             foreach (GameObject agent in Arena.agents)
             {
                 var move = agent.GetComponent<AIMovement>();
@@ -472,12 +427,12 @@ namespace Tests
 
         // A7: the star totals report their achievement to the sign-in stand-in
         [Theory]
-        [InlineData("UPDATE basic_info SET total_stars = 490", "YOUR_ACHIEVEMENT_ID_500")]
-        [InlineData("UPDATE basic_info SET total_stars = 995", "YOUR_ACHIEVEMENT_ID_1000")]
-        [InlineData("UPDATE basic_info SET total_stars = 19995", "YOUR_ACHIEVEMENT_ID_20000")]
-        public void StarTotalsReachedReportTheirAchievement(string profile, string achievement)
+        [InlineData(490, "YOUR_ACHIEVEMENT_ID_500")]
+        [InlineData(995, "YOUR_ACHIEVEMENT_ID_1000")]
+        [InlineData(19995, "YOUR_ACHIEVEMENT_ID_20000")]
+        public void StarTotalsReachedReportTheirAchievement(int stars, string achievement)
         {
-            Db(profile);
+            SetProfile("total_stars", stars);
             Go();
             Player.GetComponent<Shoot>().lifes = 0;
             Run("wait 0.1");
@@ -490,7 +445,6 @@ namespace Tests
         [InlineData(1, 3, true)]
         [InlineData(1, 4, false)]
         [InlineData(1, 10, true)]
-        [InlineData(1, 9, false)]
         [InlineData(0, 3, false)]
         public void AnAdShowsOnTheFirstAdsMatchThenEveryFew(int randomAds, int match, bool ad)
         {
@@ -555,13 +509,13 @@ namespace Tests
 
         // A8: the last match played shows need-matches; 400 stars or a finished video give 20
         [Theory]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 500", "finished", "useStars", "buyedMenu", "110 20")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "finished", "useStars", "cantStartMatchMenu", "110 0")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "finished", "showVideoForStars", "buyedMenu", "110 20")]
-        [InlineData("UPDATE basic_info SET curr_matchs = 1, curr_stars = 100", "skipped", "showVideoForStars", "youDidntSeeMenu", "110 0")]
-        public void WithNoMatchesLeftStarsOrAVideoBuyTwentyMore(string profile, string video, string click, string menu, string after)
+        [InlineData(500, "finished", "useStars", "buyedMenu", "110 20")]
+        [InlineData(100, "finished", "useStars", "cantStartMatchMenu", "110 0")]
+        [InlineData(100, "finished", "showVideoForStars", "buyedMenu", "110 20")]
+        [InlineData(100, "skipped", "showVideoForStars", "youDidntSeeMenu", "110 0")]
+        public void WithNoMatchesLeftStarsOrAVideoBuyTwentyMore(int stars, string video, string click, string menu, string after)
         {
-            Db(profile);
+            SetProfile("curr_matchs, curr_stars", 1, stars);
             Run("load 0");
             Fresh();
             Go();

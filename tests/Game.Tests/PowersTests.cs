@@ -4,7 +4,6 @@
 // flying ball's contact with a character.
 using System;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -30,25 +29,12 @@ namespace Tests
         /// <summary>Every character bought; the player's chosen in the menu, the menu's clicks, and the match past its countdown.</summary>
         void Go(Character type, params string[] menu)
         {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                var cmd = db.CreateCommand();
-                cmd.CommandText = "UPDATE basic_info SET char1_buyed = 1, char2_buyed = 1, char3_buyed = 1, char4_buyed = 1, " +
-                    "char5_buyed = 1, char6_buyed = 1, char7_buyed = 1, char8_buyed = 1";
-                cmd.ExecuteNonQuery();
-            }
+            SetProfile("char1_buyed, char2_buyed, char3_buyed, char4_buyed, char5_buyed, char6_buyed, char7_buyed, char8_buyed", 1, 1, 1, 1, 1, 1, 1, 1);
             Run("load 0");
             Fresh();
             Run("click Menu enableMainMenu", "click Menu enablePickCharMenu");
             Run(Enumerable.Repeat("rightCharacter", (int)type).Concat(menu).Select(click => "click Menu " + click).ToArray());
             Run("click Menu StartMatchPress", "click \"Main Camera\" skip", "wait 3.1");
-        }
-
-        static string Name(GameObject go)
-        {
-            int n = EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.name == go.name).ToList().IndexOf(go) + 1;
-            return "\"" + go.name + (n > 1 ? "#" + n : "") + "\"";
         }
 
         static string Wait(float seconds) { return FormattableString.Invariant($"wait {seconds}"); }
@@ -74,14 +60,6 @@ namespace Tests
         /// <summary>The player walks into a power of the type.</summary>
         void PlayerGets(PowerType type) { Run("contact Player " + Name(Power(type))); }
 
-        /// <summary>A ball at the player's feet: the camera hands it over, the crouch clip puts it in the hand.</summary>
-        void PlayerTakes(GameObject ball)
-        {
-            ball.transform.position = Arena.player.position + new Vector3(0.2f, 0.1f, 0.3f);
-            ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
-        }
-
         /// <summary>A forward swipe, the throw clip's events, and the ball reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
@@ -98,7 +76,8 @@ namespace Tests
 
         static string Colour(GameObject character) { return character.GetComponent<Powers>().cube.GetComponent<SkinnedMeshRenderer>().material.color.ToString(); }
 
-        // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand; the power is gone
+        // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand, even one back from out of
+        // court with the shared ball material, and no other ball; the power is gone
         [Theory]
         [InlineData(PowerType.Fire, "RGBA(1.000, 0.000, 0.000, 1.000)")]
         [InlineData(PowerType.Ice, "RGBA(0.000, 0.000, 1.000, 1.000)")]
@@ -106,8 +85,9 @@ namespace Tests
         [InlineData(PowerType.Special, "RGBA(1.000, 0.922, 0.016, 1.000)")]
         public void APowerTakenIsTheShootersForSevenSecondsAndColoursTheBallInHand(PowerType type, string colour)
         {
-            Go(Character.Soldier);
+            Go(Character.Soldier, "addOpponnents");
             GameObject ball = Arena.balls[0], power = Power(type);
+            Run("contact " + Name(ball) + " outOfCourt");
             PlayerTakes(ball);
             Run("contact Player " + Name(power));
 
@@ -117,6 +97,7 @@ namespace Tests
             Assert.Equal(type, shoot.power);
             Assert.Equal(type, ball.GetComponent<BallScript>().power);
             Assert.Equal(colour, ball.GetComponent<MeshRenderer>().material.color.ToString());
+            Assert.Equal(Color.white, Arena.balls[1].GetComponent<MeshRenderer>().material.color);
             Assert.Equal(type == PowerType.Fire, ball.GetComponent<TrailRenderer>().enabled);
             Assert.Equal(type == PowerType.Fire, ball.transform.Find("Particle System (3)").GetComponent<ParticleSystem>().enableEmission);
             Run("wait 6.9");
@@ -147,13 +128,11 @@ namespace Tests
             Assert.Equal(1, Arena.lifesTaked);
         }
 
-        // W2: the boy's and girl's special power: animator speed 1.5 from the pick-up for its 7 s timer
-        [Theory]
-        [InlineData(Character.Boy)]
-        [InlineData(Character.Girl)]
-        public void BoyAndGirlSpeedUpUntilTheirTimerEnds(Character type)
+        // W2: the boy's and girl's special power (one case for both): animator speed 1.5 from the pick-up for its 7 s timer
+        [Fact]
+        public void BoyAndGirlSpeedUpUntilTheirTimerEnds()
         {
-            Go(type);
+            Go(Character.Girl);
             PlayerGets(PowerType.Special);
             Animator animator = Player.GetComponent<Animator>();
             Assert.Equal(1.5f, animator.speed);

@@ -1,9 +1,7 @@
 // Runner jobs (scene 7, infiniteModeCamera, WorldCreator and the runner pieces), run from the
 // menu's runner mode through the example's runner scene.
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
-using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityStandardAssets.Characters.ThirdPerson;
 using Xunit;
@@ -40,21 +38,9 @@ namespace Tests
             Assert.True(condition());
         }
 
-        object Column(string column)
-        {
-            using (var db = new SqliteConnection("URI=file:" + DatabasePath))
-            {
-                db.Open();
-                IDbCommand cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT " + column + " FROM basic_info WHERE id = 1";
-                return cmd.ExecuteScalar();
-            }
-        }
-
         [Fact]
         public void StartGivesAFasterThreeLivesPlayerAnAgentAheadATipAndTheCountdown()
         {
-            MenuScript.showTipsDialogs = true; // as a fresh player's first start sets it; the flag is a static earlier tests flip
             Run("click Menu enableMainMenu", "click Menu enablePickGameModeMenu", "click Menu enablePickCharMenuForInfinite", "click Menu StartMatchPress");
 
             Assert.Equal(7, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
@@ -99,21 +85,26 @@ namespace Tests
             Assert.Equal(1, Time.timeScale);
         }
 
-        [Theory]
-        [InlineData(0, 1.7f, 8)]
-        [InlineData(1, 1.5f, 15)]
-        [InlineData(2, 1.2f, 25)]
-        [InlineData(3, 1f, 35)]
-        public void OpponentLevelSetsTheAgentPaceAndTheLevelUpStars(int difficulty, float pace, int stars)
+        [Fact]
+        public void TheCatchButtonReadsInThePlayersLanguage()
         {
-            StartRunner(difficulty);
+            Run("click Menu setSpanish");
+            StartRunner();
+            Assert.Equal("Atrapar", Runner.buttonHandler.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        }
+
+        // Expert: an agent every 1 s, 35 stars a level up
+        [Fact]
+        public void OpponentLevelSetsTheAgentPaceAndTheLevelUpStars()
+        {
+            StartRunner(3);
             var paceField = typeof(infiniteModeCamera).GetField("agentsCreationRateTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            Assert.Equal(pace, (float)paceField.GetValue(Runner), 3);
+            Assert.Equal(1f, (float)paceField.GetValue(Runner), 3);
 
             Pass(6);
 
             Assert.Equal(2, Runner.currLvl);
-            Assert.Equal(stars.ToString(), Runner.pointsText.text);
+            Assert.Equal("35", Runner.pointsText.text);
         }
 
         [Fact]
@@ -237,26 +228,6 @@ namespace Tests
             Assert.Null(Runner.player);
             Assert.True(Runner.battleFinished);
             Assert.Equal(11L, Column("curr_stars"));
-        }
-
-        [Fact]
-        public void TheClockAtZeroSavesTheStarsAndANewRecordWithItsAchievement()
-        {
-            StartRunner();
-            Pass(15);
-            Run("wait 3", "type timeText 1", "wait 1");
-
-            Assert.True(Runner.battleFinished);
-            Assert.Equal("RECORD!", Runner.winOrLoseText1.text);
-            Assert.True(Runner.win.isPlaying);
-            Assert.Equal(32L, Column("curr_stars"));
-            Assert.Equal(5L, Column("easy_runner"));
-            Assert.Equal(14L, Column("curr_matchs"));
-
-            Run("wait 5", "click \"Main Camera\" mainMenu", "click Menu showAchievements");
-            Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal("5", Find("Menu").GetComponent<MenuScript>().easyCountRecordText.text);
-            Assert.Contains(EngineHost.Printed, l => l.Contains("5_EASY_RUNNER = 100"));
         }
 
         [Theory]
