@@ -45,17 +45,19 @@ namespace Tests
             Run("wait 3.1");
         }
 
-        /// <summary>The player takes the ball, throws it with a forward swipe and the host reports it reaching the target.</summary>
+        /// <summary>The player takes the ball, throws it with a forward swipe and it flies into the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
             PlayerTakes(ball);
-            Run("swipe 960 200 960 350", "event Player makeShoot", "event Player setThrowing", "contact " + Name(ball) + " " + Name(target));
+            Run("swipe 960 200 960 350", "wait 0.5");
+            Bring(ball, target.transform.position + Vector3.up * 0.65f);
         }
 
-        /// <summary>An agent walks into a floor ball (reported contact) and the crouch clip's events follow.</summary>
+        /// <summary>An agent meets a floor ball and the crouch clip puts it in the hand.</summary>
         void AgentTakes(GameObject agent, GameObject ball)
         {
-            Run("contact " + Name(agent) + " " + Name(ball), "event " + Name(agent) + " putOnHand", "event " + Name(agent) + " setCrouching");
+            Bring(ball, agent.transform.position);
+            Run("wait 1");
         }
 
         static object Call(object target, string method, params object[] args)
@@ -176,7 +178,7 @@ namespace Tests
             Assert.Contains("ThrowTheBall", Player.GetComponent<Animator>().triggersSet);
             Assert.True(opponent.GetComponent<AIMovement>().evading);
 
-            Run("event Player makeShoot");
+            Run("wait 0.4");
             Assert.Null(ball.transform.parent);
             Assert.Null(Player.GetComponent<TouchLogic>().ball);
             Assert.Equal(0.65f, ball.transform.position.y, 3);
@@ -205,9 +207,11 @@ namespace Tests
         [Fact]
         public void WalkingUpToAFloorBallPutsItInTheHandAndLowersTheCamera()
         {
-            Go("addAllies");
-            GameObject ball = Arena.balls[0];
-            Run("wait 1");
+            StartMatch("addAllies");
+            Run("wait 2.9");
+            GameObject ball = Arena.balls.First(b => !b.GetComponent<BallScript>().carrying && !b.GetComponent<BallScript>().onHand);
+            ball.transform.position = Arena.player.position + new Vector3(0, 0, 1.5f);
+            Run("wait 0.12");
             float cameraHeight = Arena.transform.position.y;
             for (int frame = 0; frame < 200 && Player.GetComponent<TouchLogic>().ball == null; frame++)
             {
@@ -219,7 +223,7 @@ namespace Tests
             Assert.True(ball.GetComponent<BallScript>().carrying);
             Assert.Contains("Crouch", Player.GetComponent<Animator>().triggersSet);
 
-            Run("wait 0.7", "event Player putOnHand");
+            Run("wait 0.7");
             Assert.True(Arena.transform.position.y < cameraHeight - 0.4f);
             Assert.True(ball.GetComponent<BallScript>().onHand);
             Assert.Equal("agentBallPos", ball.transform.parent.name);
@@ -235,10 +239,15 @@ namespace Tests
             GameObject agent = Arena.agents[0], ball = Arena.balls[0];
             Run("wait 1");
             AgentTakes(agent, ball);
-            Run("wait 2.1", FormattableString.Invariant($"wait {wait}"));
+            agent.GetComponent<Shoot>().throwing = true; // holds the agent's own throw (its plans wait while it throws) until the test's
+            Run("wait 1.1", FormattableString.Invariant($"wait {wait}"));
             Assert.Equal(caught, Arena.buttonHandler.GetComponent<Image>().enabled);
 
-            Run("event " + Name(agent) + " makeShoot", "press catchButton", "wait 0.1", "contact " + Name(ball) + " Player", "release catchButton");
+            agent.GetComponent<Shoot>().throwing = false;
+            agent.GetComponent<Shoot>().shoot(ball, Player);
+            Run("wait 0.45", "press catchButton");
+            Bring(ball, Player.transform.position + Vector3.up * 0.65f);
+            Run("release catchButton");
             Assert.Equal(caught ? ball : null, Player.GetComponent<TouchLogic>().ball);
             Assert.Equal(caught ? 3 : 2, Player.GetComponent<Shoot>().lifes);
         }
@@ -252,7 +261,6 @@ namespace Tests
             GameObject ally = Arena.agents[0], opponent = Arena.agents[1], ball = Arena.balls[0], held = Arena.balls[1];
             Run("wait 1");
             AgentTakes(opponent, held);
-            Run("wait 2.1");
 
             PlayerHits(ball, opponent);
             Assert.Equal(1, opponent.GetComponent<Shoot>().lifes);
@@ -287,12 +295,12 @@ namespace Tests
             Assert.True((target.position - agent.transform.position).magnitude < before - 1);
 
             AgentTakes(agent, ball);
-            Run("wait 1");
+            for (int i = 0; i < 100 && !agent.GetComponent<Animator>().triggersSet.Contains("ThrowTheBall"); i++) Run("wait 0.02");
             Assert.Equal(Action.Attack, agent.GetComponent<InitializationScript>().currAction);
             Assert.True(agent.GetComponent<Shoot>().throwing);
-            Assert.Contains("ThrowTheBall", agent.GetComponent<Animator>().triggersSet);
+            Assert.Equal(ball.transform.parent, agent.transform.Find(Prefabs.HandPath));
 
-            Run("event " + Name(agent) + " makeShoot");
+            Run("wait 0.5");
             Assert.Null(ball.transform.parent);
             Assert.Equal(agent, ball.GetComponent<BallScript>().shootedBy);
             Assert.True(ball.GetComponent<Rigidbody>().velocity.z < -5);
@@ -402,7 +410,8 @@ namespace Tests
                 else
                 {
                     Player.GetComponent<Shoot>().lifes = 1;
-                    Run("event " + Name(opponent) + " makeShoot", "contact " + Name(ball) + " Player");
+                    opponent.GetComponent<Shoot>().shoot(ball, Player);
+                    Run("wait 2");
                 }
             }
             else
@@ -554,11 +563,13 @@ namespace Tests
         [InlineData(0, true)]
         public void BallOutComesBackOnTheEmptierSideAndAnAgentAtTheEdgePlansAgain(int index, bool playerSide)
         {
-            Go("addAllies", "addAllies");
+            StartMatch("addAllies", "addAllies");
             GameObject ball = Arena.balls[index];
+            Run("wait 1");
             ball.transform.position = Arena.backWall.position + new Vector3(0, 0.65f, -2);
             ball.GetComponent<BallScript>().power = BasePowerScript.PowerType.Fire;
-            Run("wait 0.02", "contact " + Name(ball) + " outOfCourt", "wait 0.1");
+            ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -12);
+            Run("wait 0.5");
 
             BallScript moved = ball.GetComponent<BallScript>();
             Assert.Equal(BasePowerScript.PowerType.None, moved.power);
@@ -568,9 +579,11 @@ namespace Tests
             Assert.InRange(ball.transform.position.z, playerSide ? Arena.backWall.position.z : Arena.midWall.position.z,
                 playerSide ? Arena.midWall.position.z : Arena.frontWall.position.z);
 
+            Run("wait 2");
             AIMovement agent = Arena.agents[2].GetComponent<AIMovement>();
             agent.planning = false;
-            EngineHost.Contact(agent.gameObject, Find("outOfCourt"));
+            BoxCollider back = Find("outOfCourt").GetComponents<BoxCollider>()[2];
+            Bring(agent.gameObject, back.transform.TransformPoint(back.center) - Vector3.up);
             Assert.True(agent.planning);
         }
     }

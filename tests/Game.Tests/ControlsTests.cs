@@ -67,7 +67,7 @@ namespace Tests
             Vector3 at = Player.transform.position;
             Run("joystick 0 1", "wait 0.5");
             Assert.Equal(at, Player.transform.position);
-            Run("event Player makeShoot", "event Player setThrowing", "wait 0.5");
+            Run("wait 0.85");
             Assert.True(Player.transform.position.z > at.z + 4);
         }
 
@@ -81,7 +81,8 @@ namespace Tests
         {
             if (tilt) Run("click Menu setAccelerometerMoveType");
             Go();
-            Run(input, "event Player setThrowing");
+            PlayerTakes(Arena.balls[0]);
+            Run("swipe 960 200 960 350", input, "wait 0.85");
             RigidbodyConstraints free = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
             Assert.Equal(frozen ? free | RigidbodyConstraints.FreezeRotationY : free, Body("Player").constraints);
         }
@@ -336,7 +337,8 @@ namespace Tests
             Go();
             GameObject ball = Arena.balls[0], agent = Arena.agents[0];
             PlayerTakes(ball);
-            Run("swipe 960 200 960 350", "event Player makeShoot", "event Player setThrowing", "contact " + ball.name + " " + agent.name);
+            Run("swipe 960 200 960 350", "wait 0.5");
+            Bring(ball, agent.transform.position + Vector3.up * 0.65f);
             GameObject popup = Find("scoreText(Clone)");
             float y = popup.transform.position.y;
             Run("wait 0.5");

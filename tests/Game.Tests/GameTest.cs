@@ -93,7 +93,14 @@ namespace Tests
         {
             ball.transform.position = Find("Player").transform.position + new Vector3(0.2f, 0.1f, 0.3f);
             ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Run("wait 1.1", "event Player putOnHand", "event Player setCrouching");
+            Run("wait 1.1");
+        }
+
+        /// <summary>Puts the object at a place, as a walk or a flight would bring it; the engine finds its contacts in the next frame.</summary>
+        protected void Bring(GameObject mover, Vector3 to)
+        {
+            mover.transform.position = to;
+            Run("wait 0.02");
         }
 
         protected static T Camera<T>() where T : Component { return UnityEngine.Camera.main.GetComponent<T>(); }

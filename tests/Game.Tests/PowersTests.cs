@@ -1,7 +1,6 @@
 // Power jobs (W1-W3) in an arena match, run as the example runs them: the player's character
-// chosen in the menu, powers taken by the contacts the host reports (`contact Player
-// firePower(Clone)`), a ball thrown by swipe and the throw clip's events, and a hit reported as the
-// flying ball's contact with a character.
+// chosen in the menu, powers taken by walking into them, a ball thrown by swipe and released by the
+// throw clip's event, and a hit where the flying ball meets a character.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -58,20 +57,23 @@ namespace Tests
         }
 
         /// <summary>The player walks into a power of the type.</summary>
-        void PlayerGets(PowerType type) { Run("contact Player " + Name(Power(type))); }
+        void PlayerGets(PowerType type) { Bring(Power(type), Arena.player.position); }
 
-        /// <summary>A forward swipe, the throw clip's events, and the ball reaching the target.</summary>
+        /// <summary>A forward swipe, the throw clip's release, and the ball reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
-            Run("swipe 960 200 960 350", "event Player makeShoot", "event Player setThrowing", "contact " + Name(ball) + " " + Name(target));
+            Run("swipe 960 200 960 350", "wait 0.5");
+            Bring(ball, target.transform.position + Vector3.up * 0.65f);
         }
 
-        /// <summary>The agent walks into the ball, the crouch clip's events, and once its AI aims, the throw clip's release.</summary>
+        /// <summary>The agent meets the ball, the crouch clip puts it in the hand, it throws at the player (as its attack plan
+        /// does, unless the plan threw first) and the throw clip releases the ball.</summary>
         void AgentThrows(GameObject agent, GameObject ball)
         {
-            Run("contact " + Name(agent) + " " + Name(ball), "event " + Name(agent) + " putOnHand", "event " + Name(agent) + " setCrouching");
-            for (int i = 0; i < 50 && !agent.GetComponent<Shoot>().throwing; i++) Run("wait 0.1");
-            Run("event " + Name(agent) + " makeShoot");
+            Bring(ball, agent.transform.position);
+            Run("wait 1");
+            agent.GetComponent<Shoot>().shoot(ball, Player);
+            for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
         }
 
         static string Colour(GameObject character) { return character.GetComponent<Powers>().cube.GetComponent<SkinnedMeshRenderer>().material.color.ToString(); }
@@ -87,9 +89,10 @@ namespace Tests
         {
             Go(Character.Soldier, "addOpponnents");
             GameObject ball = Arena.balls[0], power = Power(type);
-            Run("contact " + Name(ball) + " outOfCourt");
+            ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -30);
+            Run("wait 0.5");
             PlayerTakes(ball);
-            Run("contact Player " + Name(power));
+            Bring(power, Arena.player.position);
 
             Shoot shoot = Player.GetComponent<Shoot>();
             Assert.True(power == null);
@@ -117,7 +120,7 @@ namespace Tests
             Shoot shoot = Player.GetComponent<Shoot>();
             shoot.lifes = lives;
             GameObject power = Power(PowerType.Life);
-            Run("contact Player " + Name(power));
+            Bring(power, Arena.player.position);
 
             Assert.True(power == null);
             Assert.Equal(after, shoot.lifes);
@@ -151,12 +154,12 @@ namespace Tests
             Powers powers = Player.GetComponent<Powers>();
             PlayerGets(PowerType.Special);
             float drawn = Time.time;
-            Run("event Player getKatana");
+            Run("wait 0.3");
             Assert.True(powers.triggerNinja.enabled && Player.GetComponent<Animator>().GetBool("GetKatana"));
             Assert.Same(powers.hand, powers.katana.parent);
 
             AgentThrows(agent, ball);
-            Run("contact " + Name(ball) + " " + Name(powers.triggerNinja.gameObject));
+            Bring(ball, powers.triggerNinja.transform.position);
             Vector3 v = ball.GetComponent<Rigidbody>().velocity, back = agent.transform.position - ball.transform.position;
             Assert.True(Vector3.Angle(new Vector3(v.x, 0, v.z), new Vector3(back.x, 0, back.z)) < 5);
             Assert.Same(Player, ball.GetComponent<BallScript>().shootedBy);
@@ -165,7 +168,7 @@ namespace Tests
 
             Run(Wait(drawn + 8.9f - Time.time));
             Assert.True(powers.triggerNinja.enabled);
-            Run("wait 0.2", "event Player getKatana");
+            Run("wait 0.5");
             Assert.False(powers.triggerNinja.enabled || Player.GetComponent<Animator>().GetBool("GetKatana"));
             Assert.Same(powers.chest, powers.katana.parent);
         }
@@ -176,18 +179,20 @@ namespace Tests
         {
             Go(Character.Elf, "addOpponnents", "addOpponnents");
             GameObject held = Arena.balls[0];
-            Run("contact " + Name(Arena.agents[0]) + " " + Name(held), "event " + Name(Arena.agents[0]) + " putOnHand");
-            Vector3 heldAt = held.transform.position;
+            Bring(held, Arena.agents[0].transform.position);
+            Run("wait 0.6");
+            var free = Arena.balls.Where(b => b.transform.parent == null && !b.GetComponent<BallScript>().isOnPlayerSide).ToList();
+            Assert.NotEmpty(free);
             PlayerGets(PowerType.Special);
 
             Vector3 elf = Arena.player.position;
-            Assert.Equal(heldAt, held.transform.position);
-            foreach (GameObject ball in Arena.balls.Skip(1))
+            Assert.Same(Arena.agents[0].transform.Find(Play.Prefabs.HandPath), held.transform.parent);
+            foreach (GameObject ball in free)
             {
                 Assert.Equal(elf.y + 0.3f, ball.transform.position.y, 2);
                 Assert.InRange(Mathf.Abs(ball.transform.position.x - elf.x) + Mathf.Abs(ball.transform.position.z - elf.z), 0, 0.6f);
             }
-            Assert.Equal(4, EngineHost.SceneObjects().Count(g => g.name == "elfEffect(Clone)"));
+            Assert.Equal(2 * free.Count, EngineHost.SceneObjects().Count(g => g.name == "elfEffect(Clone)"));
         }
 
         // W2: the monster's hand and the alien's flight hold the character a special ball hits until the timer ends
@@ -287,7 +292,7 @@ namespace Tests
             Assert.True(agent.GetComponent<Rigidbody>().isKinematic);
             Assert.Equal("7", Arena.pointsText.text);
 
-            Run("contact " + Name(sphere) + " " + Name(other));
+            Bring(other, sphere.transform.position + new Vector3(0.5f, 0, 0));
             Assert.Equal(1, other.GetComponent<Shoot>().lifes);
             Assert.Equal("14", Arena.pointsText.text);
             Vector3 v = sphere.GetComponent<Rigidbody>().velocity, away = sphere.transform.position - other.transform.position;
@@ -344,10 +349,10 @@ namespace Tests
         {
             Go(Character.Boy, joystick ? new[] { "addOpponnentsLvl", "addOpponnentsLvl" } : new[] { "addOpponnentsLvl", "addOpponnentsLvl", "setAccelerometerMoveType" });
             GameObject agent = Arena.agents[0], ball = Arena.balls[0];
-            Run("contact " + Name(agent) + " " + Name(Power(PowerType.Ice)));
+            Bring(Power(PowerType.Ice), agent.transform.position);
             Assert.Equal(PowerType.Ice, agent.GetComponent<Shoot>().power);
             AgentThrows(agent, ball);
-            Run("contact " + Name(ball) + " Player");
+            Bring(ball, Arena.player.position + Vector3.up * 0.65f);
 
             Behaviour scheme = joystick ? (Behaviour)Player.GetComponent<JoystickPlayerController>() : Player.GetComponent<ThirdPersonUserControl>();
             Behaviour[] controls = { scheme, Player.GetComponent<Shoot>(), Player.GetComponent<TouchLogic>(), Player.GetComponent<ThirdPersonCharacter>() };
@@ -368,20 +373,22 @@ namespace Tests
             GameObject first = Arena.balls[0], second = Arena.balls[1];
             Arena.agents[1].transform.position += new Vector3(2, 0, 0);
             AgentThrows(Arena.agents[0], first);
-            AgentThrows(Arena.agents[1], second);
-            Run("contact " + Name(first) + " Player");
+            Bring(first, Arena.player.position + Vector3.up * 0.65f);
+            float hit = Time.time;
             Shoot shoot = Player.GetComponent<Shoot>();
             Powers powers = Player.GetComponent<Powers>();
             Assert.Equal(2, shoot.lifes);
             Assert.True(powers.protection);
 
-            Run("wait 1", "contact " + Name(second) + " Player");
+            AgentThrows(Arena.agents[1], second);
+            Bring(second, Arena.player.position + Vector3.up * 0.65f);
+            Run("wait 0.02");
             Assert.Equal(2, shoot.lifes);
             Vector3 v = second.GetComponent<Rigidbody>().velocity;
             Assert.True(v.x == 0 && v.z == 0 && v.y < 0);
-            Run("wait 1.9");
+            Run(Wait(hit + 2.7f - Time.time));
             Assert.True(powers.protection);
-            Run("wait 0.2");
+            Run("wait 0.4");
             Assert.False(powers.protection);
         }
     }

@@ -26,16 +26,18 @@ namespace Tests
         void WalkToFirstBall()
         {
             StartPractice();
-            Run("click \"Main Camera\" takePractice", "joystick 0 0.5", "wait 0.4", "trigger Player practiceTrigger",
-                "click \"Main Camera\" okPress", "wait 0.5", "joystick 0 0");
+            Run("click \"Main Camera\" takePractice", "joystick 0 0.5", "wait 0.6", "click \"Main Camera\" okPress", "wait 0.6", "joystick 0 0");
         }
 
-        /// <summary>The pick-up animation's events, a forward swipe (both ends well ahead of the
-        /// player on the ground), the throw animation's events, and the second TouchLogic waits out.</summary>
+        /// <summary>The pick-up clip's end, a forward swipe (both ends well ahead of the player on the
+        /// ground), and the throw clip with the second TouchLogic waits out.</summary>
         void Throw()
         {
-            Run("event Player putOnHand", "event Player setCrouching", "swipe 960 250 960 360", "event Player makeShoot", "event Player setThrowing", "wait 1");
+            Run("wait 1", "swipe 960 250 960 360", "wait 1");
         }
+
+        /// <summary>The thrown ball reaches the practice opponent.</summary>
+        void Hit(string ball) { Bring(Find(ball), Opponent.transform.position + Vector3.up * 0.65f); }
 
         /// <summary>Walks sideways until the player has passed over the next ball, which it picks up.</summary>
         void WalkTo(string horizontal, string seconds)
@@ -83,7 +85,7 @@ namespace Tests
         public void P3_TheTriggerSetsUpTheRoundOnceStopsTimeAndOkResumes()
         {
             StartPractice();
-            Run("click \"Main Camera\" takePractice", "trigger Player practiceTrigger");
+            Run("click \"Main Camera\" takePractice", "joystick 0 0.5", "wait 0.6", "joystick 0 0");
 
             Assert.Equal(4, View.balls.Count);
             Assert.Equal(4, View.balls.Count(b => b.GetComponent<BallScript>().cam == View.GetComponent<Camera>()));
@@ -94,7 +96,10 @@ namespace Tests
             Assert.True(View.secondPartMenu.enabled);
             Assert.Equal(0f, Time.timeScale);
 
-            Run("trigger Player practiceTrigger", "click \"Main Camera\" okPress");
+            Run("click \"Main Camera\" okPress");
+            Vector3 zone = Find("practiceTrigger").transform.position;
+            Bring(Player, zone - new Vector3(0, 0, 3));
+            Bring(Player, zone);
             Assert.Equal(4, View.balls.Count);
             Assert.Single(EngineHost.SceneObjects(), g => g.name == "Agent(Clone)");
             Assert.False(View.secondPartMenu.enabled);
@@ -125,11 +130,11 @@ namespace Tests
             Run("click \"Main Camera\" okPress");
 
             Throw();
-            Run("contact ball(Clone)#3 Agent(Clone)");
+            Hit("ball(Clone)#3");
             Assert.Equal(1, Opponent.GetComponent<Shoot>().lifes);
             WalkTo("0.5", "0.3");
             Throw();
-            Run("contact ball(Clone)#2 Agent(Clone)");
+            Hit("ball(Clone)#2");
 
             Assert.False(Opponent.GetComponent<Body>().enabled);
             Assert.False(Opponent.GetComponent<AIPracticeAgent>().enabled);
@@ -145,13 +150,13 @@ namespace Tests
             WalkToFirstBall();
             Run("click \"Main Camera\" okPress");
             Throw();
-            Run("contact ball(Clone)#3 Agent(Clone)");
+            Hit("ball(Clone)#3");
             WalkTo("0.5", "0.3");
             Throw();
             WalkTo("0.5", "0.3");
             Throw();
             WalkTo("-0.5", "1.3");
-            Run("event Player putOnHand", "event Player setCrouching", "swipe 960 250 960 360", "event Player makeShoot");
+            Run("wait 1", "swipe 960 250 960 360", "wait 0.45");
 
             Assert.Equal(0, Player.GetComponent<TouchLogic>().practiceShoots);
             Assert.False(View.failCanvas.enabled);
@@ -198,7 +203,7 @@ namespace Tests
         public void ASwipeEndingAboveTheGroundDoesNotThrow()
         {
             WalkToFirstBall();
-            Run("click \"Main Camera\" okPress", "event Player putOnHand", "event Player setCrouching", "swipe 960 250 960 700");
+            Run("click \"Main Camera\" okPress", "wait 1", "swipe 960 250 960 700");
 
             Assert.False(Player.GetComponent<Shoot>().throwing);
             Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "crosshair(Clone)");

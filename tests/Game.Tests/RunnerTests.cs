@@ -27,14 +27,22 @@ namespace Tests
         /// <summary>The player passes the next stage's trigger, as it runs along the track.</summary>
         void Pass(int stages)
         {
-            for (int i = 0; i < stages; i++) Run("trigger Player stageTrigger#" + (Runner.levels.Count - 2));
+            for (int i = 0; i < stages; i++)
+            {
+                Vector3 zone = Find("stageTrigger#" + (Runner.levels.Count - 2)).transform.position;
+                Bring(Player.gameObject, new Vector3(Player.transform.position.x, Player.transform.position.y, zone.z));
+            }
         }
 
-        /// <summary>Runs forward until the condition holds (at most 20 s).</summary>
-        void RunUntil(System.Func<bool> condition)
+        /// <summary>Runs forward until the condition holds (at most 20 s), keeping the obstacle type if one is given (passing a level turns it).</summary>
+        void RunUntil(System.Func<bool> condition, int obstacles = -1)
         {
             Run("joystick 0 1");
-            for (int i = 0; i < 100 && !condition(); i++) Run("wait 0.2");
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                if (obstacles >= 0) Runner.obstacleType = obstacles;
+                Run("wait 0.2");
+            }
             Assert.True(condition());
         }
 
@@ -165,7 +173,7 @@ namespace Tests
             Run("wait 8");
             Assert.Single(Runner.agents);
 
-            Run("joystick 0 0.1", "wait 20", "joystick 0 0");
+            Run("joystick 1 0", "wait 0.15", "joystick 0 0.1", "wait 20", "joystick 0 0"); // beside the lane the pieces come in
 
             float z = Player.transform.position.z;
             Assert.True(Runner.agents.Count > 5);
@@ -202,32 +210,32 @@ namespace Tests
         public void PiecesTouchingThePlayerGiveAStarPoisonFreezeAndAHoleTakesAllLives()
         {
             StartRunner();
-            Run("wait 3.1");
-            Runner.obstacleType = 1;
-            RunUntil(() => Runner.snowBalls.Any(p => p != null));
-            Runner.obstacleType = 2;
-            RunUntil(() => Runner.snakes.Any(p => p != null));
-            RunUntil(() => Runner.holesDesert.Any(p => p != null));
-            RunUntil(() => Runner.stars.Any(p => p != null));
+            Run("wait 3.1", "joystick 1 0", "wait 0.15"); // beside the lane the pieces come in
+            RunUntil(() => Runner.stars.Any(p => p != null) && Runner.snakes.Any(p => p != null), 2);
             Run("joystick 0 0");
 
-            GameObject star = Find("star(Clone)");
-            Run("trigger Player star(Clone)");
-            Assert.Equal("1", Runner.pointsText.text);
+            int points = int.Parse(Runner.pointsText.text);
+            GameObject star = Runner.stars.First(p => p != null);
+            Bring(star, Player.transform.position);
+            Assert.Equal((points + 1).ToString(), Runner.pointsText.text);
             Assert.True(star == null);
 
-            Run("trigger Player snake(Clone)");
+            Bring(Runner.snakes.First(p => p != null), Player.transform.position);
             Assert.Equal(0.3f, Player.GetComponent<Animator>().speed);
 
-            Run("contact Player snowBall(Clone)");
+            RunUntil(() => Runner.holesDesert.Any(p => p != null), 2);
+            GameObject hole = Runner.holesDesert.Last(p => p != null);
+            RunUntil(() => Runner.snowBalls.Any(p => p != null), 1);
+            Run("joystick 0 0");
+            Bring(Runner.snowBalls.First(p => p != null), Player.transform.position);
             Assert.False(Player.GetComponent<Animator>().enabled);
             Assert.False(Player.GetComponent<ThirdPersonCharacter>().enabled);
 
-            Run("contact Player holeDesert(Clone)");
+            Bring(hole, Player.transform.position);
             Assert.Equal(0, Player.lifes);
             Assert.Null(Runner.player);
             Assert.True(Runner.battleFinished);
-            Assert.Equal(11L, Column("curr_stars"));
+            Assert.Equal(long.Parse(Runner.pointsText.text), Column("curr_stars"));
         }
 
         [Theory]
