@@ -1,6 +1,5 @@
 // The host's console: one command a line, each answered on the writer. It feeds the input the
-// engine stand-in reads, reports contacts the physics stand-in does not detect, and shows what is
-// on screen.
+// engine stand-in reads and shows what is on screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,7 +17,7 @@ namespace Play
     {
         public const string Help =
             "load N | click OBJECT METHOD [ARG] | click BUTTON | toggle OBJECT | type OBJECT TEXT | wait SECONDS | tilt X Y Z | joystick H V | key KEY down|up | " +
-            "swipe X1 Y1 X2 Y2 [FINGERS] | press OBJECT | release OBJECT | event OBJECT METHOD | contact A B | trigger A B | " +
+            "swipe X1 Y1 X2 Y2 [FINGERS] | press OBJECT | release OBJECT | " +
             "ad finished|skipped|failed|notready | seed N | show | quit   (OBJECT: a name, or name#2 for the second of that name)";
 
         readonly TextWriter output;
@@ -59,9 +58,6 @@ namespace Play
                 case "swipe": Swipe(new Vector2(Float(a[0]), Float(a[1])), new Vector2(Float(a[2]), Float(a[3])), a.Length > 4 ? Int(a[4]) : 1); break;
                 case "press": Click(Find(a[0]), "SetDownState", null); EngineHost.Step(); break;
                 case "release": Click(Find(a[0]), "SetUpState", null); EngineHost.Step(); break;
-                case "event": Find(a[0]).SendMessage(a[1]); EngineHost.Step(); break;
-                case "contact": EngineHost.Contact(Find(a[0]), Find(a[1])); EngineHost.Step(); break;
-                case "trigger": EngineHost.Trigger(Find(a[0]), Find(a[1])); EngineHost.Step(); break;
                 case "ad": Ad(a[0]); break;
                 case "seed": UnityEngine.Random.InitState(Int(a[0])); break;
                 case "show": Show(); break;

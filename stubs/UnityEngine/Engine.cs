@@ -97,7 +97,7 @@ namespace UnityEngine
 
     /// <summary>
     /// The stand-in's own control surface for the host program and tests: scene builders, frames,
-    /// input, contacts the physics stand-in does not detect, and what the engine printed.
+    /// input, and what the engine printed.
     /// </summary>
     public static partial class EngineHost
     {
@@ -203,26 +203,6 @@ namespace UnityEngine
             Send("LateUpdate");
             RunCoroutines(true);
             RunDestroys();
-        }
-
-        /// <summary>Reports a collision the host saw: both objects' scripts get OnCollisionEnter.</summary>
-        public static void Contact(GameObject a, GameObject b, string message = "OnCollisionEnter")
-        {
-            SendToObject(a, message, new Collision(b));
-            SendToObject(b, message, new Collision(a));
-        }
-
-        /// <summary>Reports that two colliders overlap as triggers: both get OnTriggerEnter.</summary>
-        public static void Trigger(GameObject a, GameObject b)
-        {
-            SendToObject(a, "OnTriggerEnter", b.GetComponent<Collider>());
-            SendToObject(b, "OnTriggerEnter", a.GetComponent<Collider>());
-        }
-
-        static void SendToObject(GameObject go, string message, object arg)
-        {
-            if (go == null || !go.activeInHierarchy) return;
-            foreach (var mb in go.components.OfType<MonoBehaviour>().ToList()) Call(mb, message, arg);
         }
 
         public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed).ToList(); }

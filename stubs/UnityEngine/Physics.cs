@@ -76,16 +76,32 @@ namespace UnityEngine
                 if (rb.useGravity && pos.y >= 0 && next.y < 0) { next.y = 0; v.y = 0; }
                 if (v != Vector3.zero && Blocked(go, walls, next - pos))
                 {
-                    // Slides along what it meets: each axis moves only while that keeps it free.
+                    // Slides along what it meets: each axis moves as far as it stays free, and stops there.
                     Vector3 d = next - pos, moved = Vector3.zero;
-                    if (Blocked(go, walls, moved + new Vector3(d.x, 0, 0))) v.x = 0; else moved.x = d.x;
-                    if (Blocked(go, walls, moved + new Vector3(0, 0, d.z))) v.z = 0; else moved.z = d.z;
-                    if (Blocked(go, walls, moved + new Vector3(0, d.y, 0))) v.y = 0; else moved.y = d.y;
+                    float f = Free(go, walls, moved, new Vector3(d.x, 0, 0));
+                    moved.x = d.x * f; if (f < 1) v.x = 0;
+                    f = Free(go, walls, moved, new Vector3(0, 0, d.z));
+                    moved.z = d.z * f; if (f < 1) v.z = 0;
+                    f = Free(go, walls, moved, new Vector3(0, d.y, 0));
+                    moved.y = d.y * f; if (f < 1) v.y = 0;
                     next = pos + moved;
                 }
                 rb.velocity = v;
-                if (v != Vector3.zero) go.transform.position = next;
+                if (next != pos) go.transform.position = next;
             }
+        }
+
+        /// <summary>The largest part of the step from the offset that keeps the body out of the walls.</summary>
+        static float Free(GameObject go, List<Collider> walls, Vector3 offset, Vector3 step)
+        {
+            if (!Blocked(go, walls, offset + step)) return 1;
+            float free = 0, blocked = 1;
+            for (int i = 0; i < 8; i++)
+            {
+                float mid = (free + blocked) / 2;
+                if (Blocked(go, walls, offset + step * mid)) blocked = mid; else free = mid;
+            }
+            return free;
         }
 
         /// <summary>Whether the body's solid colliders, moved by offset, would enter a solid collider without a Rigidbody they are not already in.</summary>

@@ -49,7 +49,7 @@ namespace Tests
         void PlayerHits(GameObject ball, GameObject target)
         {
             PlayerTakes(ball);
-            Run("swipe 960 200 960 350", "wait 0.5");
+            Run("swipe 960 200 960 350", "wait 0.42");
             Bring(ball, target.transform.position + Vector3.up * 0.65f);
         }
 
@@ -478,11 +478,12 @@ namespace Tests
         {
             Run("click Menu enableMainMenu", "click Menu enablePickSceneMenuForArena");
             MenuScript.currTournamentLvl = level;
-            Run("click Menu StartMatchPress", "click \"Main Camera\" skip", "wait 3.1");
+            Run("click Menu StartMatchPress", "click \"Main Camera\" skip", "wait 2.9");
+            GameObject ball = Arena.balls.First(b => b.transform.parent == null && !b.GetComponent<BallScript>().carrying);
             foreach (GameObject opponent in Arena.agents.ToList())
             {
                 opponent.GetComponent<Shoot>().lifes = 1;
-                PlayerHits(Arena.balls[0], opponent);
+                PlayerHits(ball, opponent);
             }
             Assert.Equal("YOU WIN", Arena.winOrLoseText.text);
             Assert.Equal(completed ? 1 : level + 1, MenuScript.currTournamentLvl);

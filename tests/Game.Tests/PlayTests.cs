@@ -63,19 +63,11 @@ namespace Tests
             Run("click \"Main Camera\" okPress", "wait 1");
 
             GameObject opponent = Find("Agent(Clone)");
-            float was = opponent.transform.position.x;
-            for (int i = 0; i < 300 && opponent != null && !practice.failCanvas.enabled; i++)
+            var patrol = opponent.GetComponent<AIPracticeAgent>();
+            for (int i = 0; i < 300 && opponent != null && opponent.GetComponent<Shoot>().lifes > 0 && !practice.failCanvas.enabled; i++)
             {
                 Transform player = practice.player;
-                if (player.GetComponent<TouchLogic>().ball != null)
-                {
-                    // thrown when the patrolling opponent will be where the ball crosses its line (about 1.1 right, 0.75 s on)
-                    float x = opponent.transform.position.x, ahead = x + (x - was) * 37.5f;
-                    was = x;
-                    if (Math.Abs(ahead - player.position.x - 1.1f) < 0.3f) Run("swipe 960 250 960 360", "wait 1");
-                    else Run("wait 0.02");
-                }
-                else
+                if (player.GetComponent<TouchLogic>().ball == null)
                 {
                     GameObject ball = practice.balls.Where(b => b != null && b.transform.position.y < 0.4f && b.transform.position.z < 3)
                         .OrderBy(b => (b.transform.position - player.position).sqrMagnitude).FirstOrDefault();
@@ -83,7 +75,16 @@ namespace Tests
                     Steer(player.position, ball.transform.position);
                     Run("joystick 0 0", "wait 1");
                 }
+                else if (!patrol.stay) Run("wait 0.5");
+                else
+                {
+                    // the ball flies a little to the right of straight ahead: stand so that it meets the standing opponent
+                    float off = opponent.transform.position.x - 1.1f - player.position.x;
+                    if (Math.Abs(off) > 0.1f) Run(FormattableString.Invariant($"joystick {Mathf.Clamp(off, -0.3f, 0.3f)} 0"), "wait 0.02");
+                    else Run("joystick 0 0", "swipe 960 250 960 360", "wait 1.5");
+                }
             }
+            Run("wait 1");
             Assert.True(opponent == null || opponent.GetComponent<Shoot>().lifes == 0);
             Assert.True(practice.completeMenuCanvas.enabled);
         }
@@ -96,11 +97,11 @@ namespace Tests
             bool thrown = false;
             for (int i = 0; i < 600 && runner.player != null && (runner.pointsText.text == "0" || runner.createdStages < 5 || !thrown); i++)
             {
-                // along the lane, toward the nearest star ahead, slowly enough to meet it
+                // toward the nearest star ahead, slowly enough to meet it, else beside the lane the pieces come in
                 Transform player = runner.player;
                 GameObject star = runner.stars.Where(s => s != null && s.transform.position.z > player.position.z).OrderBy(s => s.transform.position.z).FirstOrDefault();
-                float x = (star != null ? star.transform.position.x : -7.25f) - player.position.x;
-                Run(FormattableString.Invariant($"joystick {Mathf.Clamp(x, -1, 1)} 0.3"), "wait 0.1");
+                float x = (star != null ? star.transform.position.x : -4.2f) - player.position.x;
+                Run(FormattableString.Invariant($"joystick {Mathf.Clamp(x * 0.2f, -1, 1)} 0.3"), "wait 0.1");
                 thrown |= runner.balls.Any(b => b != null && b.GetComponent<BallScript>().shootedBy != null);
             }
             Assert.NotEqual("0", runner.pointsText.text);

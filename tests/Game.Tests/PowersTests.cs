@@ -62,7 +62,7 @@ namespace Tests
         /// <summary>A forward swipe, the throw clip's release, and the ball reaching the target.</summary>
         void PlayerHits(GameObject ball, GameObject target)
         {
-            Run("swipe 960 200 960 350", "wait 0.5");
+            Run("swipe 960 200 960 350", "wait 0.42");
             Bring(ball, target.transform.position + Vector3.up * 0.65f);
         }
 
@@ -93,6 +93,7 @@ namespace Tests
             Run("wait 0.5");
             PlayerTakes(ball);
             Bring(power, Arena.player.position);
+            Arena.CancelInvoke("createPower"); // no later power lands on the player while this one lasts
 
             Shoot shoot = Player.GetComponent<Shoot>();
             Assert.True(power == null);
