@@ -1,6 +1,5 @@
 // Arena match jobs (scenes 2-6, PersonalCameraScript and the characters), run as the example runs
-// them: from the menu through practice's skip, with the contacts and animation events the host
-// reports (the stand-in detects no contacts and plays no clips).
+// them: from the menu through practice's skip, with the contacts and clip events the engine finds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
