@@ -278,8 +278,7 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float stoppingDistance;
-        public Vector3 destination { get; set; }
+        Vector3 destination;
         bool hasDestination;
 
         public bool SetDestination(Vector3 target)
@@ -297,7 +296,7 @@ namespace UnityEngine.AI
                 if (!hasDestination || !isActiveAndEnabled) return Vector3.zero;
                 Vector3 d = destination - transform.position;
                 d.y = 0;
-                return d.magnitude <= Math.Max(stoppingDistance, 0.01f) ? Vector3.zero : d.normalized * speed;
+                return d.magnitude <= 0.01f ? Vector3.zero : d.normalized * speed;
             }
         }
     }
