@@ -44,21 +44,6 @@ namespace Tests
             Run("wait 3.1");
         }
 
-        /// <summary>The player takes the ball, throws it with a forward swipe and it flies into the target.</summary>
-        void PlayerHits(GameObject ball, GameObject target)
-        {
-            PlayerTakes(ball);
-            Run("swipe 960 200 960 350", "wait 0.42");
-            Bring(ball, target.transform.position + Vector3.up * 0.65f);
-        }
-
-        /// <summary>An agent meets a floor ball and the crouch clip puts it in the hand.</summary>
-        void AgentTakes(GameObject agent, GameObject ball)
-        {
-            Bring(ball, agent.transform.position);
-            Run("wait 1");
-        }
-
         static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
@@ -245,7 +230,7 @@ namespace Tests
             agent.GetComponent<Shoot>().throwing = false;
             agent.GetComponent<Shoot>().shoot(ball, Player);
             Run("wait 0.45", "press catchButton");
-            Bring(ball, Player.transform.position + Vector3.up * 0.65f);
+            Hit(ball, Player);
             Run("release catchButton");
             Assert.Equal(caught ? ball : null, Player.GetComponent<TouchLogic>().ball);
             Assert.Equal(caught ? 3 : 2, Player.GetComponent<Shoot>().lifes);

@@ -336,9 +336,7 @@ namespace Tests
         {
             Go();
             GameObject ball = Arena.balls[0], agent = Arena.agents[0];
-            PlayerTakes(ball);
-            Run("swipe 960 200 960 350", "wait 0.42");
-            Bring(ball, agent.transform.position + Vector3.up * 0.65f);
+            PlayerHits(ball, agent);
             GameObject popup = Find("scoreText(Clone)");
             float y = popup.transform.position.y;
             Run("wait 0.5");

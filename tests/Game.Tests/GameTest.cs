@@ -103,6 +103,30 @@ namespace Tests
             Run("wait 0.02");
         }
 
+        /// <summary>A flying ball reaches the character, at the height thrown balls fly.</summary>
+        protected void Hit(GameObject ball, GameObject character) { Bring(ball, character.transform.position + Vector3.up * 0.65f); }
+
+        /// <summary>A forward swipe, the throw clip's release, and the ball reaching the target.</summary>
+        protected void Throw(GameObject ball, GameObject target)
+        {
+            Run("swipe 960 200 960 350", "wait 0.42");
+            Hit(ball, target);
+        }
+
+        /// <summary>The player takes the ball, throws it with a forward swipe and it flies into the target.</summary>
+        protected void PlayerHits(GameObject ball, GameObject target)
+        {
+            PlayerTakes(ball);
+            Throw(ball, target);
+        }
+
+        /// <summary>An agent meets a floor ball and the crouch clip puts it in the hand.</summary>
+        protected void AgentTakes(GameObject agent, GameObject ball)
+        {
+            Bring(ball, agent.transform.position);
+            Run("wait 1");
+        }
+
         protected static T Camera<T>() where T : Component { return UnityEngine.Camera.main.GetComponent<T>(); }
 
         public virtual void Dispose()

@@ -59,19 +59,11 @@ namespace Tests
         /// <summary>The player walks into a power of the type.</summary>
         void PlayerGets(PowerType type) { Bring(Power(type), Arena.player.position); }
 
-        /// <summary>A forward swipe, the throw clip's release, and the ball reaching the target.</summary>
-        void PlayerHits(GameObject ball, GameObject target)
-        {
-            Run("swipe 960 200 960 350", "wait 0.42");
-            Bring(ball, target.transform.position + Vector3.up * 0.65f);
-        }
-
         /// <summary>The agent meets the ball, the crouch clip puts it in the hand, it throws at the player (as its attack plan
         /// does, unless the plan threw first) and the throw clip releases the ball.</summary>
         void AgentThrows(GameObject agent, GameObject ball)
         {
-            Bring(ball, agent.transform.position);
-            Run("wait 1");
+            AgentTakes(agent, ball);
             agent.GetComponent<Shoot>().shoot(ball, Player);
             for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
         }
@@ -206,7 +198,7 @@ namespace Tests
             GameObject agent = Arena.agents[0], ball = Arena.balls[0];
             PlayerTakes(ball);
             PlayerGets(PowerType.Special);
-            PlayerHits(ball, agent);
+            Throw(ball, agent);
 
             CharacterMovement walk = agent.GetComponent<CharacterMovement>();
             Rigidbody body = agent.GetComponent<Rigidbody>();
@@ -231,7 +223,7 @@ namespace Tests
             PlayerTakes(ball);
             PlayerGets(PowerType.Special);
             agent.transform.position = Arena.player.position + new Vector3(0, 0, 2.2f);
-            PlayerHits(ball, agent);
+            Throw(ball, agent);
             Transform hurricane = agent.transform.Find("huracan(Clone)");
             Assert.True(agent.GetComponent<CharacterMovement>().stay);
 
@@ -257,7 +249,7 @@ namespace Tests
             PlayerTakes(ball);
             PlayerGets(PowerType.Special);
             agent.transform.position = Arena.player.position + new Vector3(0, 0, 1.5f);
-            PlayerHits(ball, agent);
+            Throw(ball, agent);
             Transform explosion = agent.transform.Find("explosion(Clone)");
             Run("wait 0.04");
 
@@ -284,7 +276,7 @@ namespace Tests
             GameObject agent = Arena.agents[0], other = Arena.agents[1], ball = Arena.balls[0];
             PlayerTakes(ball);
             PlayerGets(PowerType.Special);
-            PlayerHits(ball, agent);
+            Throw(ball, agent);
             float hit = Time.time;
 
             GameObject sphere = agent.transform.parent.gameObject;
@@ -324,7 +316,7 @@ namespace Tests
             GameObject agent = Arena.agents[0], ball = Arena.balls[0];
             PlayerTakes(ball);
             PlayerGets(type);
-            PlayerHits(ball, agent);
+            Throw(ball, agent);
             agent.GetComponent<Shoot>().lifes = lives;
 
             Behaviour[] controls = { agent.GetComponent<Shoot>(), agent.GetComponent<CharacterMovement>(), agent.GetComponent<AIAgent>(), agent.GetComponent<AIMovement>() };
@@ -353,7 +345,7 @@ namespace Tests
             Bring(Power(PowerType.Ice), agent.transform.position);
             Assert.Equal(PowerType.Ice, agent.GetComponent<Shoot>().power);
             AgentThrows(agent, ball);
-            Bring(ball, Arena.player.position + Vector3.up * 0.65f);
+            Hit(ball, Player);
 
             Behaviour scheme = joystick ? (Behaviour)Player.GetComponent<JoystickPlayerController>() : Player.GetComponent<ThirdPersonUserControl>();
             Behaviour[] controls = { scheme, Player.GetComponent<Shoot>(), Player.GetComponent<TouchLogic>(), Player.GetComponent<ThirdPersonCharacter>() };
@@ -374,7 +366,7 @@ namespace Tests
             GameObject first = Arena.balls[0], second = Arena.balls[1];
             Arena.agents[1].transform.position += new Vector3(2, 0, 0);
             AgentThrows(Arena.agents[0], first);
-            Bring(first, Arena.player.position + Vector3.up * 0.65f);
+            Hit(first, Player);
             float hit = Time.time;
             Shoot shoot = Player.GetComponent<Shoot>();
             Powers powers = Player.GetComponent<Powers>();
@@ -382,7 +374,7 @@ namespace Tests
             Assert.True(powers.protection);
 
             AgentThrows(Arena.agents[1], second);
-            Bring(second, Arena.player.position + Vector3.up * 0.65f);
+            Hit(second, Player);
             Run("wait 0.02");
             Assert.Equal(2, shoot.lifes);
             Vector3 v = second.GetComponent<Rigidbody>().velocity;

@@ -36,9 +36,6 @@ namespace Tests
             Run("wait 1", "swipe 960 250 960 360", "wait 1");
         }
 
-        /// <summary>The thrown ball reaches the practice opponent.</summary>
-        void Hit(string ball) { Bring(Find(ball), Opponent.transform.position + Vector3.up * 0.65f); }
-
         /// <summary>Walks sideways until the player has passed over the next ball, which it picks up.</summary>
         void WalkTo(string horizontal, string seconds)
         {
@@ -130,11 +127,11 @@ namespace Tests
             Run("click \"Main Camera\" okPress");
 
             Throw();
-            Hit("ball(Clone)#3");
+            Hit(Find("ball(Clone)#3"), Opponent);
             Assert.Equal(1, Opponent.GetComponent<Shoot>().lifes);
             WalkTo("0.5", "0.3");
             Throw();
-            Hit("ball(Clone)#2");
+            Hit(Find("ball(Clone)#2"), Opponent);
 
             Assert.False(Opponent.GetComponent<Body>().enabled);
             Assert.False(Opponent.GetComponent<AIPracticeAgent>().enabled);
@@ -150,7 +147,7 @@ namespace Tests
             WalkToFirstBall();
             Run("click \"Main Camera\" okPress");
             Throw();
-            Hit("ball(Clone)#3");
+            Hit(Find("ball(Clone)#3"), Opponent);
             WalkTo("0.5", "0.3");
             Throw();
             WalkTo("0.5", "0.3");
