@@ -156,12 +156,14 @@ namespace UnityEngine
         internal static void Contacts()
         {
             List<Collider> all = Active();
+            // Each collider's body once a step, not once a pair (the scripts' answers may move colliders, so their boxes are read as met).
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (ra == rb || (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) || !a.Meets(b, Vector3.zero, ContactOffset)) continue;
                     now.Add((a, b));
