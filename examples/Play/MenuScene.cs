@@ -31,7 +31,7 @@ namespace Play
                 "soundsCheckbox musicCheckbox tipsCheckbox autoLogInCheckBox promoCodeInputText promoCodeResultText SpromoCodeResultText",
             ["loadingMenu"] = "availableMatchsOnLoadingText",
             ["askingToBuyMenu"] = "packInfoToBuy packInfoToBuyS",
-            ["gpgsMenu"] = "loginText SloginText logoutText SlogoutText",
+            ["gpgsMenu"] = "loginText SloginText",
         };
 
         static readonly Dictionary<string, string> startTexts = new Dictionary<string, string>
@@ -86,7 +86,11 @@ namespace Play
             menu.sceneImg.sprite = menu.sceneImgList[0];
             menu.characterBlocker.SetActive(false);
             menu.sceneBlocker.SetActive(false);
-            menu.logoutText.enabled = false; // the sign-in button reads "Sign in" until changeLoginText swaps it
+            menu.currTrnLvlInfoOnCharSlctn.SetActive(false); // shown by enablePickCharMenu for the tournament only
+            // The sign-in pair follows the language; both sign-out labels start hidden until changeLoginText swaps them in.
+            menu.logoutText.transform.SetParent(menu.gpgsMenu.transform, false);
+            menu.SlogoutText.transform.SetParent(menu.gpgsMenu.transform, false);
+            menu.logoutText.enabled = false;
             // The main menu's Play Games button opens the Play Games menu (no script method shows it).
             Obj<Button>("gpgsBtn", menu.mainMenu.transform).onClick.AddListener(() => menu.gpgsMenu.enabled = true);
 
