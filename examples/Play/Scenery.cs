@@ -1,5 +1,5 @@
 // Scenery the scene builders add, one call a scene: the small behaviours no game script creates,
-// each on a plain object (menu sparkles, a tilt-driven character in practice, the stages'
+// each on a plain object (menu sparkles, a tilt-driven character in a pen in practice, the stages'
 // billboard, low-poly houses, camel and a nest sending the runner's snakes, campfire with smoke,
 // trampolines). Art is a blank placeholder.
 using System.Linq;
@@ -21,16 +21,23 @@ namespace Play
             sparkles.AddComponent<ActiveSelf>();
         }
 
-        /// <summary>A character walked by tilt through CharacterMovement (UserInput), beside the practice court.</summary>
+        /// <summary>A character walked by tilt through CharacterMovement (UserInput), in a low pen beside the practice court, away from its zone.</summary>
         public static void Practice()
         {
-            GameObject go = Obj("tiltCharacter", null, new Vector3(-3, 0, 2));
-            go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
-            go.AddComponent<CapsuleCollider>().center = new Vector3(0, 0.8f, 0);
-            go.AddComponent<Animator>();
-            go.AddComponent<Shoot>().isAgent = false;
-            go.AddComponent<CharacterMovement>();
+            // The practice opponent's character, with all a ball's hit needs (Shoot, Powers, Body), walked by tilt instead of its AI.
+            GameObject go = Object.Instantiate(Prefabs.Character(Shoot.CharacterType.Boy, Role.PracticeAgent), new Vector3(-9, 0, 2), Quaternion.identity);
+            go.name = "tiltCharacter";
+            go.GetComponent<AIPracticeAgent>().enabled = false;
+            go.GetComponent<Shoot>().isAgent = false;
             go.AddComponent<UserInput>();
+            GameObject pen = Obj("tiltPen", null, new Vector3(-9, 0.25f, 2));
+            foreach (var (centre, size) in new[] { (new Vector3(-4.5f, 0, 0), new Vector3(1, 0.5f, 10)), (new Vector3(4.5f, 0, 0), new Vector3(1, 0.5f, 10)),
+                (new Vector3(0, 0, -4.5f), new Vector3(10, 0.5f, 1)), (new Vector3(0, 0, 4.5f), new Vector3(10, 0.5f, 1)) })
+            {
+                BoxCollider fence = pen.AddComponent<BoxCollider>();
+                fence.center = centre;
+                fence.size = size;
+            }
         }
 
         /// <summary>Each arena stage's own scenery, around the stage's player spot p.</summary>
