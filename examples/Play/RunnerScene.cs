@@ -1,6 +1,6 @@
 // Scene 7, the endless runner: the camera with infiniteModeCamera and its menus and HUD, the
-// first three track stages with their WorldCreator triggers and arrows, the back wall, the catch
-// button, and the runner's prefabs (stages, star, box, life, snake, snowball, holes).
+// first three track stages with their WorldCreator triggers, arrows and sides, the solid back
+// wall, the catch button, and the runner's prefabs (stages, star, box, life, snake, snowball, holes).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -52,6 +52,7 @@ namespace Play
             view.tips = ArenaScene.Tips("tip", ui.transform);
             view.Stips = ArenaScene.Tips("tipS", ui.transform);
             view.backWall = Obj("backWall", null, new Vector3(-7.8f, 1, -5));
+            view.backWall.AddComponent<BoxCollider>().size = new Vector3(12, 4, 1);
             view.levels = new List<GameObject>();
             for (int i = 0; i < 3; i++)
                 view.levels.Add(Object.Instantiate(Stage("houses1"), new Vector3(-7.80385f, 1, i * StageLength), Quaternion.identity));
@@ -64,7 +65,7 @@ namespace Play
             view.catchAdvice.SetActive(false);
         }
 
-        /// <summary>A track stage: its trigger (WorldCreator, knowing every stage) and its arrow, hidden.</summary>
+        /// <summary>A track stage: its trigger (WorldCreator, knowing every stage), its arrow, hidden, and its solid sides along the way.</summary>
         public static GameObject Stage(string name)
         {
             if (!prefabs.ContainsKey(name))
@@ -74,6 +75,12 @@ namespace Play
                     foreach (string stageName in stageNames)
                     {
                         GameObject stage = prefabs[stageName] = Obj(stageName);
+                        foreach (float side in new[] { -6.5f, 6.5f })
+                        {
+                            BoxCollider wall = stage.AddComponent<BoxCollider>();
+                            wall.center = new Vector3(side, 0, StageLength / 2 - 5); // from the back wall's place to the next stage's
+                            wall.size = new Vector3(1, 4, StageLength);
+                        }
                         GameObject arrow = Obj("arrow", stage.transform, new Vector3(0, 1, 30));
                         arrow.AddComponent<MeshRenderer>().enabled = false;
                         BoxCollider zone = Obj<BoxCollider>("stageTrigger", stage.transform, new Vector3(0, 0, 30));
