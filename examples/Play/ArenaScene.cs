@@ -1,6 +1,6 @@
 // Scenes 2-6, the five arena stages: the camera with PersonalCameraScript and its menus and HUD,
-// the court's walls and away points around the stage's player spot, the out-of-court walls,
-// the arrow and the catch button.
+// the court's walls and away points around the stage's player spot, the barrier on the middle
+// line, the out-of-court walls, the arrow and the catch button.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -63,6 +63,9 @@ namespace Play
             view.backWall = Obj("backWall", null, p + new Vector3(0, 0, -4)).transform;
             view.frontWall = Obj("frontWall", null, p + new Vector3(0, 0, 14)).transform;
             view.midWall = Obj("midWall", null, p + new Vector3(0, 0, 5)).transform;
+            // The barrier on the middle line: it stops the characters, while balls pass (Game.MiddleLineLayer).
+            view.midWall.gameObject.AddComponent<BoxCollider>().size = new Vector3(10, 4, 0.2f);
+            view.midWall.gameObject.layer = Game.MiddleLineLayer;
             view.topWall = Obj("topWall", null, p + new Vector3(0, 3, 5)).transform;
             view.rightAway = Obj("rightAway", null, p + new Vector3(4, 0, 12)).transform;
             view.leftAway = Obj("leftAway", null, p + new Vector3(-4, 0, 12)).transform;

@@ -1,4 +1,5 @@
-// Registers the game's scenes by build index, as the build settings list them, and starts it.
+// Registers the game's scenes by build index, as the build settings list them, sets the layer
+// collision settings, and starts it.
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -7,10 +8,14 @@ namespace Play
 {
     public static class Game
     {
-        /// <summary>Registers the scenes, points the game at its data folder and loads the menu.</summary>
+        /// <summary>The layer of the court's middle line; characters are on layer 8, as the scripts put the agents.</summary>
+        public const int MiddleLineLayer = 9;
+
+        /// <summary>Registers the scenes and the layer settings, points the game at its data folder and loads the menu.</summary>
         public static void Start(string persistentDataPath)
         {
             EngineHost.Reset();
+            Physics.IgnoreLayerCollision(0, MiddleLineLayer); // the layer collision settings: the balls (Default layer) pass the middle line
             Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = persistentDataPath;
             EngineHost.RegisterScene(0, "Menu", MenuScene.Build);

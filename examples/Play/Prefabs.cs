@@ -38,6 +38,7 @@ namespace Play
         static GameObject MakeCharacter(Shoot.CharacterType type, Role role)
         {
             GameObject go = Obj(role == Role.Player ? type + "Player" : AgentName(type));
+            go.layer = 8; // the characters' layer, which the scripts also give each agent they place
             Rigidbody body = go.AddComponent<Rigidbody>();
             body.constraints = RigidbodyConstraints.FreezeRotation;
             CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();

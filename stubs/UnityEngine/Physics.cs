@@ -1,8 +1,8 @@
 // Stand-in for Unity's physics and navigation: Rigidbody moved by its velocity once a fixed step
-// (frozen axes held, gravity down to the ground plane y = 0, stopped by solid colliders that have
-// no Rigidbody), contacts found by the colliders' bounds once a fixed step and sent as Unity sends
-// them, colliders for Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for
-// its destination.
+// (frozen axes held, gravity, the ground plane y = 0 stopping it from above, stopped by solid
+// colliders that have no Rigidbody), contacts found by the colliders' bounds once a fixed step and
+// sent as Unity sends them, skipping layer pairs set to ignore each other, colliders for
+// Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for its destination.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +73,7 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                 if (rb.drag > 0) v *= 1f / (1f + rb.drag * dt);
                 Vector3 next = pos + v * dt;
-                if (rb.useGravity && pos.y >= 0 && next.y < 0) { next.y = 0; v.y = 0; }
+                if (pos.y >= 0 && next.y < 0) { next.y = 0; v.y = 0; }
                 if (v != Vector3.zero && Blocked(go, walls, next - pos))
                 {
                     // Slides along what it meets: each axis moves as far as it stays free, and stops there.
@@ -109,7 +109,7 @@ namespace UnityEngine
         {
             foreach (Collider own in go.components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
                 foreach (Collider wall in walls)
-                    if (!own.Meets(wall, Vector3.zero, 0) && own.Meets(wall, offset, 0)) return true;
+                    if (!Physics.Ignores(own, wall) && !own.Meets(wall, Vector3.zero, 0) && own.Meets(wall, offset, 0)) return true;
             return false;
         }
     }
@@ -165,7 +165,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = bodies[i], rb = bodies[j];
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (ra == rb || (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) || !a.Meets(b, Vector3.zero, ContactOffset)) continue;
+                    if (ra == rb || Physics.Ignores(a, b) || (trigger ? ra == null && rb == null : !Moving(ra) && !Moving(rb)) || !a.Meets(b, Vector3.zero, ContactOffset)) continue;
                     now.Add((a, b));
                     bool stay = touching.Contains((a, b));
                     if (trigger && stay) continue;
@@ -268,6 +268,17 @@ namespace UnityEngine
 
     public static class Physics
     {
+        /// <summary>The layer pairs whose colliders pass through each other (the project's layer collision settings).</summary>
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
+        }
+
+        internal static bool Ignores(Collider a, Collider b) { return ignored.Contains((a.gameObject.layer, b.gameObject.layer)); }
+
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
             return Collider.Active().Where(c => c.DistanceTo(position) <= radius).ToArray();

@@ -187,6 +187,19 @@ namespace Tests
             Assert.Equal(throws, EngineHost.SceneObjects().Any(g => g.name == "crosshair(Clone)"));
         }
 
+        // A1, A3: the barrier on the middle line stops the player, pushed forward, while his thrown ball crosses it
+        [Fact]
+        public void TheMiddleLineStopsThePlayerButNotHisBall()
+        {
+            Go();
+            GameObject ball = Arena.balls[0];
+            PlayerTakes(ball);
+            Run("joystick 0 1", "wait 3", "joystick 0 0");
+            Assert.InRange(Arena.player.position.z, Arena.midWall.position.z - 0.5f, Arena.midWall.position.z);
+            Run("joystick 0 -1", "wait 0.3", "joystick 0 0", "swipe 960 200 960 350", "wait 1");
+            Assert.True(ball.transform.position.z > Arena.midWall.position.z + 1);
+        }
+
         // A4
         [Fact]
         public void WalkingUpToAFloorBallPutsItInTheHandAndLowersTheCamera()
