@@ -76,13 +76,8 @@ namespace Play
 
             // Solid walls just outside the court: a ball that flies out comes back, an agent plans again.
             BallOut outside = Obj<BallOut>("outOfCourt", null, p + new Vector3(0, 1, 5));
-            foreach (var (centre, size) in new[] { (new Vector3(-5.5f, 0, 0), new Vector3(1, 4, 20)), (new Vector3(5.5f, 0, 0), new Vector3(1, 4, 20)),
-                (new Vector3(0, 0, -9.5f), new Vector3(12, 4, 1)), (new Vector3(0, 0, 9.5f), new Vector3(12, 4, 1)) })
-            {
-                BoxCollider wall = outside.gameObject.AddComponent<BoxCollider>();
-                wall.center = centre;
-                wall.size = size;
-            }
+            Walls(outside.gameObject, (new Vector3(-5.5f, 0, 0), new Vector3(1, 4, 20)), (new Vector3(5.5f, 0, 0), new Vector3(1, 4, 20)),
+                (new Vector3(0, 0, -9.5f), new Vector3(12, 4, 1)), (new Vector3(0, 0, 9.5f), new Vector3(12, 4, 1)));
             outside.leftWall = view.leftWall; outside.rightWall = view.rightWall; outside.frontWall = view.frontWall;
             outside.backWall = view.backWall; outside.topWall = view.topWall; outside.midWall = view.midWall;
             typeof(BallOut).GetField("dodgehubMaterial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)

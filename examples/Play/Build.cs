@@ -1,4 +1,4 @@
-// Helpers the scene and prefab builders share: objects, children along a path, UI pieces, and
+// Helpers the scene and prefab builders share: objects, solid walls, children along a path, UI pieces, and
 // Fill, which gives every inspector field a builder left empty a blank placeholder.
 using System;
 using System.Collections;
@@ -32,6 +32,17 @@ namespace Play
             foreach (string part in path.Split('/'))
                 t = t.Find(part) ?? Obj(part, t).transform;
             return t.gameObject;
+        }
+
+        /// <summary>Solid box colliders on the object, each at its centre with its size (walls, fences, a track's sides).</summary>
+        public static void Walls(GameObject go, params (Vector3 centre, Vector3 size)[] walls)
+        {
+            foreach (var (centre, size) in walls)
+            {
+                BoxCollider box = go.AddComponent<BoxCollider>();
+                box.center = centre;
+                box.size = size;
+            }
         }
 
         public static AudioSource Sound(string name, Transform parent) { return Obj<AudioSource>(name, parent); }

@@ -75,12 +75,9 @@ namespace Play
                     foreach (string stageName in stageNames)
                     {
                         GameObject stage = prefabs[stageName] = Obj(stageName);
-                        foreach (float side in new[] { -6.5f, 6.5f })
-                        {
-                            BoxCollider wall = stage.AddComponent<BoxCollider>();
-                            wall.center = new Vector3(side, 0, StageLength / 2 - 5); // from the back wall's place to the next stage's
-                            wall.size = new Vector3(1, 4, StageLength);
-                        }
+                        // The sides run from the back wall's place to the next stage's.
+                        Walls(stage, (new Vector3(-6.5f, 0, StageLength / 2 - 5), new Vector3(1, 4, StageLength)),
+                            (new Vector3(6.5f, 0, StageLength / 2 - 5), new Vector3(1, 4, StageLength)));
                         GameObject arrow = Obj("arrow", stage.transform, new Vector3(0, 1, 30));
                         arrow.AddComponent<MeshRenderer>().enabled = false;
                         BoxCollider zone = Obj<BoxCollider>("stageTrigger", stage.transform, new Vector3(0, 0, 30));

@@ -30,14 +30,8 @@ namespace Play
             go.GetComponent<AIPracticeAgent>().enabled = false;
             go.GetComponent<Shoot>().isAgent = false;
             go.AddComponent<UserInput>();
-            GameObject pen = Obj("tiltPen", null, new Vector3(-9, 0.25f, 2));
-            foreach (var (centre, size) in new[] { (new Vector3(-4.5f, 0, 0), new Vector3(1, 0.5f, 10)), (new Vector3(4.5f, 0, 0), new Vector3(1, 0.5f, 10)),
-                (new Vector3(0, 0, -4.5f), new Vector3(10, 0.5f, 1)), (new Vector3(0, 0, 4.5f), new Vector3(10, 0.5f, 1)) })
-            {
-                BoxCollider fence = pen.AddComponent<BoxCollider>();
-                fence.center = centre;
-                fence.size = size;
-            }
+            Walls(Obj("tiltPen", null, new Vector3(-9, 0.25f, 2)), (new Vector3(-4.5f, 0, 0), new Vector3(1, 0.5f, 10)), (new Vector3(4.5f, 0, 0), new Vector3(1, 0.5f, 10)),
+                (new Vector3(0, 0, -4.5f), new Vector3(10, 0.5f, 1)), (new Vector3(0, 0, 4.5f), new Vector3(10, 0.5f, 1)));
         }
 
         /// <summary>Each arena stage's own scenery, around the stage's player spot p.</summary>
