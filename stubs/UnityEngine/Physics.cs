@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics and navigation: Rigidbody moved by its velocity once a fixed step
-// (frozen axes held, gravity, the ground plane y = 0 stopping it from above, stopped by solid
-// colliders that have no Rigidbody), contacts found by the colliders' bounds once a fixed step and
+// (frozen axes held, gravity, the ground plane y = 0 stopping it from above, pushed out of and then
+// stopped by solid colliders that have no Rigidbody), contacts found by the colliders' bounds once a fixed step and
 // sent as Unity sends them, skipping layer pairs set to ignore each other, colliders for
 // Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for its destination.
 using System;
@@ -65,7 +65,7 @@ namespace UnityEngine
                 Vector3 added = rb.added;
                 rb.added = Vector3.zero;
                 if (rb.isKinematic || !go.activeInHierarchy) continue;
-                Vector3 pos = go.transform.position, v = rb.velocity + added;
+                Vector3 pos = go.transform.position + PushOut(go, walls, rb.constraints), v = rb.velocity + added;
                 if (rb.useGravity && pos.y > 0) v.y -= Gravity * dt;
                 else if (rb.useGravity && v.y < 0) v.y = 0;
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
@@ -87,8 +87,29 @@ namespace UnityEngine
                     next = pos + moved;
                 }
                 rb.velocity = v;
-                if (next != pos) go.transform.position = next;
+                if (next != go.transform.position) go.transform.position = next;
             }
+        }
+
+        /// <summary>The way out of the solid colliders without a Rigidbody the body overlaps: out of each along its free axis where the overlap is least.</summary>
+        static Vector3 PushOut(GameObject go, List<Collider> walls, RigidbodyConstraints frozen)
+        {
+            Vector3 moved = Vector3.zero;
+            foreach (Collider own in go.components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
+                foreach (Collider wall in walls.Where(w => !Physics.Ignores(own, w) && own.Meets(w, moved, 0)))
+                {
+                    own.Bounds(out Vector3 a, out Vector3 ea);
+                    wall.Bounds(out Vector3 b, out Vector3 eb);
+                    Vector3 gap = a + moved - b;
+                    Vector3 over = ea + eb + Vector3.one * 0.001f - new Vector3(Math.Abs(gap.x), Math.Abs(gap.y), Math.Abs(gap.z));
+                    float x = (frozen & RigidbodyConstraints.FreezePositionX) == 0 ? over.x : float.MaxValue;
+                    float y = (frozen & RigidbodyConstraints.FreezePositionY) == 0 ? over.y : float.MaxValue;
+                    float z = (frozen & RigidbodyConstraints.FreezePositionZ) == 0 ? over.z : float.MaxValue;
+                    if (x < float.MaxValue && x <= y && x <= z) moved.x += gap.x < 0 ? -x : x;
+                    else if (y < float.MaxValue && y <= z) moved.y += gap.y < 0 ? -y : y;
+                    else if (z < float.MaxValue) moved.z += gap.z < 0 ? -z : z;
+                }
+            return moved;
         }
 
         /// <summary>The largest part of the step from the offset that keeps the body out of the walls.</summary>

@@ -171,15 +171,15 @@ namespace Tests
         public void ElfBringsTheOtherSidesFreeBallsToItself()
         {
             Go(Character.Elf, "addOpponnents", "addOpponnents");
-            GameObject held = Arena.balls[0];
-            Bring(held, Arena.agents[0].transform.position);
-            Run("wait 0.6");
+            GameObject power = Power(PowerType.Special);
+            GameObject held = Arena.balls.First(b => b.transform.parent != null);
+            Transform hand = held.transform.parent;
             var free = Arena.balls.Where(b => b.transform.parent == null && !b.GetComponent<BallScript>().isOnPlayerSide).ToList();
             Assert.NotEmpty(free);
-            PlayerGets(PowerType.Special);
+            Bring(power, Arena.player.position);
 
             Vector3 elf = Arena.player.position;
-            Assert.Same(Arena.agents[0].transform.Find(Play.Prefabs.HandPath), held.transform.parent);
+            Assert.Same(hand, held.transform.parent);
             foreach (GameObject ball in free)
             {
                 Assert.Equal(elf.y + 0.3f, ball.transform.position.y, 2);
