@@ -30,8 +30,9 @@ namespace Play
             go.GetComponent<AIPracticeAgent>().enabled = false;
             go.GetComponent<Shoot>().isAgent = false;
             go.AddComponent<UserInput>();
-            Walls(Obj("tiltPen", null, new Vector3(-9, 0.25f, 2)), (new Vector3(-4.5f, 0, 0), new Vector3(1, 0.5f, 10)), (new Vector3(4.5f, 0, 0), new Vector3(1, 0.5f, 10)),
-                (new Vector3(0, 0, -4.5f), new Vector3(10, 0.5f, 1)), (new Vector3(0, 0, 4.5f), new Vector3(10, 0.5f, 1)));
+            // Fences 0.4 high: a thrown ball (flying at y 0.65, radius 0.15) clears them.
+            Walls(Obj("tiltPen", null, new Vector3(-9, 0.2f, 2)), (new Vector3(-4.5f, 0, 0), new Vector3(1, 0.4f, 10)), (new Vector3(4.5f, 0, 0), new Vector3(1, 0.4f, 10)),
+                (new Vector3(0, 0, -4.5f), new Vector3(10, 0.4f, 1)), (new Vector3(0, 0, 4.5f), new Vector3(10, 0.4f, 1)));
         }
 
         /// <summary>Each arena stage's own scenery, around the stage's player spot p.</summary>
