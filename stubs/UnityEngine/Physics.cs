@@ -1,8 +1,8 @@
 // Stand-in for Unity's physics and navigation: Rigidbody moved by its velocity once a fixed step
 // (frozen axes held, gravity, the ground plane y = 0 stopping it from above, pushed out of and then
-// stopped by solid colliders that have no Rigidbody), contacts found by the colliders' bounds once a fixed step and
-// sent as Unity sends them, skipping layer pairs set to ignore each other, colliders for
-// Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for its destination.
+// stopped by solid colliders that have no Rigidbody), contacts found by the colliders' bounds once a
+// fixed step and sent as Unity sends them, skipping layer pairs set to ignore each other, colliders
+// for Physics.OverlapSphere, Collision, and a NavMeshAgent that heads straight for its destination.
 using System;
 using System.Collections.Generic;
 using System.Linq;
