@@ -91,7 +91,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The way out of the solid colliders without a Rigidbody the body overlaps: out of each along its free axis where the overlap is least.</summary>
+        /// <summary>The way out of the solid colliders without a Rigidbody the body overlaps: out of each along its free axis where the overlap is least, never below the ground.</summary>
         static Vector3 PushOut(GameObject go, List<Collider> walls, RigidbodyConstraints frozen)
         {
             Vector3 moved = Vector3.zero;
@@ -103,7 +103,9 @@ namespace UnityEngine
                     Vector3 gap = a + moved - b;
                     Vector3 over = ea + eb + Vector3.one * 0.001f - new Vector3(Math.Abs(gap.x), Math.Abs(gap.y), Math.Abs(gap.z));
                     float x = (frozen & RigidbodyConstraints.FreezePositionX) == 0 ? over.x : float.MaxValue;
-                    float y = (frozen & RigidbodyConstraints.FreezePositionY) == 0 ? over.y : float.MaxValue;
+                    // Never down through the ground plane, which is a collider too: then out by another free axis.
+                    bool down = gap.y < 0 && go.transform.position.y + moved.y - over.y < 0;
+                    float y = (frozen & RigidbodyConstraints.FreezePositionY) == 0 && !down ? over.y : float.MaxValue;
                     float z = (frozen & RigidbodyConstraints.FreezePositionZ) == 0 ? over.z : float.MaxValue;
                     if (x < float.MaxValue && x <= y && x <= z) moved.x += gap.x < 0 ? -x : x;
                     else if (y < float.MaxValue && y <= z) moved.y += gap.y < 0 ? -y : y;
