@@ -61,7 +61,9 @@ namespace Play
             view.leftWall = Obj("leftWall", null, p + new Vector3(-5, 0, 5)).transform;
             view.rightWall = Obj("rightWall", null, p + new Vector3(5, 0, 5)).transform;
             view.backWall = Obj("backWall", null, p + new Vector3(0, 0, -4)).transform;
-            view.frontWall = Obj("frontWall", null, p + new Vector3(0, 0, 14)).transform;
+            // On the Court the script narrows the front about 1.14 more than the back, so its front wall stands that much farther
+            // out: the narrowed court's middle is the barrier's z.
+            view.frontWall = Obj("frontWall", null, p + new Vector3(0, 0, stage == 0 ? 15.14f : 14)).transform;
             view.midWall = Obj("midWall", null, p + new Vector3(0, 0, 5)).transform;
             // The barrier on the middle line: it stops the characters, while balls pass (Game.MiddleLineLayer).
             view.midWall.gameObject.AddComponent<BoxCollider>().size = new Vector3(10, 4, 0.2f);

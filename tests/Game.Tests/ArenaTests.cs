@@ -75,10 +75,11 @@ namespace Tests
                 Assert.Equal(ally, Arena.balls[i].transform.position.z < Arena.midWall.position.z);
             }
             Assert.Equal(5, Arena.balls.Count);
-            // five characters besides the player: walls 1.6 in at the sides, 1.35 at the back, 2.47 at the front
+            // five characters besides the player: walls 1.6 in at the sides, 1.35 at the back, 2.47 at the front, their middle the barrier
             Assert.Equal(p.x + 5 - 1.6f, Arena.rightWall.position.x, 3);
             Assert.Equal(p.z - 4 + 1.35f, Arena.backWall.position.z, 3);
-            Assert.Equal(p.z + 14 - 2.47f, Arena.frontWall.position.z, 3);
+            Assert.Equal(p.z + 15.14f - 2.47f, Arena.frontWall.position.z, 3);
+            Assert.Equal(Arena.midWall.position.z, (Arena.backWall.position.z + Arena.frontWall.position.z) / 2, 0.05);
             Assert.Equal(0.6915585f, Arena.courtFloor.transform.localScale.x, 5);
         }
 
@@ -258,6 +259,7 @@ namespace Tests
             GameObject ally = Arena.agents[0], opponent = Arena.agents[1], ball = Arena.balls[0], held = Arena.balls[1];
             Run("wait 1");
             AgentTakes(opponent, held);
+            opponent.GetComponent<Shoot>().throwing = true; // holds its own throw: the ball stays in its hand
 
             PlayerHits(ball, opponent);
             Assert.Equal(1, opponent.GetComponent<Shoot>().lifes);
@@ -397,7 +399,7 @@ namespace Tests
             {
                 StartMatch();
                 GameObject opponent = Arena.agents[0], ball = Arena.balls[0];
-                if (end == "lose") { Run("wait 1"); AgentTakes(opponent, ball); }
+                if (end == "lose") { Run("wait 1"); AgentTakes(opponent, ball); opponent.GetComponent<Shoot>().throwing = true; } // holds its own throw until the test's
                 Run("wait 2.1");
                 if (end == "win")
                 {
@@ -407,6 +409,7 @@ namespace Tests
                 else
                 {
                     Player.GetComponent<Shoot>().lifes = 1;
+                    opponent.GetComponent<Shoot>().throwing = false;
                     opponent.GetComponent<Shoot>().shoot(ball, Player);
                     Run("wait 2");
                 }

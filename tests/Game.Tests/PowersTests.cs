@@ -318,6 +318,8 @@ namespace Tests
             PlayerGets(type);
             Throw(ball, agent);
             agent.GetComponent<Shoot>().lifes = lives;
+            Arena.CancelInvoke("createPower"); // no life power reaches the hit agent while the test waits
+            foreach (GameObject power in GameObject.FindGameObjectsWithTag("Power")) UnityEngine.Object.Destroy(power);
 
             Behaviour[] controls = { agent.GetComponent<Shoot>(), agent.GetComponent<CharacterMovement>(), agent.GetComponent<AIAgent>(), agent.GetComponent<AIMovement>() };
             Animator animator = agent.GetComponent<Animator>();
