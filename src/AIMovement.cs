@@ -309,11 +309,11 @@ public class AIMovement : MonoBehaviour
 
                 Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.text = "YOU WIN";
                 Camera.main.GetComponent<PersonalCameraScript>().winOrLose1Text.text = "YOU WIN";
-                Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.color = new Color(255f, 185f, 0f, 255f);
+                Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.color = new Color32(255, 185, 0, 255);
 
                 Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.text = "GANASTE";
                 Camera.main.GetComponent<PersonalCameraScript>().SwinOrLose1Text.text = "GANASTE";
-                Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.color = new Color(255f, 185f, 0f, 255f);
+                Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.color = new Color32(255, 185, 0, 255);
 
                 //agregar puntos
                 int bonus = 1;
@@ -337,12 +337,12 @@ public class AIMovement : MonoBehaviour
                         break;
                 }
 
-                Camera.main.GetComponent<PersonalCameraScript>().pointsText.text = "" + (int.Parse(Camera.main.GetComponent<PersonalCameraScript>().pointsText.text) + bonus);
-                Camera.main.GetComponent<PersonalCameraScript>().points1Text.text = Camera.main.GetComponent<PersonalCameraScript>().pointsText.text;
-
                 //streak bonus
                 bonus += MenuScript.streakCounter * Camera.main.GetComponent<PersonalCameraScript>().streakMultiplier;
                 MenuScript.streakCounter++;
+
+                Camera.main.GetComponent<PersonalCameraScript>().pointsText.text = "" + (int.Parse(Camera.main.GetComponent<PersonalCameraScript>().pointsText.text) + bonus);
+                Camera.main.GetComponent<PersonalCameraScript>().points1Text.text = Camera.main.GetComponent<PersonalCameraScript>().pointsText.text;
                 
                 Camera.main.GetComponent<PersonalCameraScript>().bonusText.text = "+" + bonus + " Bonus!";
                 Camera.main.GetComponent<PersonalCameraScript>().SbonusText.text = "+" + bonus + " Bono!";
@@ -377,11 +377,11 @@ public class AIMovement : MonoBehaviour
             Camera.main.GetComponent<PersonalCameraScript>().background.Pause();
             Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.text = "YOU LOSE";
             Camera.main.GetComponent<PersonalCameraScript>().winOrLose1Text.text = "YOU LOSE";
-            Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.color = new Color(206f, 15f, 15f, 255f);
+            Camera.main.GetComponent<PersonalCameraScript>().winOrLoseText.color = new Color32(206, 15, 15, 255);
 
             Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.text = "PERDISTE";
             Camera.main.GetComponent<PersonalCameraScript>().SwinOrLose1Text.text = "PERDISTE";
-            Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.color = new Color(206f, 15f, 15f, 255f);
+            Camera.main.GetComponent<PersonalCameraScript>().SwinOrLoseText.color = new Color32(206, 15, 15, 255);
 
             //agregar puntos
             Camera.main.GetComponent<PersonalCameraScript>().pointsText.text = "" + (int.Parse(Camera.main.GetComponent<PersonalCameraScript>().pointsText.text) + 10);

@@ -136,7 +136,7 @@ public class BallScript : MonoBehaviour {
         {
             Shoot sh = gameObject.GetComponent<Shoot>();
             Body b = gameObject.GetComponent<Body>();
-            if (sh.ball == this)
+            if (sh.ball == this.gameObject)
                 return;
             if (this.transform.position.y > 0.4f)
             {
@@ -615,7 +615,7 @@ public class BallScript : MonoBehaviour {
         rigidbody.velocity = Vector3.zero;
         
         onHand = false;
-        rigidbody.AddForce(dirShoot * force * Time.deltaTime, ForceMode.Impulse);
+        rigidbody.AddForce(dirShoot * force * Time.fixedDeltaTime, ForceMode.Impulse);
 
         rigidbody.angularVelocity = -900000000.0f * Vector3.down;
 

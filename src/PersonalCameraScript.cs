@@ -1120,10 +1120,10 @@ public class PersonalCameraScript : MonoBehaviour {
 							break;
 						}
 
-						pointsText.text = "" + (int.Parse(pointsText.text) + adding);
-						points1Text.text = pointsText.text;
 						adding = adding + MenuScript.streakCounter * streakMultiplier;
 						MenuScript.streakCounter++;
+						pointsText.text = "" + (int.Parse(pointsText.text) + adding);
+						points1Text.text = pointsText.text;
 						bonusText.text = "+" + adding + " Bonus!";						
 						SbonusText.text = "+" + adding + " Bono!";
 						if (MenuScript.useEnglish == 1) {
@@ -1264,7 +1264,7 @@ public class PersonalCameraScript : MonoBehaviour {
 	// result of the match regarding which character in each team is still alive
 	private void reduceTimer() {
 		int time = int.Parse(timeText.text);
-		if (time == 0 || endMenu.enabled || scoreMenu.enabled)
+		if (time == 0 || endMenu.enabled || scoreMenu.enabled || battleFinished)
 			return;
 		time--;
 		timeText.text = "" + time;
@@ -1385,10 +1385,10 @@ public class PersonalCameraScript : MonoBehaviour {
 					}
 					break;
 				}
-				pointsText.text = "" + (int.Parse(pointsText.text) + adding);
-				points1Text.text = pointsText.text;
 				adding = adding + MenuScript.streakCounter * streakMultiplier;
 				MenuScript.streakCounter++;
+				pointsText.text = "" + (int.Parse(pointsText.text) + adding);
+				points1Text.text = pointsText.text;
 				bonusText.text = "+" + adding + " Bonus!";	
 				SbonusText.text = "+" + adding + " Bono!";
 				if (MenuScript.useEnglish == 1) {

@@ -97,7 +97,7 @@ public class Shoot : MonoBehaviour
         anim.SetTrigger("ThrowTheBall");
         if(isAgent)
         {
-            beforeShootPos = aiMovement.opponent.transform.position; 
+            if(aiMovement.opponent != null)beforeShootPos = aiMovement.opponent.transform.position; 
             Invoke("saveOpponentEndPos",1.4f);
         }
     }
@@ -143,13 +143,13 @@ public class Shoot : MonoBehaviour
             {
                 ball.GetComponent<BallScript>().ReleasMe(( (target!=null ? target.transform.position : oldTargetPos) - ball.transform.position).normalized);
             }else{
-                ball.GetComponent<BallScript>().ReleasMe(( Lerp(atStartPos,target.transform.position, 0.9f) - ball.transform.position).normalized);
+                ball.GetComponent<BallScript>().ReleasMe(( Lerp(atStartPos,target!=null ? target.transform.position : oldTargetPos, 0.9f) - ball.transform.position).normalized);
             }
         }else if (MenuScript.currOponnentsLvl != 0)
         {
             ball.GetComponent<BallScript>().ReleasMe(( (target!=null ? target.transform.position : oldTargetPos) - ball.transform.position).normalized);
         }else{
-            ball.GetComponent<BallScript>().ReleasMe(( Lerp(atStartPos,target.transform.position, 0.9f) - ball.transform.position).normalized);
+            ball.GetComponent<BallScript>().ReleasMe(( Lerp(atStartPos,target!=null ? target.transform.position : oldTargetPos, 0.9f) - ball.transform.position).normalized);
         }
         Destroy(aux);
         ball = null;

@@ -387,19 +387,21 @@ namespace Tests
             }
         }
 
-        // A7: all opponents out, the player out, or the clock at 0 with the team counts; the result is saved
+        // A7: all opponents out, the player out (also as the clock runs out before the menus show), or the clock at 0
+        // with the team counts; the bonus with the streak's is added and the result is saved once
         [Theory]
-        [InlineData("win", "YOU WIN", "+30 Bonus!", 2, "27 27 1 14 1 1 1")]
+        [InlineData("win", "YOU WIN", "+30 Bonus!", 2, "37 37 1 14 1 1 1")]
         [InlineData("lose", "YOU LOSE", "+10 Bonus!", 1, "10 10 0 14 1 0 1")]
-        [InlineData("addAllies", "YOU WIN", "+30 Bonus!", 2, "20 20 0 14 1 1 1")]
+        [InlineData("lose at 2 s", "YOU LOSE", "+10 Bonus!", 1, "10 10 0 14 1 0 1")]
+        [InlineData("addAllies", "YOU WIN", "+30 Bonus!", 2, "30 30 0 14 1 1 1")]
         [InlineData("addOpponnents", "YOU LOSE", "+10 Bonus!", 1, "10 10 0 14 1 0 1")]
         public void MatchEndShowsTheResultAndSavesIt(string end, string result, string bonus, int streak, string profile)
         {
-            if (end == "win" || end == "lose")
+            if (end == "win" || end.StartsWith("lose"))
             {
                 StartMatch();
                 GameObject opponent = Arena.agents[0], ball = Arena.balls[0];
-                if (end == "lose") { Run("wait 1"); AgentTakes(opponent, ball); opponent.GetComponent<Shoot>().throwing = true; } // holds its own throw until the test's
+                if (end != "win") { Run("wait 1"); AgentTakes(opponent, ball); opponent.GetComponent<Shoot>().throwing = true; } // holds its own throw until the test's
                 Run("wait 2.1");
                 if (end == "win")
                 {
@@ -409,6 +411,7 @@ namespace Tests
                 else
                 {
                     Player.GetComponent<Shoot>().lifes = 1;
+                    if (end == "lose at 2 s") Arena.timeText.text = "2";
                     opponent.GetComponent<Shoot>().throwing = false;
                     opponent.GetComponent<Shoot>().shoot(ball, Player);
                     Run("wait 2");
