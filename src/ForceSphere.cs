@@ -89,10 +89,10 @@ public class ForceSphere : MonoBehaviour {
 				//Play a sound in the game
 				hit.Play();
 				/*We the normalized vector of the boxer boy position minus
-				* the position of the hit sphere, keeping the height of the boxer.
+				* the position of the hit sphere, flat on the ground.
 				*/
 				Vector3 directionAcelaration = -transform.position + TheShooter.transform.position;
-				directionAcelaration = new Vector3(directionAcelaration.x, TheShooter.transform.position.y, directionAcelaration.z);
+				directionAcelaration = new Vector3(directionAcelaration.x, 0, directionAcelaration.z);
 				directionAcelaration = directionAcelaration.normalized;
 				//Disable the animator and add force to the boxer if it is
 				TheShooter.GetComponent<Animator>().enabled = false;
@@ -168,9 +168,9 @@ public class ForceSphere : MonoBehaviour {
 		// lives is struck again.
 		if (TheShootScript.lifes <= 0) {
 			hitDdead.Play();
-			if (gameObject.name == "Player") {
-				gameObject.GetComponent<JoystickPlayerController>().enabled = false;
-				gameObject.GetComponent<ThirdPersonUserControl>().enabled = false;
+			if (TheShooter.name == "Player") {
+				TheShooter.GetComponent<JoystickPlayerController>().enabled = false;
+				TheShooter.GetComponent<ThirdPersonUserControl>().enabled = false;
 			}
 			if(TheShootScript.shaddow != null && TheShootScript.shaddow.GetComponent<SpriteRenderer>() != null) {
 				TheShootScript.shaddow.GetComponent<SpriteRenderer>().enabled = false;
@@ -188,9 +188,9 @@ public class ForceSphere : MonoBehaviour {
 				TheShootScript.ball.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 				TheShootScript.ball.GetComponent<Rigidbody>().useGravity = true;
 				TheShootScript.ball = null;
-				if(gameObject.GetComponent<AIMovement>() != null) {
-					gameObject.GetComponent<AIMovement>().endingBattle = true;
-					gameObject.GetComponent<AIMovement>().ball = null;
+				if(TheShooter.GetComponent<AIMovement>() != null) {
+					TheShooter.GetComponent<AIMovement>().endingBattle = true;
+					TheShooter.GetComponent<AIMovement>().ball = null;
 				}
 
 			}

@@ -221,6 +221,7 @@ public class Powers : MonoBehaviour {
         if (freezeTime > 0) {
             freezeTime--;
             if (freezeTime == 0) {
+                CancelInvoke("reduceFreezeTime");
                 setNormal();
             }
         }
@@ -229,6 +230,7 @@ public class Powers : MonoBehaviour {
         if (poisonTime > 0) {
             poisonTime--;
             if (poisonTime == 0) {
+                CancelInvoke("reducePoisonTime");
                 setNormal();
             }
         }
@@ -237,7 +239,10 @@ public class Powers : MonoBehaviour {
         if (onFireTime > 0) {
             onFireTime--;
             if (onFireTime == 0) {
-                setNormal();
+                CancelInvoke("reduceOnFireTime");
+                if (freezeTime == 0 && poisonTime == 0 && monsterTime == 0) {
+                    setNormal();
+                }
             }
         }
     }
@@ -248,6 +253,7 @@ public class Powers : MonoBehaviour {
         if (katanaTime > 0) {
             katanaTime--;
             if (katanaTime == 0) {
+                CancelInvoke("reduceKatanaTime");
                 hideKatana();
             }
         }
@@ -259,6 +265,7 @@ public class Powers : MonoBehaviour {
         if (alienPowerTime > 0) {
             alienPowerTime--;
             if (alienPowerTime == 0) {
+                CancelInvoke("reduceAlienPowerTime");
                 endSpecialPowerAlien();
             }
         }
@@ -270,6 +277,7 @@ public class Powers : MonoBehaviour {
         if (spaceManPowerTime > 0) {
             spaceManPowerTime--;
             if (spaceManPowerTime == 0) {
+                CancelInvoke("reduceSpaceManPowerTime");
                 endSpecialPowerSpaceMan();
             }
         }
@@ -279,6 +287,7 @@ public class Powers : MonoBehaviour {
         if (speedTime > 0) {
             speedTime--;
             if (speedTime == 0) {
+                CancelInvoke("reduceSpeedTime");
                 setNormal();
             }
         }
@@ -287,6 +296,7 @@ public class Powers : MonoBehaviour {
         if (monsterTime > 0) {
             monsterTime--;
             if (monsterTime == 0) {
+                CancelInvoke("reduceMonsterTime");
                 setNormal();
             }
         }
@@ -400,6 +410,7 @@ public class Powers : MonoBehaviour {
         return;
         }
         CancelInvoke();
+        freezeTime = poisonTime = onFireTime = speedTime = katanaTime = monsterTime = alienPowerTime = 0;
         protectionOn();
         bool reset = false;
         //deactivate arrow and shadow
@@ -455,7 +466,7 @@ public class Powers : MonoBehaviour {
         //check the spaceman power
         transform.SetParent(null);
         if (transform.name == "Player") {
-            GetComponentInChildren<Signal>().enabled = false;
+            GetComponentInChildren<Signal>().enabled = true;
             transform.Find("arrow").gameObject.GetComponent<MeshRenderer>().enabled = true;
         }
         else {

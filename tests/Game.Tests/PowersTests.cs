@@ -188,7 +188,8 @@ namespace Tests
             Assert.Equal(2 * free.Count, EngineHost.SceneObjects().Count(g => g.name == "elfEffect(Clone)"));
         }
 
-        // W2: the monster's hand and the alien's flight hold the character a special ball hits until the timer ends
+        // W2: the monster's hand and the alien's flight hold the character a special ball hits until the timer ends, a
+        // second time as long as the first
         [Theory]
         [InlineData(Character.Monster, "hand(Clone)", 6, false)]
         [InlineData(Character.Alien, "AlienPower(Clone)", 7, true)]
@@ -212,6 +213,13 @@ namespace Tests
             Assert.Null(agent.transform.Find(effect));
             Assert.False(walk.stay);
             Assert.True(body.useGravity);
+
+            agent.GetComponent<Shoot>().lifes = 2;
+            PlayerTakes(ball);
+            PlayerGets(PowerType.Special);
+            Throw(ball, agent);
+            Run(Wait(seconds - 1.1f));
+            Assert.True(walk.stay);
         }
 
         // W2: the mummy's hurricane drags the characters within 2.4 of the hit one until its timer ends
@@ -303,6 +311,31 @@ namespace Tests
             Assert.False(agent.GetComponent<Rigidbody>().isKinematic);
         }
 
+        // W2, W3: a character the force sphere takes while frozen is let go; a later ice ball freezes it for its 5 s again
+        [Fact]
+        public void AFreezeAfterTheForceSphereLetGoEndsOnItsTimer()
+        {
+            Go(Character.Spaceman);
+            GameObject agent = Arena.agents[0], ball = Arena.balls[0];
+            CharacterMovement walk = agent.GetComponent<CharacterMovement>();
+            agent.GetComponent<Shoot>().lifes = 3;
+            PlayerTakes(ball);
+            PlayerGets(PowerType.Special);
+            agent.GetComponent<Powers>().freezePlayer(); // as an ice ball's hit gives it
+            Throw(ball, agent);
+            Assert.NotNull(agent.transform.parent);
+            Run("wait 5.2");
+            Assert.Null(agent.transform.parent);
+            Assert.True(walk.enabled);
+
+            PlayerTakes(ball);
+            PlayerGets(PowerType.Ice);
+            Throw(ball, agent);
+            Assert.False(walk.enabled);
+            Run("wait 4.1");
+            Assert.True(walk.enabled);
+        }
+
         // W3: an ice (5 s), poison (5 s, slowed) or fire (2 s) ball takes effect on the character it hits; when the timer
         // ends setNormal gives back its colour, speed and controls, but not to a character left with no lives
         [Theory]
@@ -336,7 +369,8 @@ namespace Tests
             Assert.All(controls, c => Assert.Equal(restored || moves, c.enabled));
         }
 
-        // W1, W3: an agent takes the ice power; its ice ball freezes the player's chosen control scheme for 5 s
+        // W1, W3: an agent takes the ice power; its ice ball freezes the player's chosen control scheme for 5 s, and a
+        // second ice ball once the first freeze ended as long
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -358,6 +392,11 @@ namespace Tests
             Assert.All(controls, c => Assert.False(c.enabled));
             Run("wait 0.2");
             Assert.All(controls, c => Assert.True(c.enabled));
+
+            AgentThrows(agent, ball);
+            Hit(ball, Player);
+            Run("wait 3.9");
+            Assert.All(controls, c => Assert.False(c.enabled));
         }
 
         // W3: a hit shields the player for 3 s: a second ball meanwhile drops off without taking a life
