@@ -10,7 +10,7 @@ public class ActiveSelf : MonoBehaviour
 
     private void Awake()
     {
-        childs = GetComponentsInChildren<Transform>();
+        childs = GetComponentsInChildren<Transform>(true);
     }
 
 

@@ -8,7 +8,7 @@ public class LopoColorer : MonoBehaviour
 
 	void Start ()
 	{
-		gameObject.GetComponent<Renderer>().sharedMaterial.color = color;
+		gameObject.GetComponent<Renderer>().material.color = color;
 	}
 
 	// Update is called once per frame

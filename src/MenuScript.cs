@@ -650,7 +650,7 @@ public class MenuScript : MonoBehaviour {
 			}
 		} else {
 			
-			for (int i = 0; i < 7; i++) {
+			for (int i = 0; i < 9; i++) {
 				if (charactersBuyed [i] == 0)
 					allBuyed = false;
 			}

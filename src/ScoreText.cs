@@ -17,7 +17,7 @@ public class ScoreText : MonoBehaviour {
         transform.Translate(0, Time.deltaTime * 1, 0);
         float alpha = 1 - (Time.time - startTime)/fadeTime;
         GetComponent<TextMesh>().color = new Color(GetComponent<TextMesh>().color.r,GetComponent<TextMesh>().color.g,GetComponent<TextMesh>().color.b,alpha);
-        star.color = new Color(225,225,225,alpha);
+        star.color = new Color(225/255f,225/255f,225/255f,alpha);
         if(alpha <= 0)Destroy(gameObject);
     }
 }

@@ -93,16 +93,15 @@ public class UserInput : MonoBehaviour
 
 
 
-            // When one axis dominates and the other is weak, the weak one is replaced by 0.35
-            // times its base, signed by X. With the defaults that is 17.5 for horizontal or 28 for
-            // vertical, outside the usual -1 to 1 range.
+            // When one axis dominates and the other is weak, the weak one is replaced by 0.35,
+            // signed as its own axis: the horizontal by X, the vertical by positiveV.
             if (Mathf.Abs(convertedValueV) > 0.85f && Mathf.Abs(horizontalConverted) < 0.3f)
             {
-                horizontalConverted = 0.35f * horizontalBase * (X > 0 ? 1 : -1);
+                horizontalConverted = 0.35f * (X > 0 ? 1 : -1);
             }
             else if (Mathf.Abs(horizontalConverted) > 0.8f && Mathf.Abs(convertedValueV) < 0.3f)
             {
-                convertedValueV = 0.35f * vericalBase * (X > 0 ? 1 : -1);
+                convertedValueV = 0.35f * (positiveV ? 1 : -1);
             }
 
 

@@ -660,7 +660,7 @@ public class infiniteModeCamera : MonoBehaviour
                     agent.GetComponent<Shoot>().enabled = false;
                 }
                 battleFinished = true;
-                if (player == null)
+                if (player == null || player.GetComponent<Shoot>().lifes == 0)
                 {
                     background.Pause();
                     pointsText.text = points1Text.text = string.Empty + (int.Parse(pointsText.text) + 10);
@@ -680,7 +680,7 @@ public class infiniteModeCamera : MonoBehaviour
     void reduceTimer()
     {
         int time = int.Parse(timeText.text);
-        if (time == 0 || endMenu.enabled || scoreMenu.enabled){
+        if (time == 0 || endMenu.enabled || scoreMenu.enabled || battleFinished){
             return;
         }
         time--;

@@ -7,8 +7,8 @@ public class snowBall : MonoBehaviour {
 	
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step
+	void FixedUpdate () {
         GetComponent<Rigidbody>().AddForce(Vector3.back*35, ForceMode.Impulse);
 	}
 

@@ -109,10 +109,12 @@ public class testCameraScript : MonoBehaviour
         if (MenuScript.useEnglish == 0)
         {
             SskipText.enabled = true;
+            SskipOnDialogText.enabled = true;
         }
         else
         {
             skipText.enabled = true;
+            skipOnDialogText.enabled = true;
         }
     }
 
@@ -137,7 +139,7 @@ public class testCameraScript : MonoBehaviour
     }
 
     public void showFailMenu() { 
-        if(completeMenuCanvas.enabled)
+        if(completeMenuCanvas.enabled || IsInvoking("showCompleteMenuLater"))
         {
             return;
         }
@@ -159,7 +161,7 @@ public class testCameraScript : MonoBehaviour
         joystickImg.enabled = false;
         string eventName = "practiveEnded";
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        parameters.Add("success", true); 
+        parameters.Add("success", false); 
         UnityEngine.Analytics.Analytics.CustomEvent(eventName, parameters);
     }
 

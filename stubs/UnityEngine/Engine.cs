@@ -21,6 +21,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
+        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
     }
 
@@ -341,6 +342,11 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour mb, string method)
         {
             invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour mb, string method)
+        {
+            return invokes.Any(i => i.owner == (object)mb && i.method == method);
         }
 
         static void RunInvokes()

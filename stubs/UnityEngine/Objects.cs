@@ -161,18 +161,18 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(transform, found);
+            Collect(transform, found, includeInactive);
             return found.ToArray();
         }
-        static void Collect<T>(Transform t, List<T> found)
+        static void Collect<T>(Transform t, List<T> found, bool includeInactive)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.gameObject.components)
                 if (c is T match && !c.destroyed) found.Add(match);
-            foreach (Transform child in t.children) Collect(child, found);
+            foreach (Transform child in t.children) Collect(child, found, includeInactive);
         }
         public T GetComponentInParent<T>()
         {

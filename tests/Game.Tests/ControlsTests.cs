@@ -119,13 +119,13 @@ namespace Tests
             Near(new Vector3(horizontal, 0, vertical) * 9, Body("Player").velocity, 0.001f);
         }
 
-        // C2, UserInput: neutral Z -80 when Y < 0; Y > 0 adds 20; a weak axis beside a strong one becomes 0.35 times
-        // its base, signed by X; both zeroed only when each is under 0.1; the move's direction at 3.4 (idle: Y rotation frozen)
+        // C2, UserInput: neutral Z -80 when Y < 0; Y > 0 adds 20; a weak axis beside a strong one becomes 0.35, signed
+        // as its own axis; both zeroed only when each is under 0.1; the move's direction at 3.4 (idle: Y rotation frozen)
         [Theory]
         [InlineData(0.25, 0.5, -0.9, 0.5, 0.375)]
         [InlineData(0.25, -0.5, -0.8, 1, 0)]
-        [InlineData(0.05, -0.5, 0.2, 17.5, -1)]
-        [InlineData(-0.5, -0.5, -0.8, -1, -28)]
+        [InlineData(0.05, -0.5, 0.2, 0.35, -1)]
+        [InlineData(-0.5, -0.5, -0.85, -1, 0.35)]
         [InlineData(0.04, -0.5, -0.9, 0.08, 0.125)]
         [InlineData(0.04, -0.5, -0.85, 0, 0)]
         public void TheTiltCharactersConversion(float x, float y, float z, float horizontal, float vertical)
@@ -260,6 +260,14 @@ namespace Tests
             Assert.NotNull(houses.GetComponent<MeshFilter>().mesh);
             Assert.True(houses.activeSelf);
             Assert.All(Enumerable.Range(0, 3), i => Assert.False(houses.transform.GetChild(i).gameObject.activeSelf));
+
+            // a shed given the houses' material and a colour of its own leaves the houses' colour
+            GameObject shed = new GameObject("lopoShed");
+            shed.AddComponent<MeshRenderer>().sharedMaterial = houses.GetComponent<MeshRenderer>().sharedMaterial;
+            shed.AddComponent<LopoColorer>().color = Color.red;
+            Run("wait 0.02");
+            Assert.Equal(Color.red, shed.GetComponent<MeshRenderer>().sharedMaterial.color);
+            Assert.Equal(new Color(0.8f, 0.6f, 0.4f), houses.GetComponent<MeshRenderer>().sharedMaterial.color);
         }
 
         [Fact]

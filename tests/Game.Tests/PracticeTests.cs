@@ -153,13 +153,15 @@ namespace Tests
             WalkTo("0.5", "0.3");
             Throw();
             WalkTo("-0.5", "1.3");
-            Run("wait 1", "swipe 960 250 960 360", "wait 0.45");
+            Run("wait 1", "swipe 960 250 400 360", "wait 0.45"); // wide of the opponent
 
             Assert.Equal(0, Player.GetComponent<TouchLogic>().practiceShoots);
             Assert.False(View.failCanvas.enabled);
             Run("wait 1");
             Assert.True(View.failCanvas.enabled);
             Assert.False(View.completeMenuCanvas.enabled);
+            Assert.Contains("Analytics: practiveEnded { success = False }", EngineHost.Printed);
+            Assert.DoesNotContain("Analytics: practiveEnded { success = True }", EngineHost.Printed);
         }
 
         [Theory]

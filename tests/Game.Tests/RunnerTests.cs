@@ -266,6 +266,24 @@ namespace Tests
                 Assert.Equal(achievements.Split(' ').Contains(name), shown.Contains("_" + name + "_RUNNER"));
         }
 
+        // R5: a last life taken by an agent's ball is a loss (10 stars), saved once though the clock runs out before the menus show
+        [Fact]
+        public void ALastLifeTakenByABallIsALossSavedOnce()
+        {
+            StartRunner();
+            Run("wait 3.1");
+            GameObject agent = Runner.agents[0], ball = Runner.balls[0];
+            Player.lifes = 1;
+            Runner.timeText.text = "2";
+            AgentTakes(agent, ball);
+            agent.GetComponent<Shoot>().shoot(ball, Player.gameObject);
+            for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
+            Hit(ball, Player.gameObject);
+            Assert.Equal(0, Player.lifes);
+            Run("wait 3");
+            Assert.Equal("10 0 1", Db("SELECT curr_stars, wins, total_matchs FROM basic_info"));
+        }
+
         [Fact]
         public void PauseStopsTheClockAndTheEndMenuPlaysAgainOrGoesToTheMainMenu()
         {
