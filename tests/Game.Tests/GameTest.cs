@@ -127,6 +127,15 @@ namespace Tests
             Run("wait 1");
         }
 
+        /// <summary>The agent meets the ball, the crouch clip puts it in the hand, it throws at the target (as its attack plan
+        /// does, unless the plan threw first) and the throw clip releases the ball.</summary>
+        protected void AgentThrows(GameObject agent, GameObject ball, GameObject target)
+        {
+            AgentTakes(agent, ball);
+            agent.GetComponent<Shoot>().shoot(ball, target);
+            for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
+        }
+
         protected static T Camera<T>() where T : Component { return UnityEngine.Camera.main.GetComponent<T>(); }
 
         public virtual void Dispose()

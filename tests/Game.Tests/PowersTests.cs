@@ -59,15 +59,6 @@ namespace Tests
         /// <summary>The player walks into a power of the type.</summary>
         void PlayerGets(PowerType type) { Bring(Power(type), Arena.player.position); }
 
-        /// <summary>The agent meets the ball, the crouch clip puts it in the hand, it throws at the player (as its attack plan
-        /// does, unless the plan threw first) and the throw clip releases the ball.</summary>
-        void AgentThrows(GameObject agent, GameObject ball)
-        {
-            AgentTakes(agent, ball);
-            agent.GetComponent<Shoot>().shoot(ball, Player);
-            for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
-        }
-
         static string Colour(GameObject character) { return character.GetComponent<Powers>().cube.GetComponent<SkinnedMeshRenderer>().material.color.ToString(); }
 
         // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand, even one back from out of
@@ -151,7 +142,7 @@ namespace Tests
             Assert.True(powers.triggerNinja.enabled && Player.GetComponent<Animator>().GetBool("GetKatana"));
             Assert.Same(powers.hand, powers.katana.parent);
 
-            AgentThrows(agent, ball);
+            AgentThrows(agent, ball, Player);
             Bring(ball, powers.triggerNinja.transform.position);
             Vector3 v = ball.GetComponent<Rigidbody>().velocity, back = agent.transform.position - ball.transform.position;
             Assert.True(Vector3.Angle(new Vector3(v.x, 0, v.z), new Vector3(back.x, 0, back.z)) < 5);
@@ -380,7 +371,7 @@ namespace Tests
             GameObject agent = Arena.agents[0], ball = Arena.balls[0];
             Bring(Power(PowerType.Ice), agent.transform.position);
             Assert.Equal(PowerType.Ice, agent.GetComponent<Shoot>().power);
-            AgentThrows(agent, ball);
+            AgentThrows(agent, ball, Player);
             Hit(ball, Player);
 
             Behaviour scheme = joystick ? (Behaviour)Player.GetComponent<JoystickPlayerController>() : Player.GetComponent<ThirdPersonUserControl>();
@@ -393,7 +384,7 @@ namespace Tests
             Run("wait 0.2");
             Assert.All(controls, c => Assert.True(c.enabled));
 
-            AgentThrows(agent, ball);
+            AgentThrows(agent, ball, Player);
             Hit(ball, Player);
             Run("wait 3.9");
             Assert.All(controls, c => Assert.False(c.enabled));
@@ -406,7 +397,7 @@ namespace Tests
             Go(Character.Boy, "addOpponnents", "addOpponnentsLvl", "addOpponnentsLvl");
             GameObject first = Arena.balls[0], second = Arena.balls[1];
             Arena.agents[1].transform.position += new Vector3(2, 0, 0);
-            AgentThrows(Arena.agents[0], first);
+            AgentThrows(Arena.agents[0], first, Player);
             Hit(first, Player);
             float hit = Time.time;
             Shoot shoot = Player.GetComponent<Shoot>();
@@ -414,7 +405,7 @@ namespace Tests
             Assert.Equal(2, shoot.lifes);
             Assert.True(powers.protection);
 
-            AgentThrows(Arena.agents[1], second);
+            AgentThrows(Arena.agents[1], second, Player);
             Hit(second, Player);
             Run("wait 0.02");
             Assert.Equal(2, shoot.lifes);

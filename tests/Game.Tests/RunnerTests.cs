@@ -275,9 +275,7 @@ namespace Tests
             GameObject agent = Runner.agents[0], ball = Runner.balls[0];
             Player.lifes = 1;
             Runner.timeText.text = "2";
-            AgentTakes(agent, ball);
-            agent.GetComponent<Shoot>().shoot(ball, Player.gameObject);
-            for (int i = 0; i < 50 && ball.transform.parent != null; i++) Run("wait 0.02");
+            AgentThrows(agent, ball, Player.gameObject);
             Hit(ball, Player.gameObject);
             Assert.Equal(0, Player.lifes);
             Run("wait 3");
