@@ -25,7 +25,7 @@ public class NinjaCollider : MonoBehaviour {
 
 				other.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 				other.gameObject.GetComponent<Rigidbody>().useGravity = false;
-				other.gameObject.GetComponent<Rigidbody>().AddForce(800f * direction * Time.deltaTime, ForceMode.Impulse);
+				other.gameObject.GetComponent<Rigidbody>().AddForce(800f * direction * Time.fixedDeltaTime, ForceMode.Impulse);
 				other.gameObject.GetComponent<BallScript>().shootedBy = this.gameObject.transform.root.gameObject;
 			}
 		}
