@@ -51,7 +51,6 @@ namespace Tests
 
         const string Profile = "SELECT curr_stars, total_stars, hits, curr_matchs, total_matchs, wins, utility FROM basic_info";
 
-        // A1
         [Fact]
         public void CustomSetUpBringsTheMenuTeamsWithTheirLevelsBallsAndCourt()
         {
@@ -83,7 +82,7 @@ namespace Tests
             Assert.Equal(0.6915585f, Arena.courtFloor.transform.localScale.x, 5);
         }
 
-        // A1: tournament levels 1-36 give team sizes and level as OnLevelWasLoadedKG's loop computes
+        // tournament levels 1-36 give team sizes and level as OnLevelWasLoadedKG's loop computes
         [Theory]
         [InlineData(1, 0, 1, "Easy")]
         [InlineData(10, 0, 1, "Medium")]
@@ -104,7 +103,6 @@ namespace Tests
             Assert.Equal((level - 1) / 36f, Arena.progressBarImg.fillAmount, 5);
         }
 
-        // A2
         [Fact]
         public void TipFirstThenCountdownThenPlayPowersAndTheCatchButton()
         {
@@ -148,7 +146,7 @@ namespace Tests
             Assert.False(image.enabled || Arena.catchAdvice.activeSelf);
         }
 
-        // A3: the nearest opponent (Expert: always) dodges; the throw clip's event releases the ball at the point
+        // the nearest opponent (Expert: always) dodges; the throw clip's event releases the ball at the point
         [Fact]
         public void ForwardSwipeAimsAndTheThrowEventReleasesTheBallAtThePoint()
         {
@@ -171,7 +169,7 @@ namespace Tests
             Assert.True(Vector3.Angle(new Vector3(v.x, 0, v.z), new Vector3(toTarget.x, 0, toTarget.z)) < 1 && v.magnitude > 5);
         }
 
-        // A3: the throw point and the start point must lie more than 1 ahead; one finger while the joystick moves is refused
+        // the throw point and the start point must lie more than 1 ahead; one finger while the joystick moves is refused
         [Theory]
         [InlineData("swipe 960 200 960 0", false, false)]
         [InlineData("swipe 960 0 960 350", false, false)]
@@ -188,7 +186,7 @@ namespace Tests
             Assert.Equal(throws, EngineHost.SceneObjects().Any(g => g.name == "crosshair(Clone)"));
         }
 
-        // A1, A3: the barrier on the middle line stops the player, pushed forward, while his thrown ball crosses it
+        // the barrier on the middle line stops the player, pushed forward, while his thrown ball crosses it
         [Fact]
         public void TheMiddleLineStopsThePlayerButNotHisBall()
         {
@@ -201,7 +199,6 @@ namespace Tests
             Assert.True(ball.transform.position.z > Arena.midWall.position.z + 1);
         }
 
-        // A4
         [Fact]
         public void WalkingUpToAFloorBallPutsItInTheHandAndLowersTheCamera()
         {
@@ -227,7 +224,7 @@ namespace Tests
             Assert.Equal("agentBallPos", ball.transform.parent.name);
         }
 
-        // A4: Hard opponents: the button shows 12.5 s after GO for 1 s; held while shown, the flying ball is caught
+        // Hard opponents: the button shows 12.5 s after GO for 1 s; held while shown, the flying ball is caught
         [Theory]
         [InlineData(12.6, true)]
         [InlineData(5, false)]
@@ -250,7 +247,7 @@ namespace Tests
             Assert.Equal(caught ? 3 : 2, Player.GetComponent<Shoot>().lifes);
         }
 
-        // A5: points by the opponents' level (Expert: 20); the last life ragdolls the agent, frees its ball and takes it out
+        // points by the opponents' level (Expert: 20); the last life ragdolls the agent, frees its ball and takes it out
         [Fact]
         public void HitsTakeLivesAndScoreAndTheLastOneTakesTheAgentOut()
         {
@@ -281,7 +278,6 @@ namespace Tests
             Assert.True(opponent == null);
         }
 
-        // A6
         [Fact]
         public void AgentsWalkToTheirTargetsAndOneGivenABallThrowsItAtAnOpponent()
         {
@@ -308,7 +304,7 @@ namespace Tests
             Assert.Equal(1, walker.afterAttackMovements.Sum());
         }
 
-        // A6: a perfect aim with the level's probability (Easy 0.25), otherwise an attack weighted by what the agent sees
+        // a perfect aim with the level's probability (Easy 0.25), otherwise an attack weighted by what the agent sees
         [Theory]
         [InlineData(true, true, 5, 3, 3, 2)]
         [InlineData(false, false, 4, 3, 5, 0)]
@@ -341,7 +337,7 @@ namespace Tests
             Assert.Equal(1 + new[] { direct, predictive, crafty, ballWay }.Count(w => w > 0), seen.Count);
         }
 
-        // A6: the aim from what the agent learnt: 2 from the opponent, beside or behind it, where it went most after throws
+        // the aim from what the agent learnt: 2 from the opponent, beside or behind it, where it went most after throws
         [Theory]
         [InlineData(new[] { 4, 1, 0, 0 }, false, 1, 1)]
         [InlineData(new[] { 0, 3, 1, 0 }, false, 1, -1)]
@@ -363,7 +359,7 @@ namespace Tests
             Assert.True((aim.transform.position - expected).magnitude < 0.001f);
         }
 
-        // A6: each team plans a power pick-up in its own half, else heads for the away point farther from the ball
+        // each team plans a power pick-up in its own half, else heads for the away point farther from the ball
         [Fact]
         public void AwayFromTheBallTakesAPowerInItsHalfOrAnAwayPoint()
         {
@@ -387,7 +383,7 @@ namespace Tests
             }
         }
 
-        // A7: all opponents out, the player out (also as the clock runs out before the menus show), or the clock at 0
+        // all opponents out, the player out (also as the clock runs out before the menus show), or the clock at 0
         // with the team counts; the bonus with the streak's is added and the result is saved once
         [Theory]
         [InlineData("win", "YOU WIN", "+30 Bonus!", 2, "37 37 1 14 1 1 1")]
@@ -437,7 +433,7 @@ namespace Tests
             Assert.Equal(profile.Split(' ')[0], Arena.scoreOnEndMenuText.text);
         }
 
-        // A7: the star totals report their achievement to the sign-in stand-in
+        // the star totals report their achievement to the sign-in stand-in
         [Theory]
         [InlineData(490, "YOUR_ACHIEVEMENT_ID_500")]
         [InlineData(995, "YOUR_ACHIEVEMENT_ID_1000")]
@@ -452,7 +448,7 @@ namespace Tests
             Assert.EndsWith("{ " + achievement + " = 100 }", EngineHost.Printed.Last());
         }
 
-        // A7: with random ads on (and matches left), an ad on the firstAds-th match, then every showAdsEach
+        // with random ads on (and matches left), an ad on the firstAds-th match, then every showAdsEach
         [Theory]
         [InlineData(1, 3, true)]
         [InlineData(1, 4, false)]
@@ -473,7 +469,7 @@ namespace Tests
             Assert.Equal(ad, EngineHost.Printed.Skip(printed).Any(line => line.StartsWith("Advertisement: ad shown")));
         }
 
-        // A7, A8: a tournament win raises the level (bar filled, next level) or, at 36, completes it
+        // a tournament win raises the level (bar filled, next level) or, at 36, completes it
         [Theory]
         [InlineData(1, "2 vs 2", false)]
         [InlineData(36, "1 vs 1", true)]
@@ -505,7 +501,6 @@ namespace Tests
             Assert.Equal(next, Arena.matchInfoText.text);
         }
 
-        // A8
         [Theory]
         [InlineData("playAgain", 2)]
         [InlineData("mainMenu", 0)]
@@ -520,7 +515,7 @@ namespace Tests
             if (scene == 2) Assert.True(Arena.loading && !Arena.battleFinished);
         }
 
-        // A8: the last match played shows need-matches; 400 stars or a finished video give 20
+        // the last match played shows need-matches; 400 stars or a finished video give 20
         [Theory]
         [InlineData(500, "finished", "useStars", "buyedMenu", "110 20")]
         [InlineData(100, "finished", "useStars", "cantStartMatchMenu", "110 0")]
@@ -542,7 +537,6 @@ namespace Tests
             Assert.Equal(after, Db("SELECT curr_stars, curr_matchs FROM basic_info"));
         }
 
-        // A9
         [Fact]
         public void PauseStopsTimeAndTouchesAndResumeGivesThemBackHalfASecondLater()
         {
@@ -561,7 +555,7 @@ namespace Tests
             Assert.False(Player.GetComponent<TouchLogic>().paused);
         }
 
-        // A10: a ball out of court comes back, power cleared, on the side with fewer other balls; an agent at the edge plans again
+        // a ball out of court comes back, power cleared, on the side with fewer other balls; an agent at the edge plans again
         [Theory]
         [InlineData(2, false)]
         [InlineData(0, true)]

@@ -1,4 +1,4 @@
-// Control and small-behaviour jobs (C1-C5), run as the example runs them: joystick and tilt from
+// Control and small-behaviour jobs, run as the example runs them: joystick and tilt from
 // the menu's controls setting, the catch button, the arrow, cursors and crosshair of a match, and
 // the small behaviours on the scenes' scenery and the game's prefabs.
 using System;
@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_JoystickMovesAndTurnsThePlayerButNotWhileItThrows()
+        public void JoystickMovesAndTurnsThePlayerButNotWhileItThrows()
         {
             Go();
             Vector3 start = Player.transform.position;
@@ -71,7 +71,7 @@ namespace Tests
             Assert.True(Player.transform.position.z > at.z + 4);
         }
 
-        // C1, C2: the throw's end frees the Y rotation; a frame without input freezes it again
+        // the throw's end frees the Y rotation; a frame without input freezes it again
         [Theory]
         [InlineData(false, "joystick 0 0", true)]
         [InlineData(false, "joystick 0 1", false)]
@@ -88,7 +88,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C2_TiltMovesTheTiltCharacterInPracticeAndThePlayerInTheMatch()
+        public void TiltMovesTheTiltCharacterInPracticeAndThePlayerInTheMatch()
         {
             Run("click Menu setAccelerometerMoveType", "click Menu enableMainMenu", "click Menu StartMatchPress");
             Vector3 start = Find("tiltCharacter").transform.position;
@@ -102,7 +102,7 @@ namespace Tests
             Near(start + new Vector3(4.5f, 0, 3.9375f) * 1.02f, Player.transform.position);
         }
 
-        // C2, ThirdPersonUserControl: neutral Z -75 when Y < 0; Y > 0 adds 25; the vertical capped at 80 and
+        // ThirdPersonUserControl: neutral Z -75 when Y < 0; Y > 0 adds 25; the vertical capped at 80 and
         // divided by it, the horizontal X / 50 uncapped; both zeroed only when each is under 0.05; times sensibility 9
         [Theory]
         [InlineData(0, 0.5, -0.9, 0, 0.4375)]
@@ -119,7 +119,7 @@ namespace Tests
             Near(new Vector3(horizontal, 0, vertical) * 9, Body("Player").velocity, 0.001f);
         }
 
-        // C2, UserInput: neutral Z -80 when Y < 0; Y > 0 adds 20; a weak axis beside a strong one becomes 0.35, signed
+        // UserInput: neutral Z -80 when Y < 0; Y > 0 adds 20; a weak axis beside a strong one becomes 0.35, signed
         // as its own axis; both zeroed only when each is under 0.1; the move's direction at 3.4 (idle: Y rotation frozen)
         [Theory]
         [InlineData(0.25, 0.5, -0.9, 0.5, 0.375)]
@@ -138,7 +138,7 @@ namespace Tests
                 : RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ, Body("tiltCharacter").constraints);
         }
 
-        // C2, UserInput: run 3.4 or 0.5 with Left Shift; walking by default 1.7 or 1 with Left Shift
+        // UserInput: run 3.4 or 0.5 with Left Shift; walking by default 1.7 or 1 with Left Shift
         [Theory]
         [InlineData(false, false, 3.4)]
         [InlineData(false, true, 0.5)]
@@ -152,9 +152,9 @@ namespace Tests
             Near(new Vector3(0, 0, speed), Body("tiltCharacter").velocity, 0.001f);
         }
 
-        // C3: Hard opponents: the button shows 12.5 s after GO for 1 s
+        // Hard opponents: the button shows 12.5 s after GO for 1 s
         [Fact]
-        public void C3_TheCatchButtonLetsThePlayerCatchOnlyWhileHeldAndShown()
+        public void TheCatchButtonLetsThePlayerCatchOnlyWhileHeldAndShown()
         {
             Go("addOpponnentsLvl", "addOpponnentsLvl");
             Shoot shoot = Player.GetComponent<Shoot>();
@@ -169,9 +169,9 @@ namespace Tests
             Assert.False(button.enabled || shoot.canCapture);
         }
 
-        // C4: a nearer ball across the middle does not hide the arrow
+        // a nearer ball across the middle does not hide the arrow
         [Fact]
-        public void C4_TheArrowPointsFromThePlayerToTheNearestFreeBallOnItsSideUntilItHoldsOne()
+        public void TheArrowPointsFromThePlayerToTheNearestFreeBallOnItsSideUntilItHoldsOne()
         {
             Go("addAllies");
             MeshRenderer arrow = Arena.arrow.GetComponent<MeshRenderer>();
@@ -189,7 +189,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C4_AnAgentsCursorKeepsItsRotationAndIsHiddenOnThePlayersTeam()
+        public void AnAgentsCursorKeepsItsRotationAndIsHiddenOnThePlayersTeam()
         {
             Go("addAllies");
             Run("wait 2");
@@ -204,7 +204,7 @@ namespace Tests
             }
         }
 
-        // C4: at Easy the crosshair locks on an agent within 2.4 and hands it to the player's Shoot; it goes after 1 s
+        // at Easy the crosshair locks on an agent within 2.4 and hands it to the player's Shoot; it goes after 1 s
         [Theory]
         [InlineData(new string[0], true)]
         [InlineData(new[] { "addOpponnentsLvl" }, false)]
@@ -225,7 +225,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_MenuSparklesGoOutOneByOneAndComeBackWhenTheirGroupIsEnabled()
+        public void MenuSparklesGoOutOneByOneAndComeBackWhenTheirGroupIsEnabled()
         {
             GameObject group = Find("sparkles"), first = Find("sparkle1"), last = Find("sparkle3");
             Run("wait 0.6");
@@ -242,7 +242,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheCourtsBillboardFacesTheCamera()
+        public void TheCourtsBillboardFacesTheCamera()
         {
             Stage(0);
             Assert.Equal(UnityEngine.Camera.main.transform.rotation, Find("billboard").transform.rotation);
@@ -252,7 +252,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheCitysLowPolyHousesAreColouredAndCombinedIntoOneMesh()
+        public void TheCitysLowPolyHousesAreColouredAndCombinedIntoOneMesh()
         {
             Stage(1);
             GameObject houses = Find("lopoHouses");
@@ -271,7 +271,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheDesertsCamelWalksItsLoopOfPoints()
+        public void TheDesertsCamelWalksItsLoopOfPoints()
         {
             Stage(2);
             Camel camel = Find("camel").GetComponent<Camel>();
@@ -287,7 +287,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheSnowsCampfireFlickersGrowsWithItsMultiplierAndGoesOutWhileTheSmokePlays()
+        public void TheSnowsCampfireFlickersGrowsWithItsMultiplierAndGoesOutWhileTheSmokePlays()
         {
             Stage(3);
             ParticleSystem flames = Find("flames").GetComponent<ParticleSystem>();
@@ -313,7 +313,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_ATrampolineSpringsBackToWhereItStood()
+        public void ATrampolineSpringsBackToWhereItStood()
         {
             Stage(4);
             Transform trampoline = Find("trampoline").transform;
@@ -326,7 +326,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheDesertsNestSendsARunnersSnakeEvery3SecondsThatLives20()
+        public void TheDesertsNestSendsARunnersSnakeEvery3SecondsThatLives20()
         {
             Stage(2);
             Func<GameObject[]> snakes = () => EngineHost.SceneObjects().Where(g => g.name == "snake(Clone)").ToArray();
@@ -338,9 +338,9 @@ namespace Tests
             Assert.Equal(7, snakes().Length);
         }
 
-        // C5: a player's hit shows its points rising and fading for 1 s
+        // a player's hit shows its points rising and fading for 1 s
         [Fact]
-        public void C5_TheScorePopupRisesFadesAndGoes()
+        public void TheScorePopupRisesFadesAndGoes()
         {
             Go();
             GameObject ball = Arena.balls[0], agent = Arena.agents[0];
@@ -355,9 +355,9 @@ namespace Tests
             Assert.True(popup == null);
         }
 
-        // C5: the elf's puffs at the balls it brings over go after 2.5 s
+        // the elf's puffs at the balls it brings over go after 2.5 s
         [Fact]
-        public void C5_TheElfsPuffsDestroyThemselves()
+        public void TheElfsPuffsDestroyThemselves()
         {
             Go();
             Run("click Player specialPowerElf");
@@ -368,9 +368,9 @@ namespace Tests
             Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "elfEffect(Clone)");
         }
 
-        // C5: a seed that brings mummies and spacemen to both teams
+        // a seed that brings mummies and spacemen to both teams
         [Fact]
-        public void C5_OnlyEnemyMummiesAndSpacemenGetTheirColours()
+        public void OnlyEnemyMummiesAndSpacemenGetTheirColours()
         {
             Run("seed 0");
             Go(Enumerable.Repeat("addAllies", 5).Concat(Enumerable.Repeat("addOpponnents", 5)).ToArray());

@@ -71,7 +71,7 @@ namespace Tests
             Assert.Equal(0L, Column("char8_buyed"));
         }
 
-        // M2: each stepper moves and stops at its bound; the Spanish labels follow.
+        // each stepper moves and stops at its bound; the Spanish labels follow.
         [Theory]
         [InlineData("subAllies", "addAllies", "alliesCount", "5", "5")]
         [InlineData("addAllies", "subAllies", "alliesCount", "0", "0")]
@@ -92,7 +92,7 @@ namespace Tests
             Assert.Equal(spanish, Text("S" + field + "1"));
         }
 
-        // M3: browsing wraps both ways and shows the name, picture, lock and price.
+        // browsing wraps both ways and shows the name, picture, lock and price.
         [Theory]
         [InlineData("leftStage", 1, "Trampolines Park", "Trampolines Park", "1200", true)]
         [InlineData("rightStage", 5, "Court", "Court", "0", false)]
@@ -110,7 +110,7 @@ namespace Tests
             Assert.Equal(picture, (stages ? Menu.sceneImg : Menu.characterImg).sprite.name);
         }
 
-        // M4: a buy takes the price, unlocks the stage and saves it.
+        // a buy takes the price, unlocks the stage and saves it.
         [Fact]
         public void BuyingAStageTakesThePriceUnlocksAndSavesIt()
         {
@@ -127,7 +127,7 @@ namespace Tests
             Assert.Equal(700L, Column("curr_stars"));
         }
 
-        // M4: a stage buy left unfinished does not turn the next character buy into a stage buy.
+        // a stage buy left unfinished does not turn the next character buy into a stage buy.
         [Fact]
         public void BuyingACharacterAfterACancelledStageBuySavesTheCharacter()
         {
@@ -167,7 +167,7 @@ namespace Tests
             Assert.Equal(300L, Column("curr_stars"));
         }
 
-        // M5: a locked stage or character is refused with its message.
+        // a locked stage or character is refused with its message.
         [Theory]
         [InlineData("enablePickSceneMenu", "rightStage", "buy the stage")]
         [InlineData("enablePickCharMenu", "rightCharacter", "buy the\ncharacter")]
@@ -180,7 +180,7 @@ namespace Tests
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         }
 
-        // M5: a match starts with the chosen counts: practice (scene 1) first, the runner in scene 7.
+        // a match starts with the chosen counts: practice (scene 1) first, the runner in scene 7.
         [Theory]
         [InlineData("enablePickCharMenu", 1)]
         [InlineData("enablePickCharMenuForInfinite", 7)]
@@ -194,7 +194,7 @@ namespace Tests
             Assert.Equal(2, MenuScript.opponentsCountNum);
         }
 
-        // M5, M6: no matches left opens the need-matches menu; 400 stars buy 15, fewer get the no-stars message.
+        // no matches left opens the need-matches menu; 400 stars buy 15, fewer get the no-stars message.
         [Theory]
         [InlineData(400, true)]
         [InlineData(399, false)]
@@ -213,7 +213,7 @@ namespace Tests
             Assert.Equal(bought ? 0L : 399L, Column("curr_stars"));
         }
 
-        // M7: a finished video for stars gives 500, twice; then the button hides and the time is saved.
+        // a finished video for stars gives 500, twice; then the button hides and the time is saved.
         [Fact]
         public void TwoVideosForStarsGive1000AndHideTheButton()
         {
@@ -265,7 +265,7 @@ namespace Tests
             Assert.Equal(0L, Column("curr_stars"));
         }
 
-        // M8: each menu button shows its menu alone.
+        // each menu button shows its menu alone.
         [Theory]
         [InlineData("enableRecordMenu", "recordMenu")]
         [InlineData("enableConfigMenu", "configMenu")]
@@ -295,7 +295,7 @@ namespace Tests
             Assert.True(Printed("Application.Quit()"));
         }
 
-        // M9: the settings boxes raise their handlers, are saved on return to the main menu and read back.
+        // the settings boxes raise their handlers, are saved on return to the main menu and read back.
         [Fact]
         public void SettingsAreSavedOnReturnAndReadBack()
         {
@@ -328,7 +328,7 @@ namespace Tests
             Assert.Equal(new[] { false, false, false, false }, MenuScript.runnerTips);
         }
 
-        // M10, M11: language and controls are saved at once, swap the pair's colours and are read back.
+        // language and controls are saved at once, swap the pair's colours and are read back.
         [Theory]
         [InlineData("setSpanish", "use_english", "spanishText", "englishText")]
         [InlineData("setAccelerometerMoveType", "use_joystick", "accelerometerText", "joystickText")]
@@ -360,7 +360,7 @@ namespace Tests
             Assert.True(Menu.stage.enabled && !Menu.Sstage.enabled);
         }
 
-        // M12: a known code gives its stars once and is marked used; used and wrong codes get their messages.
+        // a known code gives its stars once and is marked used; used and wrong codes get their messages.
         [Fact]
         public void APromoCodeGivesItsStarsOnce()
         {
@@ -380,7 +380,7 @@ namespace Tests
             Assert.Equal("KGFRIEND", Db("SELECT code FROM promo_codes WHERE used = @v0", 1));
         }
 
-        // M13: rating gives 1000 stars once, saves the flag, hides the button and opens the store page.
+        // rating gives 1000 stars once, saves the flag, hides the button and opens the store page.
         [Fact]
         public void RatingGives1000StarsAndOpensTheStorePage()
         {
@@ -396,7 +396,6 @@ namespace Tests
             Assert.True(Printed("Analytics: rateUs { shown = 1 }"));
         }
 
-        // M14
         [Fact]
         public void ShareStartsTheAndroidShareChooser()
         {
@@ -410,7 +409,7 @@ namespace Tests
             Assert.Contains("android.intent.extra.TEXT = ", started);
         }
 
-        // M15: the pack confirmation in the player's language.
+        // the pack confirmation in the player's language.
         [Theory]
         [InlineData("setEnglish", "setPackOne", "packInfoToBuy", "<color=cyan>Pack 1</color> for <color=yellow>1.5 $</color>")]
         [InlineData("setSpanish", "setPackTwo", "packInfoToBuyS", "<color=yellow>Combo 2</color> por <color=yellow>3 $</color>")]
@@ -423,7 +422,7 @@ namespace Tests
             Assert.Contains(field + ": " + info, Console.ToString());
         }
 
-        // M15: the store stand-in refuses unpaid; a paid purchase (faked here) grants the pack.
+        // the store stand-in refuses unpaid; a paid purchase (faked here) grants the pack.
         [Theory]
         [InlineData("setPackOne", "curr_stars", 0L, 8000L)]
         [InlineData("setPackTwo", "curr_stars", 0L, 20000L)]
@@ -444,7 +443,7 @@ namespace Tests
             Assert.True(Menu.buyedMenu.enabled);
         }
 
-        // M16: the leaderboard signs in, reports the five scores and shows the board once all succeed.
+        // the leaderboard signs in, reports the five scores and shows the board once all succeed.
         [Fact]
         public void TheLeaderboardSignsInReportsFiveScoresAndShowsTheBoard()
         {
@@ -484,7 +483,7 @@ namespace Tests
             Assert.Equal(auto, Social.localUser.authenticated);
         }
 
-        // M17: one music object, kept across scenes, follows the music box.
+        // one music object, kept across scenes, follows the music box.
         [Fact]
         public void TheMusicIsKeptAcrossScenesAndFollowsTheMusicBox()
         {

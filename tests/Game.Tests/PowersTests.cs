@@ -1,4 +1,4 @@
-// Power jobs (W1-W3) in an arena match, run as the example runs them: the player's character
+// Power jobs in an arena match, run as the example runs them: the player's character
 // chosen in the menu, powers taken by walking into them, a ball thrown by swipe and released by the
 // throw clip's event, and a hit where the flying ball meets a character.
 using System;
@@ -61,7 +61,7 @@ namespace Tests
 
         static string Colour(GameObject character) { return character.GetComponent<Powers>().cube.GetComponent<SkinnedMeshRenderer>().material.color.ToString(); }
 
-        // W1: fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand, even one back from out of
+        // fire, ice, poison and special are the shooter's for 7 s and colour the ball in its hand, even one back from out of
         // court with the shared ball material, and no other ball; the power is gone
         [Theory]
         [InlineData(PowerType.Fire, "RGBA(1.000, 0.000, 0.000, 1.000)")]
@@ -93,7 +93,7 @@ namespace Tests
             Assert.Equal(PowerType.None, shoot.power);
         }
 
-        // W1: a life adds one up to 3; the player's new heart beats and the heartbeat plays
+        // a life adds one up to 3; the player's new heart beats and the heartbeat plays
         [Theory]
         [InlineData(1, 2, "heart2IconImage")]
         [InlineData(2, 3, "heart3IconImage")]
@@ -115,7 +115,7 @@ namespace Tests
             Assert.Equal(1, Arena.lifesTaked);
         }
 
-        // W2: the boy's and girl's special power (one case for both): animator speed 1.5 from the pick-up for its 7 s timer
+        // the boy's and girl's special power (one case for both): animator speed 1.5 from the pick-up for its 7 s timer
         [Fact]
         public void BoyAndGirlSpeedUpUntilTheirTimerEnds()
         {
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Equal(1f, animator.speed);
         }
 
-        // W2: the ninja's katana is out for its 10 s timer, and a ball above 0.4 reaching the blade turns back toward its thrower
+        // the ninja's katana is out for its 10 s timer, and a ball above 0.4 reaching the blade turns back toward its thrower
         [Fact]
         public void NinjaKatanaTurnsABallBackTowardItsThrower()
         {
@@ -157,7 +157,7 @@ namespace Tests
             Assert.Same(powers.chest, powers.katana.parent);
         }
 
-        // W2: the elf's special power brings the other side's free balls to the elf; a ball in a hand stays
+        // the elf's special power brings the other side's free balls to the elf; a ball in a hand stays
         [Fact]
         public void ElfBringsTheOtherSidesFreeBallsToItself()
         {
@@ -179,7 +179,7 @@ namespace Tests
             Assert.Equal(2 * free.Count, EngineHost.SceneObjects().Count(g => g.name == "elfEffect(Clone)"));
         }
 
-        // W2: the monster's hand and the alien's flight hold the character a special ball hits until the timer ends, a
+        // the monster's hand and the alien's flight hold the character a special ball hits until the timer ends, a
         // second time as long as the first
         [Theory]
         [InlineData(Character.Monster, "hand(Clone)", 6, false)]
@@ -213,7 +213,7 @@ namespace Tests
             Assert.True(walk.stay);
         }
 
-        // W2: the mummy's hurricane drags the characters within 2.4 of the hit one until its timer ends
+        // the mummy's hurricane drags the characters within 2.4 of the hit one until its timer ends
         [Fact]
         public void MummyHurricaneDragsThoseInRange()
         {
@@ -239,7 +239,7 @@ namespace Tests
             Assert.False(agent.GetComponent<CharacterMovement>().stay);
         }
 
-        // W2, W3: the soldier's explosion stuns the characters within 2 for its 6 s timer and pushes the bodies within its radius
+        // the soldier's explosion stuns the characters within 2 for its 6 s timer and pushes the bodies within its radius
         [Fact]
         public void SoldierExplosionStunsThoseWithinTwoAndPushesBodies()
         {
@@ -266,7 +266,7 @@ namespace Tests
             Assert.All(controls, c => Assert.True(c.enabled));
         }
 
-        // W2: the spaceman's special ball carries the hit character in a force sphere that keeps its speed, takes a life
+        // the spaceman's special ball carries the hit character in a force sphere that keeps its speed, takes a life
         // from those it hits (scoring for the player) and lets go after its 6 s timer
         [Fact]
         public void SpacemanForceSphereCarriesTheHitCharacterHitsOthersAndLetsGo()
@@ -302,7 +302,7 @@ namespace Tests
             Assert.False(agent.GetComponent<Rigidbody>().isKinematic);
         }
 
-        // W2, W3: a character the force sphere takes while frozen is let go; a later ice ball freezes it for its 5 s again
+        // a character the force sphere takes while frozen is let go; a later ice ball freezes it for its 5 s again
         [Fact]
         public void AFreezeAfterTheForceSphereLetGoEndsOnItsTimer()
         {
@@ -327,7 +327,7 @@ namespace Tests
             Assert.True(walk.enabled);
         }
 
-        // W3: an ice (5 s), poison (5 s, slowed) or fire (2 s) ball takes effect on the character it hits; when the timer
+        // an ice (5 s), poison (5 s, slowed) or fire (2 s) ball takes effect on the character it hits; when the timer
         // ends setNormal gives back its colour, speed and controls, but not to a character left with no lives
         [Theory]
         [InlineData(PowerType.Ice, 5, "RGBA(0.000, 0.000, 1.000, 1.000)", 1f, false, 1)]
@@ -360,7 +360,7 @@ namespace Tests
             Assert.All(controls, c => Assert.Equal(restored || moves, c.enabled));
         }
 
-        // W1, W3: an agent takes the ice power; its ice ball freezes the player's chosen control scheme for 5 s, and a
+        // an agent takes the ice power; its ice ball freezes the player's chosen control scheme for 5 s, and a
         // second ice ball once the first freeze ended as long
         [Theory]
         [InlineData(true)]
@@ -390,7 +390,7 @@ namespace Tests
             Assert.All(controls, c => Assert.False(c.enabled));
         }
 
-        // W3: a hit shields the player for 3 s: a second ball meanwhile drops off without taking a life
+        // a hit shields the player for 3 s: a second ball meanwhile drops off without taking a life
         [Fact]
         public void AHitShieldsThePlayerForThreeSeconds()
         {

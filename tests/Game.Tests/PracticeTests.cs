@@ -44,7 +44,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P1_TheChosenCharacterSpawnsAsPlayerWithControlsOffInSpanishAndSkipWaitsForTheTips()
+        public void TheChosenCharacterSpawnsAsPlayerWithControlsOffInSpanishAndSkipWaitsForTheTips()
         {
             MenuScript.showTipsDialogs = true;
             StartPractice("click Menu setSpanish");
@@ -66,7 +66,7 @@ namespace Tests
         [Theory]
         [InlineData("setJoystickMoveType", true)]
         [InlineData("setAccelerometerMoveType", false)]
-        public void P2_TakePracticeSwitchesOnTheChosenControls(string controls, bool joystick)
+        public void TakePracticeSwitchesOnTheChosenControls(string controls, bool joystick)
         {
             StartPractice("click Menu " + controls);
             Run("click \"Main Camera\" takePractice");
@@ -79,7 +79,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P3_TheTriggerSetsUpTheRoundOnceStopsTimeAndOkResumes()
+        public void TheTriggerSetsUpTheRoundOnceStopsTimeAndOkResumes()
         {
             StartPractice();
             Run("click \"Main Camera\" takePractice", "joystick 0 0.5", "wait 0.6", "joystick 0 0");
@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_TheFirstBallShowsTheThirdPartMenuAndTwoHitsCompleteThePractice()
+        public void TheFirstBallShowsTheThirdPartMenuAndTwoHitsCompleteThePractice()
         {
             WalkToFirstBall();
             Assert.True(View.thirdPartMenu.enabled);
@@ -142,7 +142,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_FourThrowsWithoutFinishingTheOpponentShowTheFailMenu()
+        public void FourThrowsWithoutFinishingTheOpponentShowTheFailMenu()
         {
             WalkToFirstBall();
             Run("click \"Main Camera\" okPress");
@@ -168,7 +168,7 @@ namespace Tests
         [InlineData("skip", 5)]
         [InlineData("restart", 1)]
         [InlineData("endPractice 1", 5)]
-        public void P5_SkipAndEndGoToTheChosenStageRestartReloadsThePractice(string click, int scene)
+        public void SkipAndEndGoToTheChosenStageRestartReloadsThePractice(string click, int scene)
         {
             StartPractice();
             MenuScript.currStageName = 3;

@@ -266,7 +266,7 @@ namespace Tests
                 Assert.Equal(achievements.Split(' ').Contains(name), shown.Contains("_" + name + "_RUNNER"));
         }
 
-        // R5: a last life taken by an agent's ball is a loss (10 stars), saved once though the clock runs out before the menus show
+        // a last life taken by an agent's ball is a loss (10 stars), saved once though the clock runs out before the menus show
         [Fact]
         public void ALastLifeTakenByABallIsALossSavedOnce()
         {
