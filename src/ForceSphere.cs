@@ -145,7 +145,7 @@ public class ForceSphere : MonoBehaviour {
 					break;
 			}
 
-			GameObject temptarray = Instantiate(ScoreTextTemplate, transform.position, Quaternion.identity) as GameObject;
+			GameObject temptarray = Instantiate(ScoreTextTemplate, transform.position, Quaternion.identity);
 			temptarray.GetComponent<TextMesh>().text = oponentPoints.ToString();
 			temptarray.transform.position = transform.position;
 			// The popup starts at the sphere's position and is lifted one unit along its own up

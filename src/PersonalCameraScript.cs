@@ -325,7 +325,7 @@ public class PersonalCameraScript : MonoBehaviour {
                 }
 
 				// Instanciate the prefab chosen by the user in its coordinates
-				GameObject playerPref = Instantiate(playerPrefabs[MenuScript.currCharacterName], playerPos, Quaternion.identity) as GameObject;
+				GameObject playerPref = Instantiate(playerPrefabs[MenuScript.currCharacterName], playerPos, Quaternion.identity);
 				playerPref.GetComponent<TouchLogic>().cam = Camera.main;
 				playerPref.GetComponent<Powers>().itsPractice = false;
 			
@@ -497,7 +497,7 @@ public class PersonalCameraScript : MonoBehaviour {
 				createdNums.Add (xAndZrandNum);
 
 				// Instate the ball in the instanced position with an small diference in Z axis	
-				GameObject ball = Instantiate(ballPrefab, new Vector3(xAndZrandNum.x, xAndZrandNum.y, xAndZrandNum.z + (i < MenuScript.alliesCountNum ? 0.6f: -0.6f)), Quaternion.identity) as GameObject;
+				GameObject ball = Instantiate(ballPrefab, new Vector3(xAndZrandNum.x, xAndZrandNum.y, xAndZrandNum.z + (i < MenuScript.alliesCountNum ? 0.6f: -0.6f)), Quaternion.identity);
 
 				BallScript ballScript = ball.GetComponent<BallScript>();
 				ballScript.backWall = backWall;
@@ -525,44 +525,44 @@ public class PersonalCameraScript : MonoBehaviour {
                     {
                         if (randNum < 0.5f)
                         {
-                            agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity) as GameObject;
+                            agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity);
                         }
                         else
                         {
-                            agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity) as GameObject;
+                            agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity);
                         }
                     }
                     else if (MenuScript.currOponnentsLvl == 1)
                     {
-                        agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity);
                     }
                     else if (MenuScript.currOponnentsLvl == 2)
                     {
-                        agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity);
                     }
                     else
                     {
-                        agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[i].x, 0.04f, createdNums[i].z), Quaternion.identity);
                     }
                 }
                 else if (randNum < 0.111f) {
-					agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+					agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
 				} else if (randNum < 0.222f) {
-                    agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.333f) {
-                    agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.444f) {
-                    agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.555f) {
-                    agent = Instantiate(ninjaAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(ninjaAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.666f) {
-                    agent = Instantiate(alienAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(alienAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.777f) {
-                    agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else if (randNum < 0.888f) {
-                    agent = Instantiate(elfAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(elfAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 } else {
-                    agent = Instantiate(spaceManAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity) as GameObject;
+                    agent = Instantiate(spaceManAgentPrefab, new Vector3(createdNums[i].x, 0.2f, createdNums[i].z), Quaternion.identity);
                 }
 
 				// Get first ball, it will be the centered in the court 
@@ -627,64 +627,64 @@ public class PersonalCameraScript : MonoBehaviour {
                     {
                         if (randNum < 0.5f)
                         {
-                            agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+                            agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
                             material[0] = boyAgentEnemyMaterial;
                         }
                         else
                         {
-                            agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+                            agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
                             material[0] = girlAgentEnemyMaterial;
                         }
                     }
                     else if (MenuScript.currOponnentsLvl == 1)
                     {
-                        agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
                         material[0] = monsterAgentEnemyMaterial;
                     }
                     else if (MenuScript.currOponnentsLvl == 2) {
-                        agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
                         material[0] = mummyAgentEnemyMaterial;
                     } else
                     {
-                        agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+                        agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
                         material[0] = soldierAgentEnemyMaterial;
                     }
                 } else if (randNum < 0.111f) {
 
-					agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+					agent = Instantiate(boyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
 					material[0] = boyAgentEnemyMaterial;
 
 				} else if (randNum < 0.222f) {
 
-					agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = girlAgentEnemyMaterial;
+					agent = Instantiate(girlAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = girlAgentEnemyMaterial;
 
 				} else if (randNum < 0.333f) {
 
-                    agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = monsterAgentEnemyMaterial;
+                    agent = Instantiate(monsterAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = monsterAgentEnemyMaterial;
 
 				} else if (randNum < 0.444f) {
 
-					agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = soldierAgentEnemyMaterial;
+					agent = Instantiate(soldierAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = soldierAgentEnemyMaterial;
 
 				} else if (randNum < 0.555f) {
 
-					agent = Instantiate(ninjaAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = ninjaAgentEnemyMaterial;
+					agent = Instantiate(ninjaAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = ninjaAgentEnemyMaterial;
 
 				} else if (randNum < 0.666f) {
 
-					agent = Instantiate(alienAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = alienAgentEnemyMaterial;
+					agent = Instantiate(alienAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = alienAgentEnemyMaterial;
 
 				} else if (randNum < 0.777f) {
 
-					agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = mummyAgentEnemyMaterial;
+					agent = Instantiate(mummyAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = mummyAgentEnemyMaterial;
 
 				} else if (randNum < 0.888f) {
 
-					agent = Instantiate(elfAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;					material[0] = elfAgentEnemyMaterial;
+					agent = Instantiate(elfAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);					material[0] = elfAgentEnemyMaterial;
 
 				} else {
 
-					agent = Instantiate(spaceManAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity) as GameObject;
+					agent = Instantiate(spaceManAgentPrefab, new Vector3(createdNums[MenuScript.alliesCountNum + i].x, 0.04f, createdNums[MenuScript.alliesCountNum + i].z), Quaternion.identity);
 					material[0] = spaceManAgentEnemyMaterial;
 				}
 
@@ -1420,30 +1420,30 @@ public class PersonalCameraScript : MonoBehaviour {
 		// Instantiate each gameobject power
 		if (temp < 0.3f) {
 
-			power = Instantiate(specialPower, Vector3.zero, Quaternion.identity) as GameObject;
+			power = Instantiate(specialPower, Vector3.zero, Quaternion.identity);
 			power.GetComponent<BasePowerScript>().type = BasePowerScript.PowerType.Special;
 			power.transform.Rotate(Vector3.left, 90f);
 			power.transform.Rotate(Vector3.up, 180f);
 
 		} else if (temp < 0.5f) {
 
-			power = Instantiate(firePower, Vector3.zero, Quaternion.identity) as GameObject;
+			power = Instantiate(firePower, Vector3.zero, Quaternion.identity);
 			power.GetComponent<BasePowerScript>().type = BasePowerScript.PowerType.Fire;
 
 		} else if (temp < 0.7f) {
 
-			power = Instantiate(icePower, Vector3.zero, Quaternion.identity) as GameObject;
+			power = Instantiate(icePower, Vector3.zero, Quaternion.identity);
 			power.GetComponent<BasePowerScript>().type = BasePowerScript.PowerType.Ice;
 
 		} else if (temp < 0.85f) {
 
-			power = Instantiate(poisonPower, Vector3.zero, Quaternion.identity) as GameObject;
+			power = Instantiate(poisonPower, Vector3.zero, Quaternion.identity);
 			power.GetComponent<BasePowerScript>().type = BasePowerScript.PowerType.Poison;
 			power.transform.Rotate(Vector3.up, 180f);
 
 		} else {
 
-			power = Instantiate(lifePower, Vector3.zero, Quaternion.identity) as GameObject;
+			power = Instantiate(lifePower, Vector3.zero, Quaternion.identity);
 			power.GetComponent<BasePowerScript>().type = BasePowerScript.PowerType.Life;
 			power.transform.Rotate(Vector3.forward, 0f);
 		}

@@ -127,7 +127,7 @@ public class Shoot : MonoBehaviour
         pos.y = 0.65f;
         Vector3 tpos = target!=null ? target.transform.position : oldTargetPos;
         tpos.y = 0.65f;
-        GameObject aux = (GameObject)Instantiate(auxTgt, pos, Quaternion.identity);
+        GameObject aux = Instantiate(auxTgt, pos, Quaternion.identity);
         aux.transform.Translate((tpos - pos).normalized);
         ball.transform.parent = null;
         ball.transform.position = aux.transform.position;

@@ -11,7 +11,7 @@ public class SnakesCreator : MonoBehaviour {
 
     void createSnake()
     {
-        GameObject snake = (GameObject)Instantiate(snakePrefab, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+        GameObject snake = Instantiate(snakePrefab, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
         snake.transform.Rotate(Vector3.up, (Random.value > 0.5 ? 1 : -1)*Random.Range(180f, 210f), Space.World);
         snake.GetComponent<Snake>().speedMultiplayer = 0.5f;
         Destroy(snake, 20);

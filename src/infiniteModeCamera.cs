@@ -161,7 +161,7 @@ public class infiniteModeCamera : MonoBehaviour
         loading = true;
         if (player == null)
         {
-            GameObject newPlayer = (GameObject)Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(-7.25f, 1.231f, 0.4503f), Quaternion.identity);
+            GameObject newPlayer = Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(-7.25f, 1.231f, 0.4503f), Quaternion.identity);
             newPlayer.GetComponent<Shoot>().lifes = 3;
             newPlayer.GetComponent<TouchLogic>().cam = Camera.main;
             newPlayer.GetComponent<Powers>().itsPractice = false;
@@ -305,7 +305,7 @@ public class infiniteModeCamera : MonoBehaviour
 
         if (agents.Count == 0 || UnityEngine.Random.value < agentsCreationProb)
         {
-            GameObject newBall = (GameObject)Instantiate(ballPrefab, new Vector3(-11.63f + (p ? 7.9f : 0f), 0.1f, this.transform.position.z + 25), Quaternion.identity);
+            GameObject newBall = Instantiate(ballPrefab, new Vector3(-11.63f + (p ? 7.9f : 0f), 0.1f, this.transform.position.z + 25), Quaternion.identity);
             BallScript ballScript = newBall.GetComponent<BallScript>();
             ballScript.cam = this.gameObject.GetComponent<Camera>();
             ballScript.gameMode = 1;
@@ -316,40 +316,40 @@ public class infiniteModeCamera : MonoBehaviour
             if (rand2 < 0.14f)
             {
                 
-                    newAgent = (GameObject)Instantiate(boyAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                    newAgent = Instantiate(boyAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
             
                             
                 agentMaterial[0] = boyAgentEnemyMaterial;
             }
             else if (rand2 < 0.28f)
             {
-                newAgent = (GameObject)Instantiate(girlAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(girlAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                             
                 agentMaterial[0] = girlAgentEnemyMaterial;
             }
             else if (rand2 < 0.42f)
             {
-                newAgent = (GameObject)Instantiate(monsterAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(monsterAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                 agentMaterial[0] = monsterAgentEnemyMaterial;
             }
             else if (rand2 < 0.56f)
             {
-                newAgent = (GameObject)Instantiate(soldierAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(soldierAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                 agentMaterial[0] = soldierAgentEnemyMaterial;
             }
             else if (rand2 < 0.7f)
             {
-                newAgent = (GameObject)Instantiate(ninjaAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(ninjaAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                 agentMaterial[0] = ninjaAgentEnemyMaterial;
             }
             else if (rand2 < 0.84f)
             {
-                newAgent = (GameObject)Instantiate(alienAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(alienAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                 agentMaterial[0] = alienAgentEnemyMaterial;
             }
             else
             {
-                newAgent = (GameObject)Instantiate(mummyAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
+                newAgent = Instantiate(mummyAgentPrefab, new Vector3(-11.63f + (p ? 8.034f : 0f), 0.1f + (p ? 0.03f : 0f), this.transform.position.z + 25), Quaternion.identity);
                 agentMaterial[0] = mummyAgentEnemyMaterial;
             }
 
@@ -381,49 +381,49 @@ public class infiniteModeCamera : MonoBehaviour
         }
         if (UnityEngine.Random.value < starsCreationProb)
         {
-            GameObject newStar = (GameObject)Instantiate(starPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.5f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newStar = Instantiate(starPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.5f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
             Destroy(newStar, 15f);
             newStar.transform.Rotate(Vector3.forward, 25, Space.Self);
             stars.Add(newStar);
         }
         if (UnityEngine.Random.value < boxsCreationProb)
         {
-            GameObject newBox = (GameObject)Instantiate(boxPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.8f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newBox = Instantiate(boxPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.8f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
             Destroy(newBox, 15f);
             newBox.transform.Rotate(UnityEngine.Random.value * 180, UnityEngine.Random.value * 180, UnityEngine.Random.value * 180, Space.Self);
             boxs.Add(newBox);
         }
         if (UnityEngine.Random.value < boxsCreationProb)
         {
-            GameObject newBox = (GameObject)Instantiate(boxPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.8f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newBox = Instantiate(boxPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.8f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
             Destroy(newBox, 15f);
             newBox.transform.Rotate(UnityEngine.Random.value * 180, UnityEngine.Random.value * 180, UnityEngine.Random.value * 180, Space.Self);
             boxs.Add(newBox);
         }
         if (UnityEngine.Random.value < lifesCreationProb)
         {
-            GameObject newLife = (GameObject)Instantiate(lifePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.4f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newLife = Instantiate(lifePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 0.4f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
             newLife.transform.Rotate(Vector3.forward, 0, Space.Self);
             Destroy(newLife, 15f);
             lifes.Add(newLife);
         }
         if (obstacleType == 2 && UnityEngine.Random.value < snakesCreationProb)
         {
-            GameObject newSnake = (GameObject)Instantiate(snakePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, -0.082f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newSnake = Instantiate(snakePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, -0.082f, player.transform.position.z + (20 + UnityEngine.Random.value * 4)), Quaternion.identity);
             newSnake.transform.Rotate(Vector3.up, 180, Space.Self);
             Destroy(newSnake, 7f);
             snakes.Add(newSnake);
         }
         if (obstacleType == 1 && UnityEngine.Random.value < snowBallsCreationProb)
         {
-            GameObject newSnowBall = (GameObject)Instantiate(snowBallPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 1f, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newSnowBall = Instantiate(snowBallPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, 1f, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
             Destroy(newSnowBall, 7f);
             snowBalls.Add(newSnowBall);
         }
         if (obstacleType == 0 && UnityEngine.Random.value < holesCreationProb)
         {
             float groundHight = 0.04f;
-            GameObject newHole = (GameObject)Instantiate(holePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newHole = Instantiate(holePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
             newHole.transform.Rotate(90f, 0, 0);
             Destroy(newHole, 15f);
             holes.Add(newHole);
@@ -431,7 +431,7 @@ public class infiniteModeCamera : MonoBehaviour
         if (obstacleType == 1 && UnityEngine.Random.value < holesCreationProb)
         {
             float groundHight = 0.04f;
-            GameObject newHole = (GameObject)Instantiate(holeIcePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newHole = Instantiate(holeIcePrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
             newHole.transform.Rotate(90f, 0, 0);
             Destroy(newHole, 15f);
             holesIce.Add(newHole);
@@ -439,7 +439,7 @@ public class infiniteModeCamera : MonoBehaviour
         if (obstacleType == 2 && UnityEngine.Random.value < holesCreationProb)
         {
             float groundHight = 0.04f;
-            GameObject newHole = (GameObject)Instantiate(holeDesertPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
+            GameObject newHole = Instantiate(holeDesertPrefab, new Vector3(-9f + UnityEngine.Random.value * 4, groundHight, player.transform.position.z + (30 + UnityEngine.Random.value * 4)), Quaternion.identity);
             newHole.transform.Rotate(90f, 0, 0);
             Destroy(newHole, 15f);
             holesDesert.Add(newHole);

@@ -44,7 +44,7 @@ public class testCameraScript : MonoBehaviour
         failCanvas.enabled = false;
         if (player == null)
         {
-            GameObject p = (GameObject)Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(1.152f, -0.011f, -2.17f), Quaternion.identity);
+            GameObject p = Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(1.152f, -0.011f, -2.17f), Quaternion.identity);
             p.GetComponent<TouchLogic>().cam = Camera.main;
             p.name = "Player";
             player = p.transform;
@@ -66,7 +66,7 @@ public class testCameraScript : MonoBehaviour
         }
         if(player == null)
         {
-            GameObject p = (GameObject)Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(3.856f, -0.011f, -7.51f), Quaternion.identity);
+            GameObject p = Instantiate(playerPrefabs[MenuScript.currCharacterName], new Vector3(3.856f, -0.011f, -7.51f), Quaternion.identity);
             p.GetComponent<TouchLogic>().cam = Camera.main;
             p.name = "Player";
             player = p.transform;
