@@ -1432,7 +1432,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -1491,7 +1491,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -1569,7 +1569,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -1965,7 +1965,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2024,7 +2024,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2087,7 +2087,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2164,7 +2164,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2230,7 +2230,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2382,7 +2382,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2447,7 +2447,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2543,7 +2543,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();
@@ -2615,7 +2615,7 @@ public class MenuScript : MonoBehaviour {
 		string conn = "URI=file:" + filepath;
 
 		IDbConnection dbconn;
-		dbconn = (IDbConnection) new SqliteConnection(conn);
+		dbconn = new SqliteConnection(conn);
 		dbconn.Dispose ();
 		dbconn.Close();
 		dbconn.Open();

@@ -1670,7 +1670,7 @@ public class PersonalCameraScript : MonoBehaviour {
 
 		string conn = "URI=file:" + path;
 
-        IDbConnection dbconn = (IDbConnection) new SqliteConnection(conn);
+        IDbConnection dbconn = new SqliteConnection(conn);
 		dbconn.Dispose();
 		dbconn.Close();
 		dbconn.Open();
@@ -1813,7 +1813,7 @@ public class PersonalCameraScript : MonoBehaviour {
 
 		string conn = "URI=file:" + path;
 
-		IDbConnection dbconn = (IDbConnection) new SqliteConnection(conn);
+		IDbConnection dbconn = new SqliteConnection(conn);
 		dbconn.Dispose();
 		dbconn.Close();
 		dbconn.Open();

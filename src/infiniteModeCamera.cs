@@ -1018,7 +1018,7 @@ public class infiniteModeCamera : MonoBehaviour
 
         String conn = "URI=file:" + filepath;
         IDbConnection dbconn;
-        dbconn = (IDbConnection)new SqliteConnection(conn);
+        dbconn = new SqliteConnection(conn);
         dbconn.Dispose();
         dbconn.Close();
         dbconn.Open();
@@ -1078,7 +1078,7 @@ public class infiniteModeCamera : MonoBehaviour
 
         String conn = "URI=file:" + filepath;
         IDbConnection dbconn;
-        dbconn = (IDbConnection)new SqliteConnection(conn);
+        dbconn = new SqliteConnection(conn);
         dbconn.Dispose();
         dbconn.Close();
         dbconn.Open();
