@@ -145,12 +145,12 @@ public class ForceSphere : MonoBehaviour {
 					break;
 			}
 
-			GameObject temptarray = Instantiate(ScoreTextTemplate, transform.position, Quaternion.identity);
-			temptarray.GetComponent<TextMesh>().text = oponentPoints.ToString();
-			temptarray.transform.position = transform.position;
+			GameObject created = Instantiate(ScoreTextTemplate, transform.position, Quaternion.identity);
+			created.GetComponent<TextMesh>().text = oponentPoints.ToString();
+			created.transform.position = transform.position;
 			// The popup starts at the sphere's position and is lifted one unit along its own up
 			// axis.
-			temptarray.transform.Translate(0, 1, 0);
+			created.transform.Translate(0, 1, 0);
 			if(gameMode == 1) {
 				cam.GetComponent<infiniteModeCamera>().starsAnim();
 				// The running score exists only as this text: it is parsed, increased and written

@@ -130,9 +130,9 @@ public class InitializationScript : MonoBehaviour
 	static void createDodgeballIAGraph(Graph<Act_Qtn> graph)
 	{
 		// 1 = positivo, 0 = negativo
-		GraphNode<Act_Qtn> iGotLopo		= graph.AddNode(new Act_Qtn(Question.IGot,		0));
-		GraphNode<Act_Qtn> heGotLopo	= graph.AddNode(new Act_Qtn(Question.HeGot,		1));
-		GraphNode<Act_Qtn> heGotLopo2	= graph.AddNode(new Act_Qtn(Question.HeGot,		2));
+		GraphNode<Act_Qtn> iGot			= graph.AddNode(new Act_Qtn(Question.IGot,		0));
+		GraphNode<Act_Qtn> heGot		= graph.AddNode(new Act_Qtn(Question.HeGot,		1));
+		GraphNode<Act_Qtn> heGot2		= graph.AddNode(new Act_Qtn(Question.HeGot,		2));
 		GraphNode<Act_Qtn> attack		= graph.AddNode(new Act_Qtn(Action.Attack,		3));
 		GraphNode<Act_Qtn> isHere		= graph.AddNode(new Act_Qtn(Question.IsHere,	4));
 		GraphNode<Act_Qtn> isThere		= graph.AddNode(new Act_Qtn(Question.IsThere,	5));
@@ -141,14 +141,14 @@ public class InitializationScript : MonoBehaviour
 		GraphNode<Act_Qtn> drctSearch	= graph.AddNode(new Act_Qtn(Action.DirectSearch, 8));
 		GraphNode<Act_Qtn> drctMove		= graph.AddNode(new Act_Qtn(Action.AwayFromTheBall, 9));
 
-		graph.AddDirectedEdge(iGotLopo, heGotLopo, 1);
-		graph.AddDirectedEdge(iGotLopo, heGotLopo2, 0);
+		graph.AddDirectedEdge(iGot, heGot, 1);
+		graph.AddDirectedEdge(iGot, heGot2, 0);
 
-		graph.AddDirectedEdge(heGotLopo, attack, 1);
-		graph.AddDirectedEdge(heGotLopo, attack, 0);
+		graph.AddDirectedEdge(heGot, attack, 1);
+		graph.AddDirectedEdge(heGot, attack, 0);
 
-		graph.AddDirectedEdge(heGotLopo2, isHere, 1);
-		graph.AddDirectedEdge(heGotLopo2, isThere, 0);
+		graph.AddDirectedEdge(heGot2, isHere, 1);
+		graph.AddDirectedEdge(heGot2, isThere, 0);
 
 		graph.AddDirectedEdge(isHere, evasvSearch, 1);
 		graph.AddDirectedEdge(isHere, evasvMove,  0);

@@ -171,11 +171,11 @@ public class Shoot : MonoBehaviour
         Vector3 vec1 = beforeShootPos - transform.position;
         Vector3 vec2 = opEnd - transform.position;
         float alpha = getAngleBetween(vec1,vec2);
-        bool nearer = vec2.magnitude > vec1.magnitude;
+        bool farther = vec2.magnitude > vec1.magnitude;
         int heuristic = 0;
-        if((alpha < 0) && nearer)heuristic = 0;
-        else if ((alpha > 0) && nearer)heuristic = 1;
-        else if ((alpha > 0) && !nearer)heuristic = 2;
+        if((alpha < 0) && farther)heuristic = 0;
+        else if ((alpha > 0) && farther)heuristic = 1;
+        else if ((alpha > 0) && !farther)heuristic = 2;
         else heuristic = 3;
         aiAgentScript.afterAttackMovements[heuristic]++;
         if(GetComponent<InitializationScript>().isThere)aiAgentScript.isThereMovements[heuristic]++;

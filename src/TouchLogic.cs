@@ -114,10 +114,10 @@ public class TouchLogic : MonoBehaviour
 
         // The plane's normal is up, so it is horizontal at the player's height, and the ray hit
         // gives the throw point at ground level.
-        Plane xy = new Plane(Vector3.up, selfPos);
+        Plane groundPlane = new Plane(Vector3.up, selfPos);
 
         float distance = 0;
-        if (xy.Raycast(ray, out distance))
+        if (groundPlane.Raycast(ray, out distance))
         {
 
             if (ball == null)
@@ -130,7 +130,7 @@ public class TouchLogic : MonoBehaviour
             Ray rayInitial = cam.ScreenPointToRay(startTouchPos);
 
             float distanceInitial = 0;
-            xy.Raycast(rayInitial, out distanceInitial);
+            groundPlane.Raycast(rayInitial, out distanceInitial);
 
 
             var throwPosition = ray.GetPoint(distance);

@@ -1083,8 +1083,8 @@ public class infiniteModeCamera : MonoBehaviour
         dbconn.Close();
         dbconn.Open();
         IDbCommand dbcmd = dbconn.CreateCommand();
-        string q_createTable = "SELECT * FROM basic_info";
-        dbcmd.CommandText = q_createTable;
+        string sqlQuery = "SELECT * FROM basic_info";
+        dbcmd.CommandText = sqlQuery;
         IDataReader reader = dbcmd.ExecuteReader();
 
         int newCurrStars = 0;
@@ -1105,8 +1105,8 @@ public class infiniteModeCamera : MonoBehaviour
         reader.Close();
         reader = null;
 
-        q_createTable = "UPDATE basic_info SET curr_stars = " + newCurrStars + ", total_stars = " + newTotalStars + ", hits = " + newHits + ", curr_matchs = " + curr_matchs + ", total_matchs = " + newTotalMatchs + ", wins = " + newWins +" WHERE id = 1";
-        dbcmd.CommandText = q_createTable;
+        sqlQuery = "UPDATE basic_info SET curr_stars = " + newCurrStars + ", total_stars = " + newTotalStars + ", hits = " + newHits + ", curr_matchs = " + curr_matchs + ", total_matchs = " + newTotalMatchs + ", wins = " + newWins +" WHERE id = 1";
+        dbcmd.CommandText = sqlQuery;
         dbcmd.ExecuteNonQuery();
         Debug.Log("saved");
         dbcmd.Dispose();
