@@ -31,7 +31,7 @@ public class BasePowerScript : MonoBehaviour {
                         Camera.main.GetComponent<infiniteModeCamera>().heart3IconImage.gameObject.GetComponent<Animator>().SetTrigger("beat");
                     }
                 }
-                GameObject hpText = Instantiate(hpTextPrefab, transform.position, Quaternion.identity);
+                Instantiate(hpTextPrefab, transform.position, Quaternion.identity);
                 
             }
             if (other.gameObject.name == "Player") {

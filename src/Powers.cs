@@ -588,9 +588,9 @@ public class Powers : MonoBehaviour {
             if (!Camera.main.GetComponent<PersonalCameraScript>().balls[cont].GetComponent<BallScript>().isOnPlayerSide && 
                 Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.parent == null) {
 
-                GameObject elfEffectInstance = Instantiate(elfEffectPrefab, Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.position, Quaternion.identity);
+                Instantiate(elfEffectPrefab, Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.position, Quaternion.identity);
                 Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.position = new Vector3(transform.position.x + Random.Range(-1 * dist, dist), transform.position.y + 0.3f, transform.position.z + Random.Range(-1 * dist, dist));
-                GameObject elfEffect2Instance = Instantiate(elfEffectPrefab, Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.position, Quaternion.identity);
+                Instantiate(elfEffectPrefab, Camera.main.GetComponent<PersonalCameraScript>().balls[cont].transform.position, Quaternion.identity);
             }
         }
     }

@@ -146,7 +146,7 @@ public class TouchLogic : MonoBehaviour
             }
 
 
-            var crhoshair = Instantiate(crhoshairPrefab, new Vector3(throwPosition.x, throwPosition.y + 0.5f, throwPosition.z), Quaternion.identity);
+            Instantiate(crhoshairPrefab, new Vector3(throwPosition.x, throwPosition.y + 0.5f, throwPosition.z), Quaternion.identity);
             
 
             var aux = Instantiate(auxTgt, throwPosition, Quaternion.identity);
