@@ -206,7 +206,7 @@ namespace UnityEngine
         static void Send(Collider to, Collider other, string message)
         {
             if (to.destroyed || !to.gameObject.activeInHierarchy) return;
-            object arg = message.StartsWith("OnTrigger") ? other : (object)new Collision(other.gameObject);
+            object arg = message.StartsWith("OnTrigger") ? other : new Collision(other.gameObject);
             to.gameObject.SendMessage(message, arg);
             Rigidbody body = to.attachedRigidbody;
             if (body != null && body.gameObject != to.gameObject) body.gameObject.SendMessage(message, arg);

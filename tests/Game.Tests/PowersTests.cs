@@ -374,7 +374,7 @@ namespace Tests
             AgentThrows(agent, ball, Player);
             Hit(ball, Player);
 
-            Behaviour scheme = joystick ? (Behaviour)Player.GetComponent<JoystickPlayerController>() : Player.GetComponent<ThirdPersonUserControl>();
+            Behaviour scheme = joystick ? Player.GetComponent<JoystickPlayerController>() : Player.GetComponent<ThirdPersonUserControl>();
             Behaviour[] controls = { scheme, Player.GetComponent<Shoot>(), Player.GetComponent<TouchLogic>(), Player.GetComponent<ThirdPersonCharacter>() };
             Assert.Equal(2, Player.GetComponent<Shoot>().lifes);
             Assert.Equal("RGBA(0.000, 0.000, 1.000, 1.000)", Colour(Player));
